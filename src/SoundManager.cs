@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public enum SoundEffect {
+public enum SoundManagerEffect {
 	ability_bomb = 0,
 	ability_drone,
 	ability_slowmo,
@@ -58,3 +58,12 @@ public enum MusicClip {
 	GAME_OVER,
 	NUM_MUSIC_CLIPS
 };
+
+/// <summary>
+/// Named cue indices for PlayCue and PlayCuePos, which take the index into the list above.
+/// </summary>
+public static class Cue {
+	public const int EXP_F = (int)SoundManagerEffect.energy_large1, EXP_U = (int)SoundManagerEffect.energy_small1, EXP_UNIT = (int)SoundManagerEffect.pod_pickup1;
+	public const int POD_OPEN = (int)SoundManagerEffect.pod_pickup2, POD_SUPER = (int)SoundManagerEffect.pod_teleport1;
+	public const int EXPLODE2 = (int)SoundManagerEffect.small_explode1, BOMB_TICK = (int)SoundManagerEffect.ability_bomb;
+}

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityStandardAssets.ImageEffects;
 using Ralvelia;
+using Camera = UnityEngine.Camera;
 
 /// <summary>
 /// Drives a perspective game camera and an orthographic overlay camera whose size follows the

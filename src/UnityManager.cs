@@ -1,5 +1,6 @@
 using Ralvelia;
 using UnityEngine;
+using Camera = UnityEngine.Camera;
 
 public class UnityManager : MonoBehaviour
 {

@@ -303,13 +303,13 @@ namespace Ralvelia
         }
 
         /// <summary>
-        /// NEAR_ORIGIN returns init_pos unchanged. Every other pattern gathers valid floor tiles
+        /// ONE returns init_pos unchanged. Every other pattern gathers valid floor tiles
         /// and picks one at random. The fixed indices are specific tiles in the room's flat tile
         /// array.
         /// </summary>
         public Vector2 FindSpawnPosition(SpawnType st, Vector2 init_pos)
         {
-            if (st == SpawnType.NEAR_ORIGIN)
+            if (st == SpawnType.ONE)
             {
                 return init_pos;
             }
@@ -399,9 +399,9 @@ namespace Ralvelia
             {
                 for (int j=-h;j<h+1;j++)
                 {
-                    if(CanSpawnOnTile(center_tile + i + j * Room.ROOM_WIDTH, center_tile))
+                    if(CanSpawnOnTile(center_tile + i + j * Room.WIDTH, center_tile))
                     {
-                        tl.Add(center_tile + i + j * Room.ROOM_WIDTH);
+                        tl.Add(center_tile + i + j * Room.WIDTH);
                     }
                 }
             }
@@ -2407,7 +2407,7 @@ namespace Ralvelia
         }
 
         /// <summary>
-        /// Tiles are stored row-major with Room.ROOM_WIDTH per row, so UP subtracts a whole row.
+        /// Tiles are stored row-major with Room.WIDTH per row, so UP subtracts a whole row.
         /// Unknown values give offset 0, which FindOpenTile then sees as the same tile.
         /// </summary>
         public int DirectionToOffset(TileDirection td)
@@ -2415,13 +2415,13 @@ namespace Ralvelia
             switch (td)
             {
                 case TileDirection.UP:
-                return -1 * Room.ROOM_WIDTH;
+                return -1 * Room.WIDTH;
 
                 case TileDirection.RIGHT:
                 return 1;
 
                 case TileDirection.DOWN:
-                return Room.ROOM_WIDTH;
+                return Room.WIDTH;
 
                 case TileDirection.LEFT:
                 return -1;

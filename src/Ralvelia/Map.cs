@@ -150,7 +150,7 @@ namespace Ralvelia {
 					}
 					for(int j=0; j<128; ++j) {
 						rooms[i].entity[j].type = (EntityType)int.Parse(reader.ReadLine());
-						if(rooms[i].entity[j].type != EntityType.UNDEFINED) {
+						if(rooms[i].entity[j].type != EntityType.NONE) {
 							rooms[i].entity[j].tile_idx = int.Parse(reader.ReadLine());
 							rooms[i].entity[j].subtype = int.Parse(reader.ReadLine());
 							rooms[i].entity[j].props = int.Parse(reader.ReadLine());

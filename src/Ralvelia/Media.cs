@@ -2,18 +2,6 @@ using UnityEngine;
 
 namespace Ralvelia
 {
-	public class AtlasCoord
-	{
-		public AtlasCoord()
-		{
-			
-		}
-		public int left;
-		public int top;
-		public int width;
-		public int height;
-	};
-	
 	public class GameAtlas
 	{
 		public int width;

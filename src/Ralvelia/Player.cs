@@ -639,7 +639,7 @@ public class Player : EntityBase
 		
 		// Runs for every ability used, after that ability's own effects.
 		BoostFlash(1f);
-		game.achievements.AchieveAdd(achievement_t.ABILITY);
+		game.achievements.AchieveAdd((int)AchieveType.USE_X_ABILITIES);
 		game.ui_front.CreateUIElement(Vector2.up*(RGame.UI_TOP+105f) + Vector2.right*RGame.SCREEN_CENTER.x, 7500, UIElementType.ABILITY_POPUP, game.GetAbilityName(cur_ability) + "!", string.Empty, 1f);
 		} // end can use ability
 	}

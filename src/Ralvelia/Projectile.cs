@@ -1,4 +1,5 @@
 using UnityEngine;
+using AUDIO = Cue;
 
 namespace Ralvelia
 {
@@ -391,7 +392,7 @@ namespace Ralvelia
 		// power_timer[3] gives twin shots, 1 unit to each side and angled 0.02 rad apart.
 		// power_timer[2] shortens the refire delay from 0.12 to 0.08 seconds.
 		if (game.player.power_timer[3] > 0) {
-			Vector2 perp = RGlobal.AngleToVector(rotation + RGlobal.PI_OV_2);
+			Vector2 perp = RGlobal.AngleToVector(rotation + RGlobal.DEGREES_90);
 
 			// Shots spawn 3 units ahead of the drone along its facing.
 			game.proj_manager.CreatePlayerProjectile(position + dv*3 + perp*1, rotation+0.02f, ProjectileType.PLAYER_BLAST);

@@ -988,7 +988,7 @@ namespace Ralvelia
         public void Initialize()
         {
 
-			game_state = next_game_state = GameState.TRANSITION_IN;
+			game_state = next_game_state = GameState.GS_INIT;
             state_timer = 0;
             sub_state = 0;
 			

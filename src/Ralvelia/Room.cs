@@ -570,7 +570,7 @@ public class Room {
     for(int i = 0; i < MAX_ENTITIES; i++) {
       if(entity[i].type == EntityType.BLOCK && !EntityUsed(i) && entity[i].tile_idx == idx) {
         switch(entity[i].subtype) {
-          case (int)BlockType.TOTEM_DEAD:
+          case (int)BlockType.BREAKABLE_WEAK:
           case (int)BlockType.CONTAINER:
             return true;
           default:
@@ -661,7 +661,7 @@ public class Room {
     for(int i = 0; i < MAX_ENTITIES; i++) {
       if(entity[i].type == EntityType.BLOCK) {
         // Only these subtypes are reset; other used flags stay.
-        if(entity[i].subtype == (int)BlockType.WEAK_TOTEM || entity[i].subtype == (int)BlockType.CONTAINER) {
+        if(entity[i].subtype == (int)BlockType.BREAKABLE_WEAK || entity[i].subtype == (int)BlockType.CONTAINER) {
           SetEntityNotUsed(i);
         }
       }
@@ -676,7 +676,7 @@ public class Room {
   // if it can't find start position, it returns Vector2.zero
   public Vector2 GetStartPos() {
     for(int j = 0; j < MAX_ENTITIES; j++) {
-      if(entity[j].type == EntityType.SPECIAL && entity[j].subtype == (int)SpecialType.START) {
+      if(entity[j].type == EntityType.SPECIAL && entity[j].subtype == (int)SpecialType.PLAYER_START) {
         return Room.TileToPosition(entity[j].tile_idx);
       }
     }

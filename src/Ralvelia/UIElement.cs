@@ -201,7 +201,7 @@ namespace Ralvelia {
 				
 						// anim_state is a phase in radians, wrapped at 2π so it never grows
 						// without limit. anim_state2 maps it into a pulse from 0 to 1.
-						anim_state = (anim_state + 0.1f * RGame.FRAMETIME_RATIO) % RGame.TWO_PI;
+						anim_state = (anim_state + 0.1f * RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 						anim_state2 = 0.5f + Mathf.Sin (anim_state) * 0.5f;
 					
 					// Only a positive timer counts down. The -1 set by Initialize means no expiry.
@@ -219,7 +219,7 @@ namespace Ralvelia {
 			
 			default:
 			
-				anim_state = (anim_state + 0.1f * RGame.FRAMETIME_RATIO) % RGame.TWO_PI;
+				anim_state = (anim_state + 0.1f * RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				anim_state2 = 0.5f + Mathf.Sin (anim_state) * 0.5f;
 				
 				// In every other kind, anim_state3 just runs down to 0 and does not hide the
