@@ -8,7 +8,8 @@ using UnityEngine;
 /// <summary>
 /// The start: runs the game under GameHost, playing back an input script.
 /// Usage: Host [--frames N] [--data DIR] [--width W] [--height H] [--more-games-url URL]
-///             [--news-url URL] [--seed N] [SCRIPT | -]
+///             [--news-url URL] [--seed N] [--editor] [SCRIPT | -]
+/// --editor runs as in the editor, where the game reads the mouse in place of touches.
 /// Script lines are "FRAME VERB ARGS" (# starts a comment); what they set holds until changed:
 ///   down K..      keys held from that frame (KeyCode names; Mouse0 is the left button)
 ///   up K..        keys released
@@ -38,6 +39,7 @@ public static class Program
 				case "--more-games-url": more_games_url = args[++i]; break;
 				case "--news-url": news_url = args[++i]; break;
 				case "--seed": UnityEngine.Random.InitState(int.Parse(args[++i])); break;
+				case "--editor": Application.isEditor = true; break;
 				default: script = args[i]; break;
 			}
 		}

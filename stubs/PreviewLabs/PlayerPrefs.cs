@@ -1,5 +1,6 @@
 // Stand-in for the PreviewLabs.PlayerPrefs script: a key-value store kept in a file under Application.persistentDataPath.
 
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -10,9 +11,9 @@ namespace PreviewLabs
 	/// <summary>
 	/// Keeps int, long, float, string and bool values by key. The file PlayerPrefs.txt under
 	/// Application.persistentDataPath is read on first use and written only by Flush, one
-	/// "key:type:value" line per key with '\', ':' and line breaks escaped. When
-	/// persistentDataPath changes (a restart with another folder) the store is read again from
-	/// the new folder, dropping anything not flushed.
+	/// "type key value" line per key (key and value URL-escaped). When persistentDataPath changes
+	/// (a restart with another folder) the store is read again from the new folder, dropping
+	/// anything not flushed.
 	/// </summary>
 	public static class PlayerPrefs
 	{
@@ -33,26 +34,13 @@ namespace PreviewLabs
 			loaded_path = UnityEngine.Application.persistentDataPath;
 			values.Clear();
 
-			string path = FilePath();
-			if (!File.Exists(path))
+			if (!File.Exists(FilePath()))
 				return;
-
-			foreach (string line in File.ReadAllLines(path))
+			foreach (string line in File.ReadAllLines(FilePath()))
 			{
-				string[] part = line.Split(':');
-				if (part.Length != 3)
-					continue;
-
-				string key = Unescape(part[0]);
-				string v = Unescape(part[2]);
-				switch (part[1])
-				{
-					case "int": values[key] = int.Parse(v, CultureInfo.InvariantCulture); break;
-					case "long": values[key] = long.Parse(v, CultureInfo.InvariantCulture); break;
-					case "float": values[key] = float.Parse(v, CultureInfo.InvariantCulture); break;
-					case "bool": values[key] = bool.Parse(v); break;
-					case "string": values[key] = v; break;
-				}
+				string[] part = line.Split(' ');
+				if (part.Length == 3)
+					values[Uri.UnescapeDataString(part[1])] = Convert.ChangeType(Uri.UnescapeDataString(part[2]), Type.GetType(part[0]), CultureInfo.InvariantCulture);
 			}
 		}
 
@@ -65,36 +53,26 @@ namespace PreviewLabs
 			StringBuilder sb = new StringBuilder();
 			foreach (KeyValuePair<string, object> kv in values)
 			{
-				string type;
-				string v;
-				if (kv.Value is int)
-				{
-					type = "int";
-					v = ((int)kv.Value).ToString(CultureInfo.InvariantCulture);
-				}
-				else if (kv.Value is long)
-				{
-					type = "long";
-					v = ((long)kv.Value).ToString(CultureInfo.InvariantCulture);
-				}
-				else if (kv.Value is float)
-				{
-					type = "float";
-					v = ((float)kv.Value).ToString("R", CultureInfo.InvariantCulture);
-				}
-				else if (kv.Value is bool)
-				{
-					type = "bool";
-					v = kv.Value.ToString();
-				}
-				else
-				{
-					type = "string";
-					v = (string)kv.Value;
-				}
-				sb.Append(Escape(kv.Key)).Append(':').Append(type).Append(':').Append(Escape(v)).Append('\n');
+				string v = Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
+				sb.Append(kv.Value.GetType().FullName).Append(' ').Append(Uri.EscapeDataString(kv.Key)).Append(' ').Append(Uri.EscapeDataString(v)).Append('\n');
 			}
 			File.WriteAllText(FilePath(), sb.ToString());
+		}
+
+		/// <summary>
+		/// The value stored under key, or default_value when there is none or it is another type.
+		/// </summary>
+		static T Get<T>(string key, T default_value)
+		{
+			Load();
+			object v;
+			return values.TryGetValue(key, out v) && v is T ? (T)v : default_value;
+		}
+
+		static void Set(string key, object v)
+		{
+			Load();
+			values[key] = v;
 		}
 
 		public static bool HasKey(string key)
@@ -103,118 +81,16 @@ namespace PreviewLabs
 			return values.ContainsKey(key);
 		}
 
-		/// <summary>
-		/// The int stored under key, or 0 when there is none or it is another type.
-		/// </summary>
-		public static int GetInt(string key)
-		{
-			Load();
-			object v;
-			if (values.TryGetValue(key, out v) && v is int)
-				return (int)v;
-			return 0;
-		}
+		public static int GetInt(string key) { return Get(key, 0); }
+		public static long GetLong(string key) { return Get(key, 0L); }
+		public static float GetFloat(string key) { return Get(key, 0f); }
+		public static bool GetBool(string key) { return Get(key, false); }
+		public static string GetString(string key, string default_value) { return Get(key, default_value); }
 
-		public static long GetLong(string key)
-		{
-			Load();
-			object v;
-			if (values.TryGetValue(key, out v) && v is long)
-				return (long)v;
-			return 0;
-		}
-
-		public static float GetFloat(string key)
-		{
-			Load();
-			object v;
-			if (values.TryGetValue(key, out v) && v is float)
-				return (float)v;
-			return 0f;
-		}
-
-		public static bool GetBool(string key)
-		{
-			Load();
-			object v;
-			if (values.TryGetValue(key, out v) && v is bool)
-				return (bool)v;
-			return false;
-		}
-
-		/// <summary>
-		/// The string stored under key, or default_value when there is none or it is another type.
-		/// </summary>
-		public static string GetString(string key, string default_value)
-		{
-			Load();
-			object v;
-			if (values.TryGetValue(key, out v) && v is string)
-				return (string)v;
-			return default_value;
-		}
-
-		public static void SetInt(string key, int v)
-		{
-			Load();
-			values[key] = v;
-		}
-
-		public static void SetLong(string key, long v)
-		{
-			Load();
-			values[key] = v;
-		}
-
-		public static void SetFloat(string key, float v)
-		{
-			Load();
-			values[key] = v;
-		}
-
-		public static void SetBool(string key, bool v)
-		{
-			Load();
-			values[key] = v;
-		}
-
-		public static void SetString(string key, string v)
-		{
-			Load();
-			values[key] = v;
-		}
-
-		/// <summary>
-		/// '\' becomes "\\", ':' becomes "\c", line breaks become "\n" and "\r", so a line holds
-		/// exactly two bare colons.
-		/// </summary>
-		static string Escape(string s)
-		{
-			return s.Replace("\\", "\\\\").Replace(":", "\\c").Replace("\n", "\\n").Replace("\r", "\\r");
-		}
-
-		static string Unescape(string s)
-		{
-			StringBuilder sb = new StringBuilder();
-			for (int i = 0; i < s.Length; ++i)
-			{
-				if (s[i] == '\\' && i + 1 < s.Length)
-				{
-					++i;
-					switch (s[i])
-					{
-						case 'c': sb.Append(':'); break;
-						case 'n': sb.Append('\n'); break;
-						case 'r': sb.Append('\r'); break;
-						default: sb.Append(s[i]); break;
-					}
-				}
-				else
-				{
-					sb.Append(s[i]);
-				}
-			}
-			return sb.ToString();
-		}
+		public static void SetInt(string key, int v) { Set(key, v); }
+		public static void SetLong(string key, long v) { Set(key, v); }
+		public static void SetFloat(string key, float v) { Set(key, v); }
+		public static void SetBool(string key, bool v) { Set(key, v); }
+		public static void SetString(string key, string v) { Set(key, v); }
 	}
 }
