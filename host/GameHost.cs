@@ -25,6 +25,7 @@ public class GameHost
 
 	GameState last_state = (GameState)(-1);
 	int last_sub_state = -1;
+	bool last_paused;
 	int last_urls;
 
 	/// <summary>Sets the engine's settings and builds the scene; the game starts with Start.</summary>
@@ -133,11 +134,12 @@ public class GameHost
 	{
 		RGame g = game;
 		if (g == null) { return; }
-		if (g.game_state != last_state || g.sub_state != last_sub_state)
+		if (g.game_state != last_state || g.sub_state != last_sub_state || g.paused != last_paused)
 		{
 			last_state = g.game_state;
 			last_sub_state = g.sub_state;
-			output("[frame " + frame + "] state " + g.game_state + " sub " + g.sub_state + " wave " + g.wave_num + " score " + g.score + " lives " + g.lives);
+			last_paused = g.paused;
+			output("[frame " + frame + "] state " + g.game_state + " sub " + g.sub_state + (g.paused ? " paused" : "") + " wave " + g.wave_num + " score " + g.score + " lives " + g.lives);
 		}
 		for (; last_urls < Application.opened_urls.Count; last_urls++)
 		{
