@@ -28,6 +28,9 @@ public class TestGame
 		{
 			Directory.Delete(data_path, true);
 		}
+		// A new TestGame is a new start of the program: the saved settings store is read again
+		// from its file, as in a new process.
+		typeof(PreviewLabs.PlayerPrefs).GetField("loaded_path", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		UnityEngine.Random.InitState(1);
 		host = new GameHost(data_path, 1280, 720, more_games_url);
 		host.output = output.Add;

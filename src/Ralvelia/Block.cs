@@ -269,8 +269,11 @@ public class Block : EntityBase
 
 		switch (type)
 		{
-		case BlockType.CONTAINER:
+		case BlockType.BREAKABLE_WEAK:
 			game.SpawnBreakableContents(position);
+			break;
+		case BlockType.CONTAINER:
+			game.SpawnContainerContents(position);
 			break;
 		case BlockType.POISONED_WEAK:
 			game.SpawnPoisonContents(position);

@@ -359,7 +359,7 @@ public partial class RGame {
 			if (difficulty > 0) {
 				int xlb;
 				xlb = lives * 5000;
-				AddScore(xlb);
+				AddScore(xlb, true);
 				ui_front.CreateUIElement(center, 7000, UIElementType.MINOR_POPUP, "EXTRA LIVES BONUS: " + RGlobal.ConvertToScore(xlb), string.Empty, delay);
 				center.y -= 45f;
 			}

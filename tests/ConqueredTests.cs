@@ -1,0 +1,119 @@
+using System;
+using System.Collections.Generic;
+using InControl;
+using Ralvelia;
+using UnityEngine;
+using Xunit;
+
+public class ConqueredTests
+{
+	/// <summary>Starts like TestGame.StartWave, but the ability screen hands over the given wave
+	/// (as the wave select does for its rows).</summary>
+	public static void StartOnWave(TestGame t, int difficulty, int wave)
+	{
+		t.Until(() => t.game.game_state == GameState.GS_MAIN_MENU && t.game.sub_state == 1);
+		t.Frames(30, KeyCode.Space);
+		for (int i = 0; i < difficulty; i++) { t.Pad(InputControlType.DPadDown); }
+		t.Pad(InputControlType.Action1);
+		t.Until(() => t.game.game_state == GameState.GS_WAVE_SELECT && t.game.sub_state == 1);
+		t.Pad(InputControlType.Action1);
+		t.Until(() => t.game.game_state == GameState.GS_ABILITY_SELECT && t.game.sub_state == 1);
+		t.game.wave_num = wave;
+		t.Pad(InputControlType.Action1);
+		t.Until(() => t.game.game_state == GameState.GS_GAMEPLAY || t.game.game_state == GameState.GS_HOW_TO_PLAY);
+		if (t.game.game_state == GameState.GS_HOW_TO_PLAY)
+		{
+			t.Until(() => t.game.sub_state == 1);
+			t.Pad(InputControlType.Action1);
+		}
+		t.Until(() => t.game.game_state == GameState.GS_GAMEPLAY && t.game.sub_state == (int)GameSubState.GAMEPLAY);
+	}
+
+	/// <summary>Every live enemy of the room is destroyed until the wave ends.</summary>
+	static void ClearWave(TestGame t)
+	{
+		t.game.opt_auto_aim = 2;
+		t.Until(() =>
+		{
+			foreach (Enemy e in t.game.enemy_manager.enemy)
+			{
+				if (e.alive) { e.Destroy(); }
+			}
+			return t.game.game_state != GameState.GS_GAMEPLAY || t.game.sub_state != (int)GameSubState.GAMEPLAY;
+		}, 300);
+	}
+
+	static UIElement Shown(UIManager ui, UIElementType type, string text)
+	{
+		return Array.Find(ui.ui_element, e => e.alive && !e.fade_die && e.type == type && e.display_string == text);
+	}
+
+	[Fact]
+	public void ClearingTheLastWaveShowsTheConqueredScreen()
+	{
+		Social.reported_scores.Clear();
+		TestGame t = new TestGame();
+		StartOnWave(t, 1, 54);
+		Assert.Same(t.game.cur_map.rooms[53], t.game.cur_map.cur_room);
+		Assert.False(t.game.insane_unlocked);
+		ClearWave(t);
+		t.Until(() => t.game.game_state == GameState.GS_CONQUERED);
+		Assert.NotNull(Shown(t.game.ui_front, UIElementType.MINOR_POPUP, "ALL WAVES CONQUERED!"));
+		t.Until(() => t.game.sub_state == 1);
+		Assert.NotNull(Shown(t.game.ui_front, UIElementType.GAME_OVER_POPUP, "CONGRATULATIONS!"));
+		Assert.True(t.game.ui_front.TypeExists(UIElementType.CONQUERED_MENU));
+		int score = t.game.score;
+		Assert.True(score > 0);
+		Assert.Equal(score, t.game.high_scores[1].score[0]);
+		Assert.Equal(54, t.game.high_scores[1].wave_end[0]);
+		Assert.Contains(new KeyValuePair<string, long>("GOOGLE_LEADERBOARD_ID_1", score), Social.reported_scores);
+		Assert.DoesNotContain(Social.reported_scores, s => s.Key == "GOOGLE_LEADERBOARD_ID_2");
+		Assert.True(t.game.insane_unlocked);
+
+		t.Pad(InputControlType.Action1);
+		t.Until(() => t.game.game_state == GameState.GS_MAIN_MENU && t.game.sub_state == 1);
+		t = new TestGame(fresh: false);
+		Assert.True(t.game.insane_unlocked);
+		Assert.Equal(score, t.game.high_scores[1].score[0]);
+	}
+
+	[Fact]
+	public void AFullRunSendsItsTimeAndTheLivesBonusGivesNoExtraLife()
+	{
+		Social.reported_scores.Clear();
+		TestGame t = new TestGame();
+		t.StartWave(1);
+		t.Frames(180);
+		t.game.wave_num = 53;
+		ClearWave(t);
+		t.Until(() => t.game.sub_state == (int)GameSubState.GAMEPLAY);
+		Assert.Equal(54, t.game.wave_num);
+		Assert.Same(t.game.cur_map.rooms[53], t.game.cur_map.cur_room);
+
+		t.game.score = 30000;
+		ClearWave(t);
+		t.Until(() => t.game.game_state == GameState.GS_CONQUERED);
+		Assert.NotNull(Shown(t.game.ui_front, UIElementType.MINOR_POPUP, "EXTRA LIVES BONUS: 20,000"));
+		Assert.Equal(4, t.game.lives);
+		Assert.Null(Shown(t.game.ui_front, UIElementType.MINOR_POPUP, "EXTRA LIFE!"));
+		t.Until(() => t.game.game_state == GameState.GS_CONQUERED && t.game.sub_state == 1);
+		Assert.True(t.game.tenths > 0);
+		Assert.Contains(new KeyValuePair<string, long>("GOOGLE_LEADERBOARD_ID_2", t.game.tenths / 10), Social.reported_scores);
+	}
+
+	[Fact]
+	public void PracticeIsConqueredAtWave32WithoutAScore()
+	{
+		Social.reported_scores.Clear();
+		TestGame t = new TestGame();
+		StartOnWave(t, 0, 32);
+		ClearWave(t);
+		t.Until(() => t.game.game_state == GameState.GS_CONQUERED && t.game.sub_state == 1);
+		Assert.NotNull(Shown(t.game.ui_front, UIElementType.MINOR_POPUP, "YOU'RE READY TO PLAY HARDCORE"));
+		Assert.False(t.game.ui_front.TypeExists(UIElementType.GAME_OVER_POPUP));
+		Assert.True(t.game.ui_front.TypeExists(UIElementType.CONQUERED_MENU));
+		Assert.Equal(0, t.game.high_scores[0].score[0]);
+		Assert.Empty(Social.reported_scores);
+		Assert.False(t.game.insane_unlocked);
+	}
+}

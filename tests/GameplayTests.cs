@@ -1,0 +1,202 @@
+using System;
+using Ralvelia;
+using UnityEngine;
+using Xunit;
+
+public class GameplayTests
+{
+	static int RoomEnemies(Room r)
+	{
+		int n = 0;
+		for (int i = 0; i < Room.MAX_ENTITIES; i++)
+		{
+			if (r.entity[i].type == EntityType.ENEMY && r.entity[i].rot == 0) { n++; }
+		}
+		return n;
+	}
+
+	static Enemy FirstEnemy(RGame g)
+	{
+		return Array.Find(g.enemy_manager.enemy, e => e.alive);
+	}
+
+	static bool PopupSays(RGame g, string text)
+	{
+		return Array.Exists(g.ui_front.ui_element, e => e.alive && e.display_string == text);
+	}
+
+	[Fact]
+	public void TheShipsShotsClearAWaveAndTheNextRoomComesIn()
+	{
+		TestGame t = new TestGame();
+		t.StartWave(1);
+		RGame g = t.game;
+		int enemies = RoomEnemies(g.cur_map.rooms[0]);
+		Assert.Equal(enemies, g.enemy_manager.num_enemies);
+		// The ship auto-aims and fires on its own; its shots kill the room's enemies.
+		t.Until(() => g.enemy_manager.num_enemies < enemies, 600);
+		Assert.Equal(100 * (enemies - g.enemy_manager.num_enemies), g.score);
+		t.Until(() => g.sub_state == (int)GameSubState.ROOM_END, 1200);
+		Assert.Equal(0, g.enemy_manager.num_enemies);
+		Assert.True(g.ui_front.TypeExists(UIElementType.WAVE_COMPLETE));
+		t.Until(() => g.wave_num == 2, 300);
+		Assert.Same(g.cur_map.rooms[1], g.cur_map.cur_room);
+		Assert.Equal(RoomEnemies(g.cur_map.rooms[1]), g.enemy_manager.num_enemies);
+		t.Until(() => g.sub_state == (int)GameSubState.GAMEPLAY, 300);
+	}
+
+	[Fact]
+	public void AShotBreaksABlockAndFreesItsTile()
+	{
+		TestGame t = new TestGame();
+		t.StartWave(1);
+		RGame g = t.game;
+		Room room = g.cur_map.cur_room;
+		Vector2 block_pos = new Vector2(-60f, -40f);
+		int tile = Room.PositionToTile(block_pos);
+		int b = room.tiles[tile].block_num;
+		Assert.True(b > -1 && g.block_manager.block[b].alive);
+		Assert.Equal(TileCollide.WALL, room.tiles[tile].collide);
+		int blocks = g.block_manager.num_blocks;
+		// Stand below the block and fire up at it.
+		g.player.position = block_pos + new Vector2(0f, 40f);
+		t.Hold(KeyCode.UpArrow);
+		t.Until(() => !g.block_manager.block[b].alive, 60);
+		t.Release(KeyCode.UpArrow);
+		Assert.Equal(TileCollide.FLOOR, room.tiles[tile].collide);
+		Assert.Equal(-1, room.tiles[tile].block_num);
+		Assert.Equal(blocks - 1, g.block_manager.num_blocks);
+		// The ship now walks through where the block stood.
+		t.Hold(KeyCode.W);
+		t.Until(() => g.player.position.y < block_pos.y - 5f, 60);
+	}
+
+	[Fact]
+	public void ABrokenBlockDropsAPodOrAnEnergyOrbToCollect()
+	{
+		TestGame t = new TestGame();
+		t.StartWave(1);
+		RGame g = t.game;
+		g.opt_auto_aim = 2;	// fire only when aimed
+		Vector2 block_pos = new Vector2(-60f, -40f);
+		int tile = Room.PositionToTile(block_pos);
+		int items = g.item_manager.num_items;
+		g.player.position = block_pos + new Vector2(0f, 40f);
+		t.Hold(KeyCode.UpArrow);
+		t.Until(() => g.cur_map.cur_room.tiles[tile].block_num == -1, 60);
+		t.Release(KeyCode.UpArrow);
+		Item drop = Array.Find(g.item_manager.item, i => i.alive && i.position == block_pos);
+		Assert.True(drop != null, "no item where the block stood; items " + items + " -> " + g.item_manager.num_items);
+		Assert.True(drop.type == ItemType.POD || drop.type == ItemType.ENERGY_MAJOR, "dropped " + drop.type);
+		int score = g.score;
+		g.player.energy = 50;
+		t.Hold(KeyCode.W);
+		t.Until(() => !drop.alive, 60);
+		Assert.True(g.score > score);
+		Assert.True(g.player.energy > 50);
+	}
+
+	[Fact]
+	public void TheCameraFollowsTheShip()
+	{
+		TestGame t = new TestGame();
+		t.StartWave(1);
+		RGame g = t.game;
+		g.opt_auto_aim = 2;	// no shots, so no kills shake the view
+		UnityCamera cam = t.host.manager.camera_script;
+		Assert.Equal(g.player.position.x, cam.cam_position.x, 2);
+		t.Hold(KeyCode.D);
+		t.Frames(25);
+		t.Release(KeyCode.D);
+		t.Frames(40);
+		Vector2 p = g.player.position;
+		Assert.True(p.x > 30f, "ship at " + p);
+		Assert.Equal(p.x, cam.cam_position.x, 1);
+		Assert.Equal(-p.y - 32f, cam.cam_position.y, 1);
+		Assert.Equal(cam.cam_position, cam.the_camera.transform.position);
+		Assert.Equal(p.x, g.audio.camera_pos.x, 1);
+		Assert.Equal(cam.cam_position, t.host.layers[0].mesh.bounds.center);
+		// Near the room's edge the view stops at the border instead of following further.
+		t.Hold(KeyCode.D);
+		t.Until(() => g.player.position.x > 150f, 120);
+		t.Frames(40);
+		Assert.Equal(250f - 140f, cam.cam_position.x, 1);
+	}
+
+	[Fact]
+	public void AnEnemyDiesIntoParticlesThatAreDrawnAndFade()
+	{
+		TestGame t = new TestGame();
+		t.StartWave(1);
+		RGame g = t.game;
+		g.opt_auto_aim = 2;	// fire only when aimed, so the kill below is the only effect
+		UnityRenderLayer add = t.host.layers[1];
+		t.Until(() => add.quadIndex == 0, 300);
+		Enemy e = FirstEnemy(g);
+		e.position = g.player.position + new Vector2(0f, -40f);
+		int enemies = g.enemy_manager.num_enemies;
+		t.Hold(KeyCode.UpArrow);
+		t.Until(() => !e.alive, 30);
+		t.Release(KeyCode.UpArrow);
+		Assert.Equal(enemies - 1, g.enemy_manager.num_enemies);
+		Assert.True(add.quadIndex > 20, "additive quads " + add.quadIndex);
+		Assert.Equal(g.pm_add.num_particles, add.quadIndex);
+		t.Frames(5);
+		Assert.True(add.quadIndex > 0);
+		t.Until(() => add.quadIndex == 0, 120);
+		Assert.Equal(0, g.pm_add.num_particles);
+	}
+
+	[Fact]
+	public void APickupGivesEnergyAndScoreAndPassing50000GivesAnExtraLife()
+	{
+		TestGame t = new TestGame();
+		t.StartWave(1);
+		RGame g = t.game;
+		g.opt_auto_aim = 2;	// no shots, so only the pickup scores
+		Item energy = Array.Find(g.item_manager.item, i => i.alive && i.type == ItemType.ENERGY_MAJOR);
+		g.player.energy = 50;
+		g.score = 49800;
+		int lives = g.lives;
+		// Walk up onto it.
+		t.Hold(KeyCode.W);
+		t.Until(() => !energy.alive, 120);
+		t.Release(KeyCode.W);
+		Assert.Equal(0, g.item_manager.num_items);
+		Assert.Equal(80, g.player.energy);
+		Assert.Equal(50050, g.score);
+		Assert.Equal(lives + 1, g.lives);
+		Assert.True(PopupSays(g, "EXTRA LIFE!"));
+	}
+
+	[Fact]
+	public void TheBombDestroysNearbyEnemiesStunsTheRestAndNeedsFullEnergy()
+	{
+		TestGame t = new TestGame();
+		t.StartWave(1);
+		RGame g = t.game;
+		g.opt_auto_aim = 2;	// no shots: only the bomb hurts enemies
+		Assert.Equal(Ability.BOMB, g.player.cur_ability);
+		Enemy near = FirstEnemy(g);
+		near.position = g.player.position + new Vector2(60f, 0f);
+		int enemies = g.enemy_manager.num_enemies;
+		// Short of a full charge the bomb does not go off.
+		g.player.energy = 99;
+		t.Frames(1, KeyCode.Space);
+		Assert.True(near.alive);
+		Assert.Equal(99, g.player.energy);
+		t.Frames(2);
+		g.player.energy = 100;
+		t.Frames(1, KeyCode.Space);
+		Assert.False(near.alive);
+		Assert.Equal(enemies - 1, g.enemy_manager.num_enemies);
+		Assert.Equal(near.points, g.score);
+		Assert.Equal(0, g.player.energy);
+		Assert.True(g.ui_front.TypeExists(UIElementType.ABILITY_POPUP));
+		// Those out of the blast's reach are only stunned.
+		foreach (Enemy e in g.enemy_manager.enemy)
+		{
+			if (e.alive) { Assert.True(e.stun_timer > 0f); }
+		}
+	}
+}
