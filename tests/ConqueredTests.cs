@@ -7,28 +7,6 @@ using Xunit;
 
 public class ConqueredTests
 {
-	/// <summary>Starts like TestGame.StartWave, but the ability screen hands over the given wave
-	/// (as the wave select does for its rows).</summary>
-	public static void StartOnWave(TestGame t, int difficulty, int wave)
-	{
-		t.Until(() => t.game.game_state == GameState.GS_MAIN_MENU && t.game.sub_state == 1);
-		t.Frames(30, KeyCode.Space);
-		for (int i = 0; i < difficulty; i++) { t.Pad(InputControlType.DPadDown); }
-		t.Pad(InputControlType.Action1);
-		t.Until(() => t.game.game_state == GameState.GS_WAVE_SELECT && t.game.sub_state == 1);
-		t.Pad(InputControlType.Action1);
-		t.Until(() => t.game.game_state == GameState.GS_ABILITY_SELECT && t.game.sub_state == 1);
-		t.game.wave_num = wave;
-		t.Pad(InputControlType.Action1);
-		t.Until(() => t.game.game_state == GameState.GS_GAMEPLAY || t.game.game_state == GameState.GS_HOW_TO_PLAY);
-		if (t.game.game_state == GameState.GS_HOW_TO_PLAY)
-		{
-			t.Until(() => t.game.sub_state == 1);
-			t.Pad(InputControlType.Action1);
-		}
-		t.Until(() => t.game.game_state == GameState.GS_GAMEPLAY && t.game.sub_state == (int)GameSubState.GAMEPLAY);
-	}
-
 	/// <summary>Every live enemy of the room is destroyed until the wave ends.</summary>
 	static void ClearWave(TestGame t)
 	{
@@ -53,7 +31,7 @@ public class ConqueredTests
 	{
 		Social.reported_scores.Clear();
 		TestGame t = new TestGame();
-		StartOnWave(t, 1, 54);
+		t.StartWave(1, 54);
 		Assert.Same(t.game.cur_map.rooms[53], t.game.cur_map.cur_room);
 		Assert.False(t.game.insane_unlocked);
 		ClearWave(t);
@@ -106,7 +84,7 @@ public class ConqueredTests
 	{
 		Social.reported_scores.Clear();
 		TestGame t = new TestGame();
-		StartOnWave(t, 0, 32);
+		t.StartWave(0, 32);
 		ClearWave(t);
 		t.Until(() => t.game.game_state == GameState.GS_CONQUERED && t.game.sub_state == 1);
 		Assert.NotNull(Shown(t.game.ui_front, UIElementType.MINOR_POPUP, "YOU'RE READY TO PLAY HARDCORE"));

@@ -116,7 +116,7 @@ public class GameOverTests
 			TestGame t = new TestGame();
 			t.Until(() => t.game.game_state == GameState.GS_MAIN_MENU && t.game.sub_state == 1);
 			t.game.insane_unlocked = true;
-			ConqueredTests.StartOnWave(t, difficulty, 5);
+			t.StartWave(difficulty, 5);
 			t.game.score = 1000 * difficulty;
 			t.game.lives = 0;
 			Die(t);

@@ -77,10 +77,10 @@ public class TestGame
 		Frames(3);
 	}
 
-	/// <summary>Starts the game from the main menu with the gamepad: difficulty row, first wave,
-	/// then the first ability (the others unlock with achievements); the first start shows how to
-	/// play, which the button passes.</summary>
-	public void StartWave(int difficulty = 1)
+	/// <summary>Starts the game from the main menu with the gamepad: difficulty row, first wave
+	/// (another wave is set on the ability screen), then the first ability (the others unlock with
+	/// achievements); the first start shows how to play, which the button passes.</summary>
+	public void StartWave(int difficulty = 1, int wave = 1)
 	{
 		Until(() => game.game_state == GameState.GS_MAIN_MENU && game.sub_state == 1);
 		Frames(30, KeyCode.Space);
@@ -89,6 +89,7 @@ public class TestGame
 		Until(() => game.game_state == GameState.GS_WAVE_SELECT && game.sub_state == 1);
 		Pad(InputControlType.Action1);
 		Until(() => game.game_state == GameState.GS_ABILITY_SELECT && game.sub_state == 1);
+		game.wave_num = wave;
 		Pad(InputControlType.Action1);
 		Until(() => game.game_state == GameState.GS_GAMEPLAY || game.game_state == GameState.GS_HOW_TO_PLAY);
 		if (game.game_state == GameState.GS_HOW_TO_PLAY)
