@@ -756,7 +756,7 @@ namespace Ralvelia
 			// All UVs point at the sprite's middle texel, so each quad shows a single texture
 			// color, tinted by c and shaped only by its vertex alphas.
 			Vector2 middle_texcoord=(cur_atlas.right_bottom[tex_index]+cur_atlas.left_top[tex_index])*0.5f;
-			if (quadIndex<numTotalQuads)
+			if (quadIndex<=numTotalQuads-4)
 			{
 				int index=quadIndex*4;
 				// Each selected quadrant is a square of side scale with one corner at position.
