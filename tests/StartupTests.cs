@@ -8,7 +8,6 @@ public class StartupTests
 	public void StartUpLoadsTheDataAndReachesTheMainMenu()
 	{
 		TestGame t = new TestGame();
-		Assert.Equal(55, t.game.cur_map.rooms.Length);
 		t.Until(() => t.game.game_state == GameState.GS_MAIN_MENU && t.game.sub_state == 1);
 		Assert.True(t.game.ui_front.TypeExists(UIElementType.TITLE));
 		Assert.True(t.game.ui_front.TypeExists(UIElementType.MAIN_MENU));

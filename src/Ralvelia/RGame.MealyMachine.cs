@@ -875,9 +875,8 @@ namespace Ralvelia
 				case 1:
 					ControllerMenu();
 				
-					// PushedSelect(-1) leaves no back-button shortcut on the main menu, unlike the
-					// other screens that pass 10.
-					if (input.PushedSelect(-1) && menu_selection > -1)
+					// Back (Escape / Action2) selects 10, which opens the quit prompt.
+					if (input.PushedSelect(10) && menu_selection > -1)
 					{
 						switch (menu_selection)
 						{

@@ -1215,6 +1215,16 @@ namespace Ralvelia {
 			pos.x += AppearRev () * DOWNSCREEN;
 			DrawMenuBackdrop (pos, 550, 450);
 			
+			// Back on the main menu (sub_state 10) asks before quitting: QUIT is 0, CANCEL is 1.
+			if (game.game_state == GameState.GS_MAIN_MENU && game.sub_state == 10) {
+				DrawTitleSmall (pos - Vector2.up * 125, "QUIT GAME");
+				pos.y -= 25;
+				SelectAndDrawItem ("QUIT", pos, 0, false);
+				pos.y += MENU_OFFSET_SM;
+				SelectAndDrawItem ("CANCEL", pos, 1, false);
+				return;
+			}
+			
 			pos.y -= 200;
 			
 			
