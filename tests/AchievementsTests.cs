@@ -6,13 +6,6 @@ using Xunit;
 
 public class AchievementsTests
 {
-	/// <summary>Moves the gamepad selection to an entry of the current menu with the d-pad.</summary>
-	static void PadTo(TestGame t, int selection, InputControlType dir)
-	{
-		for (int i = 0; i < 8 && t.game.menu_selection != selection; i++) { t.Pad(dir); }
-		Assert.Equal(selection, t.game.menu_selection);
-	}
-
 	[Fact]
 	public void PlayCountsProgressAndACompletedOneIsReportedAndShown()
 	{
@@ -40,7 +33,7 @@ public class AchievementsTests
 		t.Until(() => t.game.game_state == GameState.GS_MAIN_MENU && t.game.sub_state == 1);
 		t.game.achievements.achieve_complete[(int)AchieveType.BEAT_HARDCORE] = true;
 		t.Frames(30, KeyCode.Space);
-		PadTo(t, 3, InputControlType.DPadDown);
+		t.MoveTo(3, InputControlType.DPadDown);
 		t.Pad(InputControlType.Action1);
 		t.Until(() => t.game.game_state == GameState.GS_ACHIEVEMENTS && t.game.sub_state == 1);
 		Assert.True(t.game.ui_front.TypeExists(UIElementType.ACHIEVEMENTS_MENU));
@@ -61,21 +54,21 @@ public class AchievementsTests
 
 		// The achievements screen's service button (right of BACK).
 		t.Frames(30, KeyCode.Space);
-		PadTo(t, 3, InputControlType.DPadDown);
+		t.MoveTo(3, InputControlType.DPadDown);
 		t.Pad(InputControlType.Action1);
 		t.Until(() => t.game.game_state == GameState.GS_ACHIEVEMENTS && t.game.sub_state == 1);
-		PadTo(t, 11, InputControlType.DPadRight);
+		t.MoveTo(11, InputControlType.DPadRight);
 		t.Pad(InputControlType.Action1);
 		Assert.Equal(achievements_ui + 1, Social.achievements_ui_shown);
 
 		// The wave select's service button, on HARDCORE.
 		t.Frames(3, KeyCode.Escape);
 		t.Until(() => t.game.game_state == GameState.GS_MAIN_MENU && t.game.sub_state == 1);
-		PadTo(t, 1, InputControlType.DPadDown);
+		t.MoveTo(1, InputControlType.DPadDown);
 		t.Pad(InputControlType.Action1);
 		t.Until(() => t.game.game_state == GameState.GS_WAVE_SELECT && t.game.sub_state == 1);
-		PadTo(t, 10, InputControlType.DPadDown);
-		PadTo(t, 11, InputControlType.DPadRight);
+		t.MoveTo(10, InputControlType.DPadDown);
+		t.MoveTo(11, InputControlType.DPadRight);
 		t.Pad(InputControlType.Action1);
 		Assert.Equal(leaderboard_ui + 1, Social.leaderboard_ui_shown);
 	}

@@ -21,11 +21,6 @@ public class ConqueredTests
 		}, 300);
 	}
 
-	static UIElement Shown(UIManager ui, UIElementType type, string text)
-	{
-		return Array.Find(ui.ui_element, e => e.alive && !e.fade_die && e.type == type && e.display_string == text);
-	}
-
 	[Fact]
 	public void ClearingTheLastWaveShowsTheConqueredScreen()
 	{
@@ -36,9 +31,9 @@ public class ConqueredTests
 		Assert.False(t.game.insane_unlocked);
 		ClearWave(t);
 		t.Until(() => t.game.game_state == GameState.GS_CONQUERED);
-		Assert.NotNull(Shown(t.game.ui_front, UIElementType.MINOR_POPUP, "ALL WAVES CONQUERED!"));
+		Assert.NotNull(TestGame.Shown(t.game.ui_front, UIElementType.MINOR_POPUP, "ALL WAVES CONQUERED!"));
 		t.Until(() => t.game.sub_state == 1);
-		Assert.NotNull(Shown(t.game.ui_front, UIElementType.GAME_OVER_POPUP, "CONGRATULATIONS!"));
+		Assert.NotNull(TestGame.Shown(t.game.ui_front, UIElementType.GAME_OVER_POPUP, "CONGRATULATIONS!"));
 		Assert.True(t.game.ui_front.TypeExists(UIElementType.CONQUERED_MENU));
 		int score = t.game.score;
 		Assert.True(score > 0);
@@ -71,9 +66,9 @@ public class ConqueredTests
 		t.game.score = 30000;
 		ClearWave(t);
 		t.Until(() => t.game.game_state == GameState.GS_CONQUERED);
-		Assert.NotNull(Shown(t.game.ui_front, UIElementType.MINOR_POPUP, "EXTRA LIVES BONUS: 20,000"));
+		Assert.NotNull(TestGame.Shown(t.game.ui_front, UIElementType.MINOR_POPUP, "EXTRA LIVES BONUS: 20,000"));
 		Assert.Equal(4, t.game.lives);
-		Assert.Null(Shown(t.game.ui_front, UIElementType.MINOR_POPUP, "EXTRA LIFE!"));
+		Assert.Null(TestGame.Shown(t.game.ui_front, UIElementType.MINOR_POPUP, "EXTRA LIFE!"));
 		t.Until(() => t.game.game_state == GameState.GS_CONQUERED && t.game.sub_state == 1);
 		Assert.True(t.game.tenths > 0);
 		Assert.Contains(new KeyValuePair<string, long>("GOOGLE_LEADERBOARD_ID_2", t.game.tenths / 10), Social.reported_scores);
@@ -87,7 +82,7 @@ public class ConqueredTests
 		t.StartWave(0, 32);
 		ClearWave(t);
 		t.Until(() => t.game.game_state == GameState.GS_CONQUERED && t.game.sub_state == 1);
-		Assert.NotNull(Shown(t.game.ui_front, UIElementType.MINOR_POPUP, "YOU'RE READY TO PLAY HARDCORE"));
+		Assert.NotNull(TestGame.Shown(t.game.ui_front, UIElementType.MINOR_POPUP, "YOU'RE READY TO PLAY HARDCORE"));
 		Assert.False(t.game.ui_front.TypeExists(UIElementType.GAME_OVER_POPUP));
 		Assert.True(t.game.ui_front.TypeExists(UIElementType.CONQUERED_MENU));
 		Assert.Equal(0, t.game.high_scores[0].score[0]);

@@ -21,11 +21,6 @@ public class GameOverTests
 		}, 300);
 	}
 
-	static UIElement Shown(UIManager ui, UIElementType type)
-	{
-		return Array.Find(ui.ui_element, e => e.alive && !e.fade_die && e.type == type);
-	}
-
 	[Fact]
 	public void LosingTheLastLifeEndsTheGameAndKeepsTheScore()
 	{
@@ -43,8 +38,8 @@ public class GameOverTests
 		t.Until(() => t.game.game_state == GameState.GS_GAMEOVER_WAIT);
 		Assert.False(t.game.paused);
 		Assert.Equal(-1, t.game.lives);
-		Assert.Equal("GAME OVER!", Shown(t.game.ui_pause, UIElementType.GAME_OVER_POPUP).display_string);
-		Assert.Equal("NEW HIGH SCORE!", Shown(t.game.ui_pause, UIElementType.GAME_OVER_POPUP).display_string4);
+		Assert.Equal("GAME OVER!", TestGame.Shown(t.game.ui_pause, UIElementType.GAME_OVER_POPUP).display_string);
+		Assert.Equal("NEW HIGH SCORE!", TestGame.Shown(t.game.ui_pause, UIElementType.GAME_OVER_POPUP).display_string4);
 		Assert.True(t.game.ui_pause.TypeExists(UIElementType.GAME_OVER_MENU));
 		Assert.Equal(new[] { 7777, 0 }, t.game.high_scores[1].score[0..2]);
 		Assert.Equal(0, t.game.high_scores[2].score[0]);
@@ -91,7 +86,7 @@ public class GameOverTests
 		t.game.lives = 0;
 		Die(t);
 		t.Until(() => t.game.game_state == GameState.GS_GAMEOVER_WAIT);
-		Assert.Equal("", Shown(t.game.ui_pause, UIElementType.GAME_OVER_POPUP).display_string4);
+		Assert.Equal("", TestGame.Shown(t.game.ui_pause, UIElementType.GAME_OVER_POPUP).display_string4);
 		Assert.Equal(new[] { 100000, 90000, 80000, 70000, 60000, 50000, 40000, 30000, 20000, 10000 }, t.game.high_scores[1].score);
 
 		// RESTART AT the same wave

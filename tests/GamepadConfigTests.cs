@@ -13,7 +13,7 @@ public class GamepadConfigTests
 	static void OpenGamepadScreen(TestGame t)
 	{
 		OptionsTests.OpenOptions(t);
-		OptionsTests.MoveTo(t, 4, InputControlType.DPadDown);
+		t.MoveTo(4, InputControlType.DPadDown);
 		t.Pad(InputControlType.Action1);
 		t.Until(() => t.game.game_state == GameState.GS_GAMEPAD && t.game.pause_state == 1);
 	}
@@ -60,16 +60,16 @@ public class GamepadConfigTests
 	{
 		TestGame t = new TestGame();
 		OpenGamepadScreen(t);
-		OptionsTests.MoveTo(t, 4, InputControlType.DPadDown);      // USE ABILITY
+		t.MoveTo(4, InputControlType.DPadDown);      // USE ABILITY
 		t.Pad(InputControlType.Action1);
 		Assert.Equal(2, t.game.controls.select_state);              // PUSH A BUTTON TO USE
 		t.Pad(InputControlType.Action3);
-		OptionsTests.MoveTo(t, 0, InputControlType.DPadUp);        // MOVE LEFT/RIGHT
+		t.MoveTo(0, InputControlType.DPadUp);        // MOVE LEFT/RIGHT
 		t.Pad(InputControlType.Action1);
 		Assert.Equal(1, t.game.controls.select_state);              // MOVE AN AXIS TO USE
 		Move(t, InputControlType.Analog0, 1f);
-		OptionsTests.MoveTo(t, 8, InputControlType.DPadDown);      // RESET, then DONE beside it
-		OptionsTests.MoveTo(t, 9, InputControlType.DPadRight);
+		t.MoveTo(8, InputControlType.DPadDown);      // RESET, then DONE beside it
+		t.MoveTo(9, InputControlType.DPadRight);
 		t.Pad(InputControlType.Action1);
 		t.Until(() => t.game.game_state == GameState.GS_OPTIONS);
 		string[] saved = File.ReadAllLines(controls_file);
@@ -99,15 +99,15 @@ public class GamepadConfigTests
 		Assert.Equal(0, t.game.controls.select_state);
 		Assert.Equal(InputControlType.LeftStickX, t.game.controls.input_type[0]);
 
-		OptionsTests.MoveTo(t, 100, InputControlType.DPadDown);    // INVERT AXIS: On
+		t.MoveTo(100, InputControlType.DPadDown);    // INVERT AXIS: On
 		t.Pad(InputControlType.Action1);
 		Assert.True(t.game.controls.input_invert[0]);
 
-		OptionsTests.MoveTo(t, 4, InputControlType.DPadDown);      // USE ABILITY -> Action4
+		t.MoveTo(4, InputControlType.DPadDown);      // USE ABILITY -> Action4
 		t.Pad(InputControlType.Action1);
 		t.Pad(InputControlType.Action4);
 		Assert.Equal(InputControlType.Action4, t.game.controls.input_type[4]);
-		OptionsTests.MoveTo(t, 8, InputControlType.DPadDown);      // RESET
+		t.MoveTo(8, InputControlType.DPadDown);      // RESET
 		t.Pad(InputControlType.Action1);
 		Assert.Equal(InputControlType.RightBumper, t.game.controls.input_type[4]);
 		Assert.False(t.game.controls.input_invert[0]);

@@ -20,11 +20,6 @@ public class GameplayTests
 		return Array.Find(g.enemy_manager.enemy, e => e.alive);
 	}
 
-	static bool PopupSays(RGame g, string text)
-	{
-		return Array.Exists(g.ui_front.ui_element, e => e.alive && e.display_string == text);
-	}
-
 	[Fact]
 	public void TheShipsShotsClearAWaveAndTheNextRoomComesIn()
 	{
@@ -166,7 +161,7 @@ public class GameplayTests
 		Assert.Equal(80, g.player.energy);
 		Assert.Equal(50050, g.score);
 		Assert.Equal(lives + 1, g.lives);
-		Assert.True(PopupSays(g, "EXTRA LIFE!"));
+		Assert.NotNull(TestGame.Shown(g.ui_front, UIElementType.MINOR_POPUP, "EXTRA LIFE!"));
 	}
 
 	[Fact]

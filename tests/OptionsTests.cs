@@ -5,22 +5,12 @@ using Xunit;
 
 public class OptionsTests
 {
-	/// <summary>Presses a direction until the highlight reaches the item, as a player would.</summary>
-	internal static void MoveTo(TestGame t, int item, InputControlType direction)
-	{
-		for (int i = 0; i < 12 && t.game.menu_selection != item; i++)
-		{
-			t.Pad(direction);
-		}
-		Assert.Equal(item, t.game.menu_selection);
-	}
-
 	/// <summary>The main menu's OPTIONS entry with the gamepad, until the options panel is up.</summary>
 	internal static void OpenOptions(TestGame t)
 	{
 		t.Until(() => t.game.game_state == GameState.GS_MAIN_MENU && t.game.sub_state == 1);
 		t.Frames(30, KeyCode.Space);
-		MoveTo(t, 4, InputControlType.DPadDown);
+		t.MoveTo(4, InputControlType.DPadDown);
 		t.Pad(InputControlType.Action1);
 		t.Until(() => t.game.game_state == GameState.GS_OPTIONS && t.game.ui_pause.TypeExists(UIElementType.OPTIONS_MENU));
 	}
@@ -31,24 +21,24 @@ public class OptionsTests
 		TestGame t = new TestGame();
 		OpenOptions(t);
 		t.Pad(InputControlType.Action1);                  // SOUND FX: HIGH -> MAX
-		MoveTo(t, 1, InputControlType.DPadDown);
+		t.MoveTo(1, InputControlType.DPadDown);
 		t.Pad(InputControlType.Action1);                  // MUSIC: HIGH -> MAX -> OFF
 		t.Pad(InputControlType.Action1);
 		Assert.False(t.game.game_manager.audio_layer_script.music_enabled);
 
-		MoveTo(t, 2, InputControlType.DPadDown);          // GRAPHICS page
+		t.MoveTo(2, InputControlType.DPadDown);          // GRAPHICS page
 		t.Pad(InputControlType.Action1);
 		t.Pad(InputControlType.Action1);                  // GAME TEXTURES: HIGH -> LOW
 		Assert.Same(t.host.manager.texture_low, t.host.layers[0].material.mainTexture);
-		MoveTo(t, 2, InputControlType.DPadDown);
+		t.MoveTo(2, InputControlType.DPadDown);
 		t.Pad(InputControlType.Action1);                  // PARTICLES: MAX -> MEDIUM
 		t.Pad(InputControlType.Action2);
 
-		MoveTo(t, 3, InputControlType.DPadDown);          // CONTROLS page
+		t.MoveTo(3, InputControlType.DPadDown);          // CONTROLS page
 		t.Pad(InputControlType.Action1);
-		MoveTo(t, 6, InputControlType.DPadRight);
+		t.MoveTo(6, InputControlType.DPadRight);
 		t.Pad(InputControlType.Action1);                  // SHIP ACCELERATION: NORMAL -> QUICK
-		MoveTo(t, 3, InputControlType.DPadDown);
+		t.MoveTo(3, InputControlType.DPadDown);
 		t.Pad(InputControlType.Action1);                  // AUTO-FIRE: ON -> MOVEMENT
 		Assert.Equal("QUICK", t.game.GetShipAcceleration());
 		Assert.Equal("MOVEMENT", t.game.GetAutoFire());
@@ -92,9 +82,9 @@ public class OptionsTests
 		TestGame t = new TestGame();
 		t.game.showed_tutorial = true;                    // a player who has played before
 		OpenOptions(t);
-		MoveTo(t, 2, InputControlType.DPadDown);          // GRAPHICS page
+		t.MoveTo(2, InputControlType.DPadDown);          // GRAPHICS page
 		t.Pad(InputControlType.Action1);
-		MoveTo(t, 2, InputControlType.DPadDown);
+		t.MoveTo(2, InputControlType.DPadDown);
 		t.Pad(InputControlType.Action1);                  // PARTICLES: MAX -> MEDIUM
 		t.Pad(InputControlType.Action2);
 		t.Pad(InputControlType.Action2);

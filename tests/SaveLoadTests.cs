@@ -25,7 +25,7 @@ public class SaveLoadTests
 	{
 		t.Until(() => t.game.game_state == GameState.GS_MAIN_MENU && t.game.sub_state == 1);
 		t.Frames(30, KeyCode.Space);
-		OptionsTests.MoveTo(t, 1, InputControlType.DPadDown);
+		t.MoveTo(1, InputControlType.DPadDown);
 		t.Pad(InputControlType.Action1);
 		t.Until(() => t.game.game_state == GameState.GS_WAVE_SELECT && t.game.sub_state == 1);
 	}
@@ -37,7 +37,7 @@ public class SaveLoadTests
 		PlayToGameOver(t, 600000);
 		Stats before = t.game.high_scores[1];
 		Assert.True(t.game.achievements.achieve_complete[1]);        // HIGH SCORE 500,000 - HARDCORE
-		OptionsTests.MoveTo(t, 1, InputControlType.DPadDown);        // RETURN TO MENU saves
+		t.MoveTo(1, InputControlType.DPadDown);        // RETURN TO MENU saves
 		t.Pad(InputControlType.Action1);
 		t.Until(() => t.game.game_state == GameState.GS_MAIN_MENU);
 

@@ -77,10 +77,25 @@ public class TestGame
 		Frames(3);
 	}
 
-	/// <summary>Starts the game from the main menu with the gamepad: difficulty row, first wave
-	/// (another wave is set on the ability screen), then the first ability (the others unlock with
-	/// achievements); the first start shows how to play, which the button passes.</summary>
-	public void StartWave(int difficulty = 1, int wave = 1)
+	/// <summary>Presses a direction until the highlight reaches the item, as a player would.</summary>
+	public void MoveTo(int item, InputControlType direction)
+	{
+		for (int i = 0; i < 12 && game.menu_selection != item; i++)
+		{
+			Pad(direction);
+		}
+		Assert.Equal(item, game.menu_selection);
+	}
+
+	/// <summary>The live element of that type on a UI layer (with that text, where given), or null.</summary>
+	public static UIElement Shown(UIManager ui, UIElementType type, string text = null)
+	{
+		return Array.Find(ui.ui_element, e => e.alive && !e.fade_die && e.type == type && (text == null || e.display_string == text));
+	}
+
+	/// <summary>From the main menu with the gamepad: the difficulty row, then the first wave, up to
+	/// the ability screen once it has slid in.</summary>
+	public void OpenAbilitySelect(int difficulty = 1)
 	{
 		Until(() => game.game_state == GameState.GS_MAIN_MENU && game.sub_state == 1);
 		Frames(30, KeyCode.Space);
@@ -89,6 +104,15 @@ public class TestGame
 		Until(() => game.game_state == GameState.GS_WAVE_SELECT && game.sub_state == 1);
 		Pad(InputControlType.Action1);
 		Until(() => game.game_state == GameState.GS_ABILITY_SELECT && game.sub_state == 1);
+		Frames(30);
+	}
+
+	/// <summary>Starts a wave (another than the first is set on the ability screen) with the first
+	/// ability (the others unlock with achievements); the first start shows how to play, which
+	/// the button passes.</summary>
+	public void StartWave(int difficulty = 1, int wave = 1)
+	{
+		OpenAbilitySelect(difficulty);
 		game.wave_num = wave;
 		Pad(InputControlType.Action1);
 		Until(() => game.game_state == GameState.GS_GAMEPLAY || game.game_state == GameState.GS_HOW_TO_PLAY);
