@@ -64,6 +64,11 @@ public class GamepadConfigTests
 		t.Pad(InputControlType.Action1);
 		Assert.Equal(2, t.game.controls.select_state);              // PUSH A BUTTON TO USE
 		t.Pad(InputControlType.Action3);
+		t.MoveTo(5, InputControlType.DPadRight);     // USE ABILITY (ALT) takes a key
+		t.Pad(InputControlType.Action1);
+		t.Frames(3, KeyCode.E);
+		Assert.Equal(0, t.game.controls.select_state);
+		t.MoveTo(4, InputControlType.DPadLeft);
 		t.MoveTo(0, InputControlType.DPadUp);        // MOVE LEFT/RIGHT
 		t.Pad(InputControlType.Action1);
 		Assert.Equal(1, t.game.controls.select_state);              // MOVE AN AXIS TO USE
@@ -76,13 +81,18 @@ public class GamepadConfigTests
 		Assert.Equal("RGCD", saved[0]);
 		Assert.Equal(((int)InputControlType.Analog0).ToString(), saved[1]);
 		Assert.Equal(((int)InputControlType.Action3).ToString(), saved[1 + 4 * 4]);
+		Assert.Equal(((int)KeyCode.E).ToString(), saved[1 + 5 * 4 + 2]);
 
 		t = new TestGame(fresh: false);
 		t.StartWave(1);
 		t.game.player.energy = 100;
 		t.Pad(InputControlType.RightBumper);                        // the old button does nothing
 		Assert.Equal(100, t.game.player.energy);
-		t.Pad(InputControlType.Action3);                            // the new one drops the bomb
+		t.Frames(3, KeyCode.E);                                     // the new key drops the bomb
+		Assert.True(t.game.player.energy < 100);
+		t.Frames(120);
+		t.game.player.energy = 100;
+		t.Pad(InputControlType.Action3);                            // so does the new button
 		Assert.True(t.game.player.energy < 100);
 		float x = t.game.player.position.x;
 		Move(t, InputControlType.Analog0, 1f, 20);                  // the new axis moves the ship
@@ -123,6 +133,10 @@ public class GamepadConfigTests
 		t.StartWave(1);
 		t.game.player.energy = 100;
 		t.Frames(3, KeyCode.E);                                     // the saved key drops the bomb
+		Assert.True(t.game.player.energy < 100);
+		t.Frames(120);
+		t.game.player.energy = 100;
+		t.Frames(3, KeyCode.E);                                     // so does the new key
 		Assert.True(t.game.player.energy < 100);
 
 		WriteControlsFile("RGCD-OLD", KeyCode.E);

@@ -98,7 +98,7 @@ public class TestGame
 	public void OpenAbilitySelect(int difficulty = 1)
 	{
 		Until(() => game.game_state == GameState.GS_MAIN_MENU && game.sub_state == 1);
-		Frames(30, KeyCode.Space);
+		Frames(30, KeyCode.D);	// a move key hands the menus to keys and gamepad
 		for (int i = 0; i < difficulty; i++) { Pad(InputControlType.DPadDown); }
 		Pad(InputControlType.Action1);
 		Until(() => game.game_state == GameState.GS_WAVE_SELECT && game.sub_state == 1);

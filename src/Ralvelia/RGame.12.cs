@@ -822,6 +822,13 @@ public partial class RGame
 
 					controls.select_state	= 0;
 				}
+				else if(controls.DetectKBType())
+				{
+					controls.SetKBButton(selected_control,controls.captured_input);
+					PlayMenuSelect();
+					menu_selection			= MenuSelectDefault(selected_control);
+					controls.select_state	= 0;
+				}
 				else if(input.PushedSelect(10))
 				{
 					switch(menu_selection)
