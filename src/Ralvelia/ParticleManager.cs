@@ -251,17 +251,8 @@ namespace Ralvelia
 			float deceleration, float scale_min, float scale_max, float scale_grow, Color c1, Color c2, float alpha,
 			float fade_min, float fade_max, float offset, bool resize = false)
 		{
-			float angle;
-			Vector2 dir;
-			
-			for (int i=0; i<count; i++)
-			{
-				angle = Random.Range(0f, RGlobal.DEGREES_360);
-				dir = RGlobal.AngleToVector(angle);
-				Create(tex_index, position + dir * offset, dir * Random.Range(speed_min, speed_max), deceleration, angle, 0f,
-					Vector2.one * Random.Range(scale_min, scale_max), Vector2.one * scale_grow,
-					RandomColor(c1, c2), alpha, Random.Range(fade_min, fade_max), resize);
-			}
+			Radial(tex_index, position, count, speed_min, speed_max, deceleration, Vector2.one * scale_min,
+				Vector2.one * scale_max, Vector2.one * scale_grow, c1, c2, alpha, fade_min, fade_max, offset, resize);
 		}
 		
 		/// <summary>
@@ -282,6 +273,18 @@ namespace Ralvelia
 			float deceleration, Vector2 scale, Vector2 scale_grow, Color c1, Color c2, float alpha,
 			float fade_min, float fade_max, float offset, bool resize = false)
 		{
+			Radial(tex_index, position, count, speed_min, speed_max, deceleration, scale, scale, scale_grow,
+				c1, c2, alpha, fade_min, fade_max, offset, resize);
+		}
+		
+		/// <summary>
+		/// count particles flying out in random directions from a circle of radius offset, each
+		/// sized between scale_min and scale_max.
+		/// </summary>
+		void Radial(int tex_index, Vector2 position, int count, float speed_min, float speed_max,
+			float deceleration, Vector2 scale_min, Vector2 scale_max, Vector2 scale_grow, Color c1, Color c2, float alpha,
+			float fade_min, float fade_max, float offset, bool resize)
+		{
 			float angle;
 			Vector2 dir;
 			
@@ -290,7 +293,8 @@ namespace Ralvelia
 				angle = Random.Range(0f, RGlobal.DEGREES_360);
 				dir = RGlobal.AngleToVector(angle);
 				Create(tex_index, position + dir * offset, dir * Random.Range(speed_min, speed_max), deceleration, angle, 0f,
-					scale, scale_grow, RandomColor(c1, c2), alpha, Random.Range(fade_min, fade_max), resize);
+					Vector2.Lerp(scale_min, scale_max, Random.Range(0f, 1f)), scale_grow,
+					RandomColor(c1, c2), alpha, Random.Range(fade_min, fade_max), resize);
 			}
 		}
 		
