@@ -16,6 +16,7 @@ using Camera = UnityEngine.Camera;
 public class GameHost
 {
 	public const int NUM_RENDER_LAYERS = 4;
+	static readonly FieldInfo game_field = typeof(UnityManager).GetField("game", BindingFlags.NonPublic | BindingFlags.Instance);
 
 	public UnityManager manager;
 	public UnityRenderLayer[] layers = new UnityRenderLayer[NUM_RENDER_LAYERS];
@@ -81,7 +82,7 @@ public class GameHost
 	/// <summary>The game the manager started.</summary>
 	public RGame game
 	{
-		get { return (RGame)typeof(UnityManager).GetField("game", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager); }
+		get { return (RGame)game_field.GetValue(manager); }
 	}
 
 	/// <summary>Loads the scene: the engine sends Awake.</summary>

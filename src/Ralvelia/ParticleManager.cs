@@ -198,16 +198,8 @@ namespace Ralvelia
 			float speed_min, float speed_max, float deceleration, float length_min, float length_max, float width,
 			float length_grow, float width_grow, Color c1, Color c2, float alpha, float fade, bool resize = false)
 		{
-			float step = RGlobal.DEGREES_360 / directions;
-			
-			for (int d=0; d<directions; d++)
-			{
-				for (int i=0; i<count; i++)
-				{
-					Debris(tex_index, position, rotation + step * d, speed_min, speed_max, deceleration,
-						length_min, length_max, width, length_grow, width_grow, c1, c2, alpha, fade, 0f, resize, false);
-				}
-			}
+			DebrisRegular(tex_index, position, directions, count, rotation, speed_min, speed_max, deceleration,
+				length_min, length_max, width, length_grow, width_grow, c1, c2, alpha, fade, 0f, resize, false);
 		}
 		
 		/// <summary>
@@ -221,6 +213,15 @@ namespace Ralvelia
 			float length_grow, float width_grow, Color c1, Color c2, float alpha, float fade, float offset,
 			bool resize = false)
 		{
+			DebrisRegular(tex_index, position, directions, count, rotation, speed_min, speed_max, deceleration,
+				length_min, length_max, width, length_grow, width_grow, c1, c2, alpha, fade, offset, resize, true);
+		}
+		
+		private void DebrisRegular(int tex_index, Vector2 position, int directions, int count, float rotation,
+			float speed_min, float speed_max, float deceleration, float length_min, float length_max, float width,
+			float length_grow, float width_grow, Color c1, Color c2, float alpha, float fade, float offset,
+			bool resize, bool inward)
+		{
 			float step = RGlobal.DEGREES_360 / directions;
 			
 			for (int d=0; d<directions; d++)
@@ -228,7 +229,7 @@ namespace Ralvelia
 				for (int i=0; i<count; i++)
 				{
 					Debris(tex_index, position, rotation + step * d, speed_min, speed_max, deceleration,
-						length_min, length_max, width, length_grow, width_grow, c1, c2, alpha, fade, offset, resize, true);
+						length_min, length_max, width, length_grow, width_grow, c1, c2, alpha, fade, offset, resize, inward);
 				}
 			}
 		}
