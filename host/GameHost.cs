@@ -30,7 +30,7 @@ public class GameHost
 	int last_urls;
 
 	/// <summary>Sets the engine's settings and builds the scene; the game starts with Start.</summary>
-	public GameHost(string data_path, int width = 1280, int height = 720, string more_games_url = null, string news_url = null)
+	public GameHost(string data_path, int width = 1280, int height = 720, string more_games_url = null)
 	{
 		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
@@ -44,14 +44,15 @@ public class GameHost
 		Application.opened_urls.Clear();
 		InputManager.ActiveDevice = new InputDevice();
 		Input.NextFrame(new KeyCode[0], new Touch[0]);
-		// Nothing calls the addresses written in the game: without a setting they point at this
+		// Nothing calls the more-games address written in the game: without a setting it points at this
 		// machine, where nothing answers, and the game falls back to its saved or shipped copy.
 		MoreGames.release_file_url = more_games_url ?? "http://127.0.0.1:9/MoreGamesData.txt";
-		MoreGames.news_file_url = news_url ?? "http://127.0.0.1:9/NewsData.txt";
 		GameObject.ClearScene();
 		Debug.handler = s => output("[frame " + frame + "] log: " + s);
+		Social.handler = s => output("[frame " + frame + "] " + s);
 
-		new GameObject("AudioLayer").AddComponent<UnityAudioLayer>();
+		UnityAudioLayer audio_layer = new GameObject("AudioLayer").AddComponent<UnityAudioLayer>();
+		for (int i = 0; i < audio_layer.music_clips.Length; i++) { audio_layer.music_clips[i] = new AudioClip { name = "blank music " + i }; }
 
 		GameObject main_camera = new GameObject("Main Camera");
 		main_camera.AddComponent<Camera>();
@@ -117,13 +118,13 @@ public class GameHost
 	}
 
 	/// <summary>The screen pixel under a UI position, through the overlay camera.</summary>
-	public Vector3 ScreenPoint(Vector2 ui_pos)
+	public Vector2 ScreenPoint(Vector2 ui_pos)
 	{
 		float size = overlay_camera.orthographicSize;
 		float aspect = (float)Screen.width / Screen.height;
 		float x = (ui_pos.x - overlay_camera.transform.position.x) / (size * aspect);
 		float y = (-ui_pos.y - overlay_camera.transform.position.y) / size;
-		return new Vector3((x + 1f) / 2f * Screen.width, (y + 1f) / 2f * Screen.height, 0f);
+		return new Vector2((x + 1f) / 2f * Screen.width, (y + 1f) / 2f * Screen.height);
 	}
 
 	void Send(string message)

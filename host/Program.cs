@@ -8,14 +8,13 @@ using UnityEngine;
 /// <summary>
 /// The start: runs the game under GameHost, playing back an input script.
 /// Usage: Host [--frames N] [--data DIR] [--width W] [--height H] [--more-games-url URL]
-///             [--news-url URL] [--seed N] [--editor] [SCRIPT | -]
+///             [--seed N] [--editor] [SCRIPT | -]
 /// --editor runs as in the editor, where the game reads the mouse in place of touches.
 /// Script lines are "FRAME VERB ARGS" (# starts a comment); what they set holds until changed:
 ///   down K..      keys held from that frame (KeyCode names; Mouse0 is the left button)
 ///   up K..        keys released
 ///   press K..     keys down for that one frame
 ///   mouse X Y     mouse position in screen pixels
-///   click X Y     mouse there and the left button down for that one frame
 ///   touch X Y ..  the touches on the screen from that frame (none when no position is given)
 ///   pad C=V ..    gamepad controls (InControl.InputControlType names) set to values
 ///   pause         the application is paused (OnApplicationPause)
@@ -27,7 +26,7 @@ public static class Program
 		int frames = 600;
 		string data = Path.Combine(Environment.CurrentDirectory, "save");
 		int width = 1280, height = 720;
-		string more_games_url = null, news_url = null, script = null;
+		string more_games_url = null, script = null;
 		for (int i = 0; i < args.Length; i++)
 		{
 			switch (args[i])
@@ -37,14 +36,13 @@ public static class Program
 				case "--width": width = int.Parse(args[++i]); break;
 				case "--height": height = int.Parse(args[++i]); break;
 				case "--more-games-url": more_games_url = args[++i]; break;
-				case "--news-url": news_url = args[++i]; break;
 				case "--seed": UnityEngine.Random.InitState(int.Parse(args[++i])); break;
 				case "--editor": Application.isEditor = true; break;
 				default: script = args[i]; break;
 			}
 		}
 		string[] lines = script == null ? new string[0] : (script == "-" ? Console.In.ReadToEnd().Split('\n') : File.ReadAllLines(script));
-		GameHost host = new GameHost(data, width, height, more_games_url, news_url);
+		GameHost host = new GameHost(data, width, height, more_games_url);
 		host.Start();
 		Play(host, lines, frames);
 		host.Quit();
@@ -71,11 +69,10 @@ public static class Program
 					case "down": for (int i = 2; i < w.Length; i++) { held.Add(Key(w[i])); } break;
 					case "up": for (int i = 2; i < w.Length; i++) { held.Remove(Key(w[i])); } break;
 					case "press": for (int i = 2; i < w.Length; i++) { once.Add(Key(w[i])); } break;
-					case "click": once.Add(KeyCode.Mouse0); goto case "mouse";
 					case "mouse": Input.mousePosition = new Vector3(Num(w[2]), Num(w[3]), 0f); break;
 					case "touch":
 						touches = new Touch[(w.Length - 2) / 2];
-						for (int i = 0; i < touches.Length; i++) { touches[i] = new Touch { fingerId = i, position = new Vector2(Num(w[2 + i * 2]), Num(w[3 + i * 2])) }; }
+						for (int i = 0; i < touches.Length; i++) { touches[i] = new Touch { position = new Vector2(Num(w[2 + i * 2]), Num(w[3 + i * 2])) }; }
 						break;
 					case "pad":
 						for (int i = 2; i < w.Length; i++)

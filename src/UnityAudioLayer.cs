@@ -3,8 +3,8 @@ using UnityEngine;
 using Ralvelia;
 
 /// <summary>
-/// Values index the per-effect arrays and, lowercased, name the clip under Resources/SoundFX; COUNT
-/// must stay last since it sizes those arrays.
+/// Values index the per-effect arrays, slot for slot with SoundManagerEffect, which names each slot's
+/// clip under Resources/SoundFX; COUNT must stay last since it sizes those arrays.
 /// </summary>
 public enum SoundEffect {
 
@@ -234,7 +234,7 @@ public class UnityAudioLayer : MonoBehaviour
 	{
         for( int i = 0; i < (int)SoundEffect.COUNT; i++ )
         {
-            sound_effect_names[i] = ((SoundEffect)i).ToString().ToLower();
+            sound_effect_names[i] = ((SoundManagerEffect)i).ToString();
             // A missing resource leaves the slot null; the effect then plays no clip.
             sound_effects[i] = (AudioClip)Resources.Load( "SoundFX/" + sound_effect_names[i] );
             sound_effects_volume[i] = 1f;

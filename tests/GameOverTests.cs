@@ -44,6 +44,7 @@ public class GameOverTests
 		Assert.Equal(new[] { 7777, 0 }, t.game.high_scores[1].score[0..2]);
 		Assert.Equal(0, t.game.high_scores[2].score[0]);
 		Assert.Contains(new KeyValuePair<string, long>("GOOGLE_LEADERBOARD_ID_1", 7777), Social.reported_scores);
+		Assert.Contains(t.output, l => l.StartsWith("[frame ") && l.EndsWith("] leaderboard GOOGLE_LEADERBOARD_ID_1 score 7777"));
 
 		t.Frames(1, KeyCode.Escape);
 		t.Until(() => t.game.game_state == GameState.GS_MAIN_MENU && t.game.sub_state == 1);

@@ -71,7 +71,7 @@ public class TestGame
 	/// <summary>A finger down on a UI position for a few frames, then lifted.</summary>
 	public void Tap(Vector2 ui_pos)
 	{
-		touches = new[] { new Touch { position = host.ScreenPoint(ui_pos), phase = TouchPhase.Began } };
+		touches = new[] { new Touch { position = host.ScreenPoint(ui_pos) } };
 		Frames(3);
 		touches = new Touch[0];
 		Frames(3);

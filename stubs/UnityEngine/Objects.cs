@@ -19,8 +19,6 @@ namespace UnityEngine
 		public int layer;
 		public Transform transform;
 
-		public GameObject() : this("GameObject") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -73,7 +71,6 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		public bool enabled = true;
 	}
 
 	public class MonoBehaviour : Behaviour

@@ -10,13 +10,9 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
-		public TouchPhase phase;
 	}
 
 	/// <summary>Keyboard, mouse and touch state, set by the host once a frame with NextFrame.</summary>
@@ -39,7 +35,6 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode k) { return held.Contains(k); }
 		public static bool GetKeyDown(KeyCode k) { return held.Contains(k) && !held_last.Contains(k); }
-		public static bool GetKeyUp(KeyCode k) { return !held.Contains(k) && held_last.Contains(k); }
 		public static bool GetMouseButton(int button) { return held.Contains(KeyCode.Mouse0 + button); }
 		public static int touchCount { get { return touches.Length; } }
 		public static Touch GetTouch(int i) { return touches[i]; }
@@ -176,9 +171,10 @@ namespace UnityEngine
 	}
 
 	/// <summary>The social platform: a local user that signs in at once; reported progress and
-	/// scores, and the UIs asked for, are recorded.</summary>
+	/// scores, and the UIs asked for, are recorded and told to the handler.</summary>
 	public static class Social
 	{
+		public static Action<string> handler = s => { };
 		public static readonly LocalUser localUser = new LocalUser();
 		public static readonly Dictionary<string, double> reported_progress = new Dictionary<string, double>();
 		public static readonly List<KeyValuePair<string, long>> reported_scores = new List<KeyValuePair<string, long>>();
@@ -188,17 +184,19 @@ namespace UnityEngine
 		public static void ReportProgress(string id, double progress, Action<bool> callback)
 		{
 			reported_progress[id] = progress;
+			handler("achievement " + id + " " + progress);
 			if (callback != null) { callback(true); }
 		}
 
 		public static void ReportScore(long score, string board, Action<bool> callback)
 		{
 			reported_scores.Add(new KeyValuePair<string, long>(board, score));
+			handler("leaderboard " + board + " score " + score);
 			if (callback != null) { callback(true); }
 		}
 
-		public static void ShowAchievementsUI() { achievements_ui_shown++; }
-		public static void ShowLeaderboardUI() { leaderboard_ui_shown++; }
+		public static void ShowAchievementsUI() { achievements_ui_shown++; handler("achievements UI shown"); }
+		public static void ShowLeaderboardUI() { leaderboard_ui_shown++; handler("leaderboard UI shown"); }
 	}
 }
 
