@@ -194,4 +194,71 @@ public class GameplayTests
 			if (e.alive) { Assert.True(e.stun_timer > 0f); }
 		}
 	}
+
+	static Block FindBlock(RGame g, BlockType type, int sub_type = 0)
+	{
+		return Array.Find(g.block_manager.block, b => b.alive && b.type == type && b.sub_type == sub_type);
+	}
+
+	[Fact]
+	public void ABoosterCarriesTheShipAWarpMovesItAndAContainerHoldsAPowerup()
+	{
+		TestGame t = new TestGame();
+		t.StartWave(1, 7);
+		RGame g = t.game;
+		g.opt_auto_aim = 2;	// fire only when aimed
+		g.StunAllEnemies(60f);	// so that none takes the ship's shield
+		// The booster points up, at the XP item four tiles above it: one step on, and it carries
+		// the ship there with no key held.
+		Block booster = FindBlock(g, BlockType.BOOSTER);
+		Item xp = Array.Find(g.item_manager.item, i => i.alive && i.type == ItemType.BONUS_XP);
+		Assert.Equal(booster.position.x, xp.position.x);
+		g.player.position = booster.position + new Vector2(0f, 20f);
+		t.Hold(KeyCode.W);
+		t.Until(() => g.player.boost_timer > 0f, 30);
+		t.Release(KeyCode.W);
+		t.Until(() => !xp.alive, 40);
+		Assert.Equal(10, g.xp);
+		// A warp pad sends the ship to the other pad of its pair, which does not send it back.
+		Block warp = FindBlock(g, BlockType.WARP, 2);
+		Block other = g.block_manager.FindOtherWarp(warp.tile_idx, 2);
+		g.player.position = warp.position + new Vector2(0f, 20f);
+		t.Hold(KeyCode.W);
+		t.Until(() => g.player.tile_idx == other.tile_idx, 30);
+		t.Release(KeyCode.W);
+		t.Frames(30);
+		Assert.Equal(other.tile_idx, g.player.tile_idx);
+		// The container breaks into a powerup (not a shield: the ship has one), which is taken.
+		Block container = FindBlock(g, BlockType.CONTAINER);
+		g.player.position = container.position + new Vector2(0f, 40f);
+		t.Hold(KeyCode.UpArrow);
+		t.Until(() => !container.alive, 120);
+		t.Release(KeyCode.UpArrow);
+		Item drop = Array.Find(g.item_manager.item, i => i.alive && i.position == container.position);
+		Assert.True(drop.type >= ItemType.POWER_REFLEX && drop.type <= ItemType.POWER_WIDE, "dropped " + drop.type);
+		t.Hold(KeyCode.W);
+		t.Until(() => !drop.alive, 60);
+		Assert.Contains(g.player.power_timer, p => p > 0f);
+	}
+
+	[Fact]
+	public void ParticlesMadeWhileTheClearedRoomFadesAreDimmer()
+	{
+		TestGame t = new TestGame();
+		t.StartWave(1);
+		RGame g = t.game;
+		foreach (Enemy e in g.enemy_manager.enemy)
+		{
+			if (e.alive) { e.Destroy(); }
+		}
+		t.Until(() => g.sub_state == (int)GameSubState.ROOM_END, 10);
+		t.Frames(60);
+		// The room dissolves tile by tile into particles of alpha 1, scaled by the fade.
+		bool[] was_alive = Array.ConvertAll(g.pm_back.particle, p => p.alive);
+		t.Frames(1);
+		Particle[] made = Array.FindAll(g.pm_back.particle, p => p.alive && !was_alive[Array.IndexOf(g.pm_back.particle, p)]);
+		Assert.NotEmpty(made);
+		Assert.True(g.particle_fade < 0.7f);
+		Assert.All(made, p => Assert.Equal(g.particle_fade, p.color.a, 3));
+	}
 }

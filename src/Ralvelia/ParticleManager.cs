@@ -132,7 +132,8 @@ namespace Ralvelia
 			p.scale = scale;
 			p.scale_grow = scale_grow;
 			p.color = c;
-			p.color.a = alpha;
+			// Particles made while the room fades (particle_fade below 1) start dimmer.
+			p.color.a = alpha * game.particle_fade;
 			p.fade = fade;
 			
 			num_particles++;

@@ -176,6 +176,7 @@ public class Player : EntityBase
 				power_timer[i] = Mathf.Max(0f, power_timer[i] - RGame.FRAMETIME_ACTUAL);
 			boost_flash = Mathf.Max(0f, boost_flash - RGame.FRAMETIME_ACTUAL * 2f);
 			slowmo_timer = Mathf.Max(0f, slowmo_timer - RGame.FRAMETIME_ACTUAL);
+			boost_timer = Mathf.Max(0f, boost_timer - RGame.FRAMETIME_ACTUAL);
 		
 			ControlsAndMovement();
 			// Check poison
@@ -254,7 +255,8 @@ public class Player : EntityBase
 		float t = Mathf.Clamp01(RGame.FRAMETIME_RATIO-1);
 		float i = Mathf.Lerp(quick_in, quick_in2, t);
 		float o = Mathf.Lerp(quick_out, quick_out2, t);
-		movement = movement * o + goal * i;
+		// A booster carries the ship along its direction at full speed for the boost time.
+		movement = boost_timer > 0 ? boost_dir * max_speed : movement * o + goal * i;
 		speed = movement.magnitude;
 		// Direction is updated only while moving, so it keeps its last value when the ship stops
 		// and never divides by zero.
