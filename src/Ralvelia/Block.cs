@@ -162,7 +162,8 @@ public class Block : EntityBase
 	}
 
 	/// <summary>
-	/// Pushes the player along the pad's direction (rot quarter turns, 0 pointing down).
+	/// Sends the player along the pad's direction (rot quarter turns clockwise, 0 pointing up,
+	/// to row 0) for BOOST_TIME.
 	/// </summary>
 	void Boost ()
 	{
