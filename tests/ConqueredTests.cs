@@ -7,20 +7,6 @@ using Xunit;
 
 public class ConqueredTests
 {
-	/// <summary>Every live enemy of the room is destroyed until the wave ends.</summary>
-	static void ClearWave(TestGame t)
-	{
-		t.game.opt_auto_aim = 2;
-		t.Until(() =>
-		{
-			foreach (Enemy e in t.game.enemy_manager.enemy)
-			{
-				if (e.alive) { e.Destroy(); }
-			}
-			return t.game.game_state != GameState.GS_GAMEPLAY || t.game.sub_state != (int)GameSubState.GAMEPLAY;
-		}, 300);
-	}
-
 	[Fact]
 	public void ClearingTheLastWaveShowsTheConqueredScreen()
 	{
@@ -29,7 +15,7 @@ public class ConqueredTests
 		t.StartWave(1, 54);
 		Assert.Same(t.game.cur_map.rooms[53], t.game.cur_map.cur_room);
 		Assert.False(t.game.insane_unlocked);
-		ClearWave(t);
+		t.ClearWave();
 		t.Until(() => t.game.game_state == GameState.GS_CONQUERED);
 		Assert.NotNull(TestGame.Shown(t.game.ui_front, UIElementType.MINOR_POPUP, "ALL WAVES CONQUERED!"));
 		t.Until(() => t.game.sub_state == 1);
@@ -58,13 +44,13 @@ public class ConqueredTests
 		t.StartWave(1);
 		t.Frames(180);
 		t.game.wave_num = 53;
-		ClearWave(t);
+		t.ClearWave();
 		t.Until(() => t.game.sub_state == (int)GameSubState.GAMEPLAY);
 		Assert.Equal(54, t.game.wave_num);
 		Assert.Same(t.game.cur_map.rooms[53], t.game.cur_map.cur_room);
 
 		t.game.score = 30000;
-		ClearWave(t);
+		t.ClearWave();
 		t.Until(() => t.game.game_state == GameState.GS_CONQUERED);
 		Assert.NotNull(TestGame.Shown(t.game.ui_front, UIElementType.MINOR_POPUP, "EXTRA LIVES BONUS: 20,000"));
 		Assert.Equal(4, t.game.lives);
@@ -80,7 +66,7 @@ public class ConqueredTests
 		Social.reported_scores.Clear();
 		TestGame t = new TestGame();
 		t.StartWave(0, 32);
-		ClearWave(t);
+		t.ClearWave();
 		t.Until(() => t.game.game_state == GameState.GS_CONQUERED && t.game.sub_state == 1);
 		Assert.NotNull(TestGame.Shown(t.game.ui_front, UIElementType.MINOR_POPUP, "YOU'RE READY TO PLAY HARDCORE"));
 		Assert.False(t.game.ui_front.TypeExists(UIElementType.GAME_OVER_POPUP));

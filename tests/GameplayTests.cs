@@ -247,11 +247,8 @@ public class GameplayTests
 		TestGame t = new TestGame();
 		t.StartWave(1);
 		RGame g = t.game;
-		foreach (Enemy e in g.enemy_manager.enemy)
-		{
-			if (e.alive) { e.Destroy(); }
-		}
-		t.Until(() => g.sub_state == (int)GameSubState.ROOM_END, 10);
+		t.ClearWave();
+		Assert.Equal((int)GameSubState.ROOM_END, g.sub_state);
 		t.Frames(60);
 		// The room dissolves tile by tile into particles of alpha 1, scaled by the fade.
 		bool[] was_alive = Array.ConvertAll(g.pm_back.particle, p => p.alive);

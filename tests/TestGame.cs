@@ -93,6 +93,20 @@ public class TestGame
 		return Array.Find(ui.ui_element, e => e.alive && !e.fade_die && e.type == type && (text == null || e.display_string == text));
 	}
 
+	/// <summary>Every live enemy of the room is destroyed until the wave ends.</summary>
+	public void ClearWave()
+	{
+		game.opt_auto_aim = 2;
+		Until(() =>
+		{
+			foreach (Enemy e in game.enemy_manager.enemy)
+			{
+				if (e.alive) { e.Destroy(); }
+			}
+			return game.game_state != GameState.GS_GAMEPLAY || game.sub_state != (int)GameSubState.GAMEPLAY;
+		}, 300);
+	}
+
 	/// <summary>From the main menu with the gamepad: the difficulty row, then the first wave, up to
 	/// the ability screen once it has slid in.</summary>
 	public void OpenAbilitySelect(int difficulty = 1)
