@@ -72,9 +72,9 @@ public class UnityCamera : MonoBehaviour
 	{
 		default_fov = 60f*Mathf.Sqrt(Mathf.Sqrt(DEFAULT_RATIO/ratio));
 		the_camera.fieldOfView = default_fov;
-		// This ratio is the inverse of the one Init sets, and the ortho size is not recomputed
-		// here.
-		ui_ratio = ratio/DEFAULT_RATIO;
+		// Same ratio as Init sets, and the ortho size follows it.
+		ui_ratio = (DEFAULT_RATIO/ratio);
+		SetOrthoSize();
 	}
 
 	public void SetOverlayBrightness ( float ob )

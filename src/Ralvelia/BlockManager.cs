@@ -33,6 +33,7 @@ namespace Ralvelia
 				block[b].alive = false;
 			}
 			num_blocks = 0;
+			next_block = 0;
 		}
 		
 		public void FadeAway()

@@ -2291,8 +2291,8 @@ namespace Ralvelia
 
         /// <summary>
         /// avoid_mult is 1 when unpushed and falls towards 0 while being pushed. The result is the
-        /// distance divided by (2 * size_entity * avoid_mult), capped at 1. With size_entity 4 and
-        /// no push, full speed holds until 8 units from the goal, then falls off linearly. A
+        /// distance times avoid_mult divided by (2 * size_entity), capped at 1. With size_entity 4
+        /// and no push, full speed holds until 8 units from the goal, then falls off linearly. A
         /// freshly halved fade doubles that slow-down radius to 16. avoid_enemy must not be zero or
         /// the ratio divides by zero.
         /// </summary>
@@ -2301,9 +2301,8 @@ namespace Ralvelia
             // changes based on how hard enemy is avoiding push from enemies
             float avoid_mult = avoid_enemy_fade / avoid_enemy;
 
-            // When avoid_mult is 0 the divisor is 0, so any positive dist gives infinity and the
-            // Min returns 1, meaning full speed.
-            return Mathf.Min(dist/(size_entity*2*avoid_mult), 1.0f);
+            // When avoid_mult is 0 the result is 0, so a fully pushed enemy stops short of its goal.
+            return Mathf.Min(dist*avoid_mult/(size_entity*2), 1.0f);
         }
 
 		/// <summary>

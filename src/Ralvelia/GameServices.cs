@@ -144,7 +144,7 @@ namespace Ralvelia
 		{
 			// Only the upper bound is checked; idx must not be negative. 100.0 reports the
 			// achievement as fully unlocked.
-			if (GameServicesActive() && idx < 12)
+			if (GameServicesActive() && ach_names != null && idx < 12)
 			{
 				Social.ReportProgress(ach_names[idx], 100.0, null);
 			}

@@ -594,7 +594,7 @@ public class Item : EntityBase
 			
 			if (moved_dist >= desired_dist)
 			{
-				Room.TileToPosition(tile_idx);
+				position = Room.TileToPosition(tile_idx);
 				item_state = 2;
 				item_timer = Random.Range(0.25f, 0.5f);
 			}

@@ -27,13 +27,15 @@ namespace Ralvelia
 		}
 		
 		/// <summary>
-		/// next_item is left as is; after all items die every slot is free, so it stays valid.
+		/// Every slot is free afterwards, so next_item points at the first again, also when a full
+		/// pool had left it at -1.
 		/// </summary>
 		public void DestroyAll()
 		{
 			for (int i=0; i<MAX_ITEMS; i++)
 				item[i].alive = false;
 			num_items = 0;
+			next_item = 0;
 		}
 		
 		public void FadeAway()

@@ -227,7 +227,6 @@ namespace Ralvelia
 		bounces_left = 0;
 		full_power = false;
 
-		UpdateColor();
 		old_lifetime = 0;
 
 		switch(type) {
@@ -280,6 +279,9 @@ namespace Ralvelia
 
 			break;
 		}
+
+		// Colours are picked once damage is set, since a stronger blast takes the brighter pair.
+		UpdateColor();
 	}
 
 	public void Update() {
@@ -291,10 +293,16 @@ namespace Ralvelia
 		if (type != ProjectileType.PLAYER_DRONE)
 			CollideWithEnemyOrPlayer();
 
+		// A shot destroyed by a hit, or by running out of life, takes no further step this frame.
+		if (!alive)
+			return;
+
 		lifetime -= RGame.FRAMETIME_ACTUAL;
 
-		if (lifetime <= 0)
-			Destroy(true);
+		if (lifetime <= 0) {
+			Destroy(false);
+			return;
+		}
 
 		// While bounces remain, walls reflect the shot. Once bounces_left reaches 0, the next
 		// frame takes the plain world check and a wall destroys it.
@@ -314,7 +322,7 @@ namespace Ralvelia
 		} else if (size_world > 0 && CollideWithWorld())
 			Destroy(true);
 		else if (CollideWithBorder())
-			Destroy(true);
+			Destroy(false);
 
 		UpdateColor();
 
@@ -380,7 +388,7 @@ namespace Ralvelia
 		if (e != null) {
 			Vector2 diff = e.position - position;
 			float a = RGlobal.VectorToAngle(diff);
-			rotation = RGlobal.RotateTowards(rotation, game.player.rotation, 0.2f);
+			rotation = RGlobal.RotateTowards(rotation, a, 0.2f);
 		} else {
 			rotation = RGlobal.RotateTowards(rotation, game.player.rotation, 0.15f);
 		}
@@ -468,6 +476,7 @@ namespace Ralvelia
 						} else {
 							bool died = enemy.ApplyDamage(damage, direction);
 							Destroy(died);
+							return;
 						}
 					}
 				}

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.IO;
+using System.Globalization;
 
 namespace Ralvelia
 {
@@ -631,7 +632,7 @@ namespace Ralvelia
 
         public float VectorToAngle(Vector2 vec)
         {
-            return Mathf.Atan2(-vec.x, vec.y);
+            return Mathf.Atan2(vec.x, -vec.y);
         }
         
         public float PointDistance(Vector2 vec1, Vector2 vec2)
@@ -844,19 +845,19 @@ namespace Ralvelia
 
                 enemy.points = int.Parse(tr.ReadLine());
                 enemy.insane_hp = int.Parse(tr.ReadLine());
-                enemy.min_head_turn_speed = float.Parse(tr.ReadLine());
-                enemy.max_head_turn_speed = float.Parse(tr.ReadLine());
-                enemy.insane_move_mod = float.Parse(tr.ReadLine());
-                enemy.max_init_refire = float.Parse(tr.ReadLine());
+                enemy.min_head_turn_speed = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
+                enemy.max_head_turn_speed = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
+                enemy.insane_move_mod = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
+                enemy.max_init_refire = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
 				enemy.explosion_directions = int.Parse(tr.ReadLine());
-                enemy.avoid_enemy = float.Parse(tr.ReadLine());
-                enemy.proj_push = float.Parse(tr.ReadLine());
-                enemy.damage_stun = float.Parse(tr.ReadLine());
-                enemy.min_move_speed = float.Parse(tr.ReadLine());
-                enemy.max_move_speed = float.Parse(tr.ReadLine());
-                enemy.min_turn_speed = float.Parse(tr.ReadLine());
-                enemy.max_turn_speed = float.Parse(tr.ReadLine());
-                enemy.move_goal_size = float.Parse(tr.ReadLine());
+                enemy.avoid_enemy = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
+                enemy.proj_push = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
+                enemy.damage_stun = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
+                enemy.min_move_speed = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
+                enemy.max_move_speed = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
+                enemy.min_turn_speed = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
+                enemy.max_turn_speed = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
+                enemy.move_goal_size = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
 
 
 
@@ -879,10 +880,10 @@ namespace Ralvelia
 
                 enemy.gen_rate = int.Parse(tr.ReadLine());
                 enemy.hp = int.Parse(tr.ReadLine());
-                enemy._deceleration = float.Parse(tr.ReadLine());
-                enemy._size_world = float.Parse(tr.ReadLine());
-                enemy._size_entity = float.Parse(tr.ReadLine());
-                enemy.scale_head = float.Parse(tr.ReadLine());
+                enemy._deceleration = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
+                enemy._size_world = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
+                enemy._size_entity = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
+                enemy.scale_head = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
 
                 // Texture entries come as a name line plus an index line. Both lines must be read
                 // to stay in step, even though ConvertTexture0 uses only the name.
@@ -898,14 +899,14 @@ namespace Ralvelia
                 index = int.Parse(tr.ReadLine());
                 enemy.tex_eyes = ConvertTexture0(str_etype, index);
 
-                enemy.scale_shadow = float.Parse(tr.ReadLine());
+                enemy.scale_shadow = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
 
                 str_etype = tr.ReadLine();
                 index = int.Parse(tr.ReadLine());
                 enemy.tex_shadow = ConvertTexture0(str_etype, index);
 
-                enemy.scale_body = float.Parse(tr.ReadLine());
-                enemy.scale_body2 = float.Parse(tr.ReadLine());
+                enemy.scale_body = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
+                enemy.scale_body2 = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
 
                 str_etype = tr.ReadLine();
                 index = int.Parse(tr.ReadLine());
@@ -919,12 +920,12 @@ namespace Ralvelia
                 index = int.Parse(tr.ReadLine());
                 enemy.tex_body3 = ConvertTexture0(str_etype, index);
 
-                enemy.head_offset_dist = float.Parse(tr.ReadLine());
+                enemy.head_offset_dist = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
 
-                enemy.body_rotate_const = float.Parse(tr.ReadLine());
-                enemy.body_rotate_speed = float.Parse(tr.ReadLine());
-                enemy.anim_turn_amt = float.Parse(tr.ReadLine());
-                enemy.anim_turn_const = float.Parse(tr.ReadLine());
+                enemy.body_rotate_const = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
+                enemy.body_rotate_speed = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
+                enemy.anim_turn_amt = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
+                enemy.anim_turn_const = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
 
                 str_etype = tr.ReadLine();
                 enemy.head_motion = (HeadMotion)System.Enum.Parse(typeof(HeadMotion), str_etype);
@@ -932,15 +933,15 @@ namespace Ralvelia
                 str_etype = tr.ReadLine();
                 enemy.body_motion = (BodyMotion)System.Enum.Parse(typeof(BodyMotion), str_etype);
 
-                enemy.c1_hue = float.Parse(tr.ReadLine());
-                enemy.c1_sat = float.Parse(tr.ReadLine());
-                enemy.c1_bri = float.Parse(tr.ReadLine());
-                enemy.c2_hue = float.Parse(tr.ReadLine());
-                enemy.c2_sat = float.Parse(tr.ReadLine());
-                enemy.c2_bri = float.Parse(tr.ReadLine());
-                enemy.c3_hue = float.Parse(tr.ReadLine());
-                enemy.c3_sat = float.Parse(tr.ReadLine());
-                enemy.c3_bri = float.Parse(tr.ReadLine());
+                enemy.c1_hue = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
+                enemy.c1_sat = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
+                enemy.c1_bri = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
+                enemy.c2_hue = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
+                enemy.c2_sat = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
+                enemy.c2_bri = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
+                enemy.c3_hue = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
+                enemy.c3_sat = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
+                enemy.c3_bri = float.Parse(tr.ReadLine(), CultureInfo.InvariantCulture);
             }
 
             UnityEngine.Debug.Log("Finished loading enemies");

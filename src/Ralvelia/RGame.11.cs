@@ -177,8 +177,8 @@ public partial class RGame {
 							next_game_state = GameState.GS_GAMEOVER_WAIT;
 							return;
 						}
-						// The shield is granted only when the next wave was reached without dying:
-						// next_wave equals wave_num after a death and wave_num + 1 after a clear.
+						// The ship comes back shielded after a death (next_wave equals wave_num then)
+						// and after a bonus wave; a cleared wave keeps the shield as it was.
 						if (bonus_wave_done || wave_num == next_wave) {
 							player.shielded = true;
 						}
@@ -312,7 +312,7 @@ public partial class RGame {
 		float output;
 		float max_warrant;
 		/* The longer you go without ending environment period, the more you warrant an end: */
-		max_warrant = Mathf.Clamp((TILE_SZ - wave_timer) / 40f, 0f, 0.5f);
+		max_warrant = Mathf.Clamp((wave_timer - TILE_SZ) / 40f, 0f, 0.5f);
 		if (IsBonusWave()) {
 			if (et <= 10) {
 				output = max_warrant + 0.5f;

@@ -130,6 +130,7 @@ public class Stats
 	
 	public void Copy(Stats s)
 	{
+		high_chapter	= s.high_chapter;
 		for(int i=0;i<NUM_SCORES;++i)
 		{
 			score[i]		= s.score[i];

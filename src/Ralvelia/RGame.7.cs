@@ -236,7 +236,8 @@ namespace Ralvelia {
 
 
 			// Reserves 20 quads. The loop emits one quad per ARC_SEGMENT step from a1 toward a2,
-			// and always at least one, because the end test comes after the first step.
+			// and always at least one, because the end test comes after the first step; a longer
+			// arc stops where the quads run out.
 			if (quadIndex >= numTotalQuads - 20) {
 				return;
 			}
@@ -299,7 +300,7 @@ namespace Ralvelia {
 				UVs [ind + 1].y = cur_atlas.left_top [tex_index].y;
 
 				quadIndex+=1;
-			} while(end_while == false);
+			} while(end_while == false && quadIndex < numTotalQuads);
 
 		}
 

@@ -9,7 +9,7 @@ namespace Ralvelia
 		{
 			// The whole strip is skipped rather than drawn in part when the remaining quads cannot
 			// hold it.
-			if(quadIndex >= numTotalQuads - count)
+			if(quadIndex > numTotalQuads - count)
 			{
 				return;
 			}

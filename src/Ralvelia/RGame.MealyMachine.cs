@@ -732,7 +732,7 @@ namespace Ralvelia
 								audio.PlayCue(32, 1, 0);
 								FlashPauseMenu();
 								micro_state = 1;
-								menu_selection = MenuSelectDefault(5);
+								menu_selection = MenuSelectDefault(4);
 								break;
 							}
 						}

@@ -571,6 +571,8 @@ namespace Ralvelia
 
 			InitSelectionList();
 			InitializeGlobals();
+			// The touch buttons were placed before the options loaded; they take the saved ones now.
+			input.InitTouch();
 			LoadEnemyData();
 
 			// This dereferences cur_map.cur_room, so it has to come after the maps are loaded and

@@ -176,8 +176,7 @@ namespace Ralvelia
 		
 		/// <summary>
 		/// Slots: 0 move stick, 1 fire stick, 2 and 3 ability buttons on right and left, 4 pause.
-		/// Saved offsets replace 0..3 only when nonzero; otherwise the flip option mirrors the
-		/// defaults.
+		/// The flip option mirrors the defaults; saved offsets, when nonzero, then replace 0..3.
 		/// </summary>
 		public void InitTouchPositions(bool load = true)
 		{
@@ -203,6 +202,9 @@ namespace Ralvelia
 			touch_button[2].size = 70;
 			touch_button[2].tex_index = 151;
 			
+			if (game.opt_vc_flip)
+				FlipTouchButtons();
+			
 			if (load)
 			{
 				for (int i=0; i<4; i++)
@@ -216,11 +218,6 @@ namespace Ralvelia
 						touch_button[i].left_side = touch_button[i].pos.x < RGame.SCREEN_CENTER.x;
 					}
 				}
-			}
-			else
-			{
-				if (game.opt_vc_flip)
-					FlipTouchButtons();
 			}
 			
 			// Pause is positioned after the load and flip step, so saved offsets and flipping

@@ -32,7 +32,7 @@ public class Room {
 
   public const int MAX_ENTITIES = 128;
   public RoomEntity[] entity = new RoomEntity[MAX_ENTITIES];
-  public uint entities_used = 0;
+  public uint[] entities_used = new uint[MAX_ENTITIES / 32];
   public int enemies_destroyed; // how many enemies did the player destroy in this room
   
   // fade value for each tile independently.
@@ -196,11 +196,11 @@ public class Room {
   // returns a boolean indicating if two given tiles are directly next to each other
   // (including diagonally)
   public static bool TilesAdjacent(int main_tile, int other_tile) {
-    // Row wrap is not checked here, so the last tile of one row counts as adjacent to the first
-    // tile of the next.
+    // The columns must be at most one apart, so the last tile of one row is not adjacent to the
+    // first tile of the next.
     int dif = main_tile - other_tile;
     for(int i = 0; i < 9; i++) {
-      if(dif == tile_offset[i]) {
+      if(dif == tile_offset[i] && Mathf.Abs(main_tile % WIDTH - other_tile % WIDTH) < 2) {
         return true;
       }
     }
@@ -229,9 +229,9 @@ public class Room {
   
   // converts a position to a tile, invalid if not nice
   public static int PositionToTileValidate(Vector2 pos) {
-    // The far edges are inclusive, so x equal to BORDER_X yields column 25, one past the grid.
-    if( pos.x >= -BORDER_X && pos.x <= (BORDER_X) &&
-        pos.y >= -BORDER_Y && pos.y <= (BORDER_Y) ) {
+    // The far edges are exclusive, since x equal to BORDER_X would give column 25, one past the grid.
+    if( pos.x >= -BORDER_X && pos.x < (BORDER_X) &&
+        pos.y >= -BORDER_Y && pos.y < (BORDER_Y) ) {
       // in range
       // round vector towards nearest 20
       pos.x += BORDER_X;
@@ -261,9 +261,8 @@ public class Room {
     switch(tt1) {
       case TileType.FLOOR:
       case TileType.FLOOR_NO_SPAWN:
-        // Floor-like tiles only match plain FLOOR, so FLOOR_NO_SPAWN beside FLOOR_NO_SPAWN does
-        // not match.
-        return tt2 == TileType.FLOOR;
+        // Floor-like tiles match each other, whichever comes first.
+        return tt2 == TileType.FLOOR || tt2 == TileType.FLOOR_NO_SPAWN;
       case TileType.WATER:
         return tt2 == TileType.WATER;
       case TileType.WALL:
@@ -283,8 +282,8 @@ public class Room {
       if(entity[i].type == EntityType.NONE)
         return i;
     }
-    // Returns 0 when full, the same as when slot 0 is free, so callers cannot tell the two apart.
-    return 0;
+    // Returns -1 when full, so callers can tell it from a free slot 0.
+    return -1;
   }
   
   // returns whether or not this tile has tile data in it or not
@@ -634,24 +633,23 @@ public class Room {
   
   #region Misc
   public bool EntityUsed(int idx) {
-    // A uint holds 32 flags, but idx can reach 127; C# masks the shift to 5 bits, so idx 32 shares
-    // a bit with idx 0.
-    uint bit = ((uint)1) << idx;
-    return (entities_used & bit) == bit;
+    // Each uint holds the flags of 32 entities, so idx 0 to 127 take four of them.
+    uint bit = ((uint)1) << (idx % 32);
+    return (entities_used[idx / 32] & bit) == bit;
   }
   
   public void SetEntityUsed(int idx) {
     if(!EntityUsed(idx)) {
-      uint bit = ((uint)1) << idx;
+      uint bit = ((uint)1) << (idx % 32);
       // Guarded by EntityUsed, so add and subtract act as set and clear.
-      entities_used += bit;
+      entities_used[idx / 32] += bit;
     }
   }
   
   public void SetEntityNotUsed(int idx) {
     if(EntityUsed(idx)) {
-      uint bit = ((uint)1) << idx;
-      entities_used -= bit;
+      uint bit = ((uint)1) << (idx % 32);
+      entities_used[idx / 32] -= bit;
     }
   }
   
