@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using Ralvelia;
 using UnityEngine;
@@ -48,5 +49,23 @@ public class DataTests
 			Resources.folder = shipped;
 			Directory.Delete(folder, true);
 		}
+	}
+
+	[Fact]
+	public void EnemyDataReadsTheSameWhereTheLocaleWritesDecimalCommas()
+	{
+		TestGame t = new TestGame();
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			Assert.True(t.game.LoadEnemyData());
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		}
+		Enemy seeker = t.game.enemy_manager.enemy_data[(int)EnemyType.SEEKER];
+		Assert.Equal(0.1f, seeker.min_head_turn_speed);
+		Assert.Equal(1.15f, seeker.insane_move_mod);
 	}
 }

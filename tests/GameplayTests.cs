@@ -258,4 +258,92 @@ public class GameplayTests
 		Assert.True(g.particle_fade < 0.7f);
 		Assert.All(made, p => Assert.Equal(g.particle_fade, p.color.a, 3));
 	}
+
+	[Fact]
+	public void AShotHitsOneEnemyOfTwoAndAShotThatDiesAtTheBorderIsCountedOnce()
+	{
+		TestGame t = new TestGame();
+		t.StartWave(1);
+		RGame g = t.game;
+		g.opt_auto_aim = 2;	// no shots of the ship's own
+		g.StunAllEnemies(60f);
+		Enemy[] two = Array.FindAll(g.enemy_manager.enemy, e => e.alive);
+		Vector2 spot = g.player.position + new Vector2(0f, -60f);
+		for (int i = 0; i < 2; i++)
+		{
+			two[i].position = spot;
+			two[i].hp = 5;
+		}
+		Projectile shot = g.proj_manager.projectile[g.proj_manager.CreatePlayerProjectile(spot, 0f, ProjectileType.PLAYER_BLAST)];
+		shot.speed = 0;
+		t.Frames(1);
+		Assert.False(shot.alive);
+		Assert.Equal(9, two[0].hp + two[1].hp);
+		Assert.Equal(Array.FindAll(g.proj_manager.projectile, p => p.alive).Length, g.proj_manager.num_projectiles);
+		// A shot whose life runs out on the frame it leaves the room is destroyed once.
+		shot = g.proj_manager.projectile[g.proj_manager.CreatePlayerProjectile(new Vector2(248f, 0f), RGlobal.DEGREES_90, ProjectileType.PLAYER_BLAST)];
+		shot.lifetime = 0.001f;
+		t.Frames(1);
+		Assert.False(shot.alive);
+		Assert.Equal(Array.FindAll(g.proj_manager.projectile, p => p.alive).Length, g.proj_manager.num_projectiles);
+	}
+
+	[Fact]
+	public void TheDroneTurnsToTheEnemyNearIt()
+	{
+		TestGame t = new TestGame();
+		t.StartWave(1);
+		RGame g = t.game;
+		g.opt_auto_aim = 2;
+		g.StunAllEnemies(60f);
+		g.player.cur_ability = Ability.DRONE;
+		t.Frames(1, KeyCode.Space);
+		Projectile drone = Array.Find(g.proj_manager.projectile, p => p.alive && p.type == ProjectileType.PLAYER_DRONE);
+		Assert.NotNull(drone);
+		Assert.Equal(50, g.player.energy);
+		// An enemy off to the side of the ship's facing, the only one in the drone's reach.
+		foreach (Enemy e in g.enemy_manager.enemy)
+		{
+			if (e.alive) { e.position = new Vector2(-230f, -130f); }
+		}
+		Enemy near = FirstEnemy(g);
+		near.position = drone.position + RGlobal.AngleToVector(g.player.rotation + RGlobal.DEGREES_90) * 50f;
+		t.Frames(30);
+		Assert.True(drone.alive);
+		Assert.InRange(RGlobal.AngleDiff(drone.rotation, RGlobal.VectorToAngle(near.position - drone.position)), -0.2f, 0.2f);
+	}
+
+	[Fact]
+	public void AfterFullBlockAndItemPoolsTheNextRoomStillLoads()
+	{
+		TestGame t = new TestGame();
+		t.StartWave(1);
+		RGame g = t.game;
+		while (g.block_manager.CreateBlock(0, BlockType.BREAKABLE_WEAK, 0, 0, -1) > -1) { }
+		while (g.item_manager.CreateItem(new Vector2(-230f, -130f), ItemType.BONUS_XP, -1) > -1) { }
+		t.ClearWave();
+		t.Until(() => g.wave_num == 2, 300);
+		Room room = g.cur_map.rooms[1];
+		Assert.Equal(Array.FindAll(room.entity, e => e.type == EntityType.BLOCK).Length, g.block_manager.num_blocks);
+		Assert.Equal(Array.FindAll(room.entity, e => e.type == EntityType.ITEM).Length, g.item_manager.num_items);
+		// A room keeps a used flag for each of its 128 entities, none shared with another.
+		room.SetEntityUsed(32);
+		Assert.False(room.EntityUsed(0));
+		Assert.True(room.EntityUsed(32));
+	}
+
+	[Fact]
+	public void OnHardcoreALongWaveCallsDestroyersSooner()
+	{
+		TestGame t = new TestGame();
+		t.StartWave(1);
+		RGame g = t.game;
+		Assert.Equal(1, g.difficulty);
+		// With only tough enemies left, the rate comes from the time spent alone: none at first,
+		// half a destroyer step per second after 40 seconds.
+		g.wave_timer = 5f;
+		Assert.Equal(0f, g.DestroyerMultiplier(40));
+		g.wave_timer = 40f;
+		Assert.Equal(0.5f, g.DestroyerMultiplier(40));
+	}
 }

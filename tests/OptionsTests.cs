@@ -96,4 +96,24 @@ public class OptionsTests
 		Assert.Equal(GameState.GS_GAMEPLAY, t.game.game_state);
 		Assert.InRange(t.host.layers[0].quadIndex, 1, t.host.layers[0].MXnumQuads);
 	}
+
+	[Fact]
+	public void FlippedTouchSticksAreStillFlippedAfterARestart()
+	{
+		TestGame t = new TestGame();
+		OpenOptions(t);
+		t.MoveTo(3, InputControlType.DPadDown);          // CONTROLS page
+		t.Pad(InputControlType.Action1);
+		t.MoveTo(1, InputControlType.DPadDown);
+		t.Pad(InputControlType.Action1);                  // FLIP: the move stick goes right
+		Assert.True(t.game.input.touch_button[0].start_pos.x > RGame.SCREEN_CENTER.x);
+		t.Pad(InputControlType.Action2);
+		t.Pad(InputControlType.Action2);
+		t.Until(() => t.game.game_state == GameState.GS_MAIN_MENU);
+
+		t = new TestGame(fresh: false);
+		Assert.True(t.game.opt_vc_flip);
+		Assert.True(t.game.input.touch_button[0].start_pos.x > RGame.SCREEN_CENTER.x);
+		Assert.True(t.game.input.touch_button[1].start_pos.x < RGame.SCREEN_CENTER.x);
+	}
 }
