@@ -520,11 +520,11 @@ public class Player : EntityBase
 	
 	/// <summary>
 	/// Costs: bomb and slow-mo take 100 energy, drone and warp take 50; nothing happens when
-	/// CanUseAbility is false or no ability was picked.
+	/// CanUseAbility is false.
 	/// </summary>
 	public void MaybeUseAbility()
 	{
-		if (CanUseAbility() && cur_ability != Ability.NUM)
+		if (CanUseAbility())
 		{
 		switch (cur_ability)
 		{
@@ -678,8 +678,9 @@ public class Player : EntityBase
 	
 	public bool CanUseAbility()
 	{
-		// Warp and drone need 50 energy, what they cost, and bomb and slow-mo 100.
-		return (energy >= 100 || (energy >= 50 && cur_ability == Ability.WARP) || (energy >= 50 && cur_ability == Ability.DRONE));
+		// Warp and drone need 50 energy, what they cost, and bomb and slow-mo 100; with no
+		// ability picked there is nothing to use.
+		return cur_ability != Ability.NUM && (energy >= 100 || (energy >= 50 && (cur_ability == Ability.WARP || cur_ability == Ability.DRONE)));
 	}
 
 	/// <summary>
