@@ -268,7 +268,8 @@ namespace Ralvelia
 		public bool MenuLeft () 
 		{
 			// Unlike up and down, both values must be past the threshold, so this is true on every
-			// frame the stick is held left.
+			// frame the stick is held left. RInput counts those frames, and the menu moves only on
+			// the first.
 			if (input_device.LeftStickX.LastValue < -MENU_TOL && input_device.LeftStickX.Value < -MENU_TOL) return true;
 			if (input_device.DPadLeft.WasPressed) return true;
 			

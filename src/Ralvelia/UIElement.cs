@@ -457,9 +457,9 @@ namespace Ralvelia {
 			}
 			
 			if (ei_cnt > 1) {
-				// Each drawn icon advanced pos1.x by 35. The whole group is then shifted by half
-				// that step for every icon after the first. For example, with 3 icons the shift is
-				// 35.
+				// Each drawn icon advanced pos1.x by 35. The whole group is then shifted left, since
+				// PreviousQuadsOffset subtracts its offset, by half that step for every icon after the
+				// first, so it is centred. For example, with 3 icons the shift is 35.
 				game.PreviousQuadsOffset (q_start, Vector2.right * 17.5f * (ei_cnt - 1));
 			}
 			
