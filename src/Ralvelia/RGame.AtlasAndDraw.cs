@@ -651,10 +651,10 @@ public partial class RGame{
 	public void InitDrawing(){
 
 
-		url_base = game_manager.render_layer_script[0];
-		url_add = game_manager.render_layer_script[1];
-		url_base2 = game_manager.render_layer_script[2];
-		url_overlay = game_manager.render_layer_script[3];
+		url_base = game_manager.render_layer_script[(int)RenderLayers.BASE];
+		url_add = game_manager.render_layer_script[(int)RenderLayers.ADD];
+		url_base2 = game_manager.render_layer_script[(int)RenderLayers.BASE2];
+		url_overlay = game_manager.render_layer_script[(int)RenderLayers.OVERLAY];
 
 	}
 

@@ -13,22 +13,22 @@ namespace Ralvelia
             if(quadIndex < numTotalQuads){
 
                 float sin = Mathf.Sin(rotation);
-                float c_o_s = Mathf.Cos(rotation);
+                float cos = Mathf.Cos(rotation);
                 int qt = quadIndex*4;
 
                 // Corner order is lower-left, upper-left, upper-right, lower-right in output y.
                 // Each offset (dx, dy) becomes (cos·dx + sin·dy, cos·dy − sin·dx). Rotation 0
                 // therefore gives the same corners as DrawQuad, and rotation π/2 radians moves the
                 // offset (w, 0) to (0, −w).
-                vertices[qt].x = position.x-(c_o_s*scale.x)-(sin*scale.y);
-                vertices[qt+1].x = position.x-(c_o_s*scale.x)+(sin*scale.y);
-                vertices[qt+2].x = position.x+(c_o_s*scale.x)+(sin*scale.y);
-                vertices[qt+3].x = position.x+(c_o_s*scale.x)-(sin*scale.y);
+                vertices[qt].x = position.x-(cos*scale.x)-(sin*scale.y);
+                vertices[qt+1].x = position.x-(cos*scale.x)+(sin*scale.y);
+                vertices[qt+2].x = position.x+(cos*scale.x)+(sin*scale.y);
+                vertices[qt+3].x = position.x+(cos*scale.x)-(sin*scale.y);
 
-                vertices[qt].y = -position.y-(c_o_s*scale.y)+(sin*scale.x);
-                vertices[qt+1].y = -position.y+(c_o_s*scale.y)+(sin*scale.x);
-                vertices[qt+2].y = -position.y+(c_o_s*scale.y)-(sin*scale.x);
-                vertices[qt+3].y = -position.y-(c_o_s*scale.y)-(sin*scale.x);
+                vertices[qt].y = -position.y-(cos*scale.y)+(sin*scale.x);
+                vertices[qt+1].y = -position.y+(cos*scale.y)+(sin*scale.x);
+                vertices[qt+2].y = -position.y+(cos*scale.y)-(sin*scale.x);
+                vertices[qt+3].y = -position.y-(cos*scale.y)-(sin*scale.x);
 
                 vertices[qt].z = vertices[qt+1].z = vertices[qt+2].z = vertices[qt+3].z = z_offset;
 
@@ -66,18 +66,18 @@ namespace Ralvelia
             if(quadIndex < numTotalQuads){
 
                 float sin = Mathf.Sin(rotation);
-                float c_o_s = Mathf.Cos(rotation);
+                float cos = Mathf.Cos(rotation);
                 int qt = quadIndex*4;
 
-                vertices[qt].x = position.x-(c_o_s*scale.x)-(sin*scale.y);
-                vertices[qt+1].x = position.x-(c_o_s*scale.x)+(sin*scale.y);
-                vertices[qt+2].x = position.x+(c_o_s*scale.x)+(sin*scale.y);
-                vertices[qt+3].x = position.x+(c_o_s*scale.x)-(sin*scale.y);
+                vertices[qt].x = position.x-(cos*scale.x)-(sin*scale.y);
+                vertices[qt+1].x = position.x-(cos*scale.x)+(sin*scale.y);
+                vertices[qt+2].x = position.x+(cos*scale.x)+(sin*scale.y);
+                vertices[qt+3].x = position.x+(cos*scale.x)-(sin*scale.y);
 
-                vertices[qt].y = -position.y-(c_o_s*scale.y)+(sin*scale.x);
-                vertices[qt+1].y = -position.y+(c_o_s*scale.y)+(sin*scale.x);
-                vertices[qt+2].y = -position.y+(c_o_s*scale.y)-(sin*scale.x);
-                vertices[qt+3].y = -position.y-(c_o_s*scale.y)-(sin*scale.x);
+                vertices[qt].y = -position.y-(cos*scale.y)+(sin*scale.x);
+                vertices[qt+1].y = -position.y+(cos*scale.y)+(sin*scale.x);
+                vertices[qt+2].y = -position.y+(cos*scale.y)-(sin*scale.x);
+                vertices[qt+3].y = -position.y-(cos*scale.y)-(sin*scale.x);
 
                 vertices[qt].z = vertices[qt+1].z = vertices[qt+2].z = vertices[qt+3].z = depth+z_offset;
 
@@ -183,20 +183,20 @@ namespace Ralvelia
             if(quadIndex < numTotalQuads){
 
                 float sin = Mathf.Sin(rotation);
-                float c_o_s = Mathf.Cos(rotation);
+                float cos = Mathf.Cos(rotation);
                 c.a = a;
 
                 int qt = quadIndex*4;
 
-                vertices[qt].x = position.x-(c_o_s*w)-(sin*h);
-                vertices[qt+1].x = position.x-(c_o_s*w)+(sin*h);
-                vertices[qt+2].x = position.x+(c_o_s*w)+(sin*h);
-                vertices[qt+3].x = position.x+(c_o_s*w)-(sin*h);
+                vertices[qt].x = position.x-(cos*w)-(sin*h);
+                vertices[qt+1].x = position.x-(cos*w)+(sin*h);
+                vertices[qt+2].x = position.x+(cos*w)+(sin*h);
+                vertices[qt+3].x = position.x+(cos*w)-(sin*h);
 
-                vertices[qt].y = -position.y-(c_o_s*h)+(sin*w);
-                vertices[qt+1].y = -position.y+(c_o_s*h)+(sin*w);
-                vertices[qt+2].y = -position.y+(c_o_s*h)-(sin*w);
-                vertices[qt+3].y = -position.y-(c_o_s*h)-(sin*w);
+                vertices[qt].y = -position.y-(cos*h)+(sin*w);
+                vertices[qt+1].y = -position.y+(cos*h)+(sin*w);
+                vertices[qt+2].y = -position.y+(cos*h)-(sin*w);
+                vertices[qt+3].y = -position.y-(cos*h)-(sin*w);
 
                 vertices[qt].z = vertices[qt+1].z = vertices[qt+2].z = vertices[qt+3].z = z_offset;
 
@@ -227,20 +227,20 @@ namespace Ralvelia
             if(quadIndex < numTotalQuads){
 
                 float sin = Mathf.Sin(rotation);
-                float c_o_s = Mathf.Cos(rotation);
+                float cos = Mathf.Cos(rotation);
                 c.a = a;
 
                 int qt = quadIndex*4;
 
-                vertices[qt].x = position.x-(c_o_s*w)-(sin*h);
-                vertices[qt+1].x = position.x-(c_o_s*w)+(sin*h);
-                vertices[qt+2].x = position.x+(c_o_s*w)+(sin*h);
-                vertices[qt+3].x = position.x+(c_o_s*w)-(sin*h);
+                vertices[qt].x = position.x-(cos*w)-(sin*h);
+                vertices[qt+1].x = position.x-(cos*w)+(sin*h);
+                vertices[qt+2].x = position.x+(cos*w)+(sin*h);
+                vertices[qt+3].x = position.x+(cos*w)-(sin*h);
 
-                vertices[qt].y = -position.y-(c_o_s*h)+(sin*w);
-                vertices[qt+1].y = -position.y+(c_o_s*h)+(sin*w);
-                vertices[qt+2].y = -position.y+(c_o_s*h)-(sin*w);
-                vertices[qt+3].y = -position.y-(c_o_s*h)-(sin*w);
+                vertices[qt].y = -position.y-(cos*h)+(sin*w);
+                vertices[qt+1].y = -position.y+(cos*h)+(sin*w);
+                vertices[qt+2].y = -position.y+(cos*h)-(sin*w);
+                vertices[qt+3].y = -position.y-(cos*h)-(sin*w);
 
                 vertices[qt].z = vertices[qt+1].z = vertices[qt+2].z = vertices[qt+3].z = z_offset;
 
@@ -276,20 +276,20 @@ namespace Ralvelia
             if(quadIndex < numTotalQuads){
 
                 float sin = Mathf.Sin(rotation);
-                float c_o_s = Mathf.Cos(rotation);
+                float cos = Mathf.Cos(rotation);
                 c.a = a;
 
                 int qt = quadIndex*4;
 
-                vertices[qt].x = position.x-(c_o_s*w)-(sin*h);
-                vertices[qt+1].x = position.x-(c_o_s*w)+(sin*h);
-                vertices[qt+2].x = position.x+(c_o_s*w)+(sin*h);
-                vertices[qt+3].x = position.x+(c_o_s*w)-(sin*h);
+                vertices[qt].x = position.x-(cos*w)-(sin*h);
+                vertices[qt+1].x = position.x-(cos*w)+(sin*h);
+                vertices[qt+2].x = position.x+(cos*w)+(sin*h);
+                vertices[qt+3].x = position.x+(cos*w)-(sin*h);
 
-                vertices[qt].y = -position.y-(c_o_s*h)+(sin*w);
-                vertices[qt+1].y = -position.y+(c_o_s*h)+(sin*w);
-                vertices[qt+2].y = -position.y+(c_o_s*h)-(sin*w);
-                vertices[qt+3].y = -position.y-(c_o_s*h)-(sin*w);
+                vertices[qt].y = -position.y-(cos*h)+(sin*w);
+                vertices[qt+1].y = -position.y+(cos*h)+(sin*w);
+                vertices[qt+2].y = -position.y+(cos*h)-(sin*w);
+                vertices[qt+3].y = -position.y-(cos*h)-(sin*w);
 
                 vertices[qt].z = vertices[qt+1].z = vertices[qt+2].z = vertices[qt+3].z = z_offset;
 
@@ -361,20 +361,20 @@ namespace Ralvelia
             if(quadIndex < numTotalQuads){
 
                 float sin = Mathf.Sin(rotation);
-                float c_o_s = Mathf.Cos(rotation);
+                float cos = Mathf.Cos(rotation);
                 c.a = a;
 
                 int qt = quadIndex*4;
 
-                vertices[qt].x = position.x-(c_o_s*w)-(sin*h);
-                vertices[qt+1].x = position.x-(c_o_s*w)+(sin*h);
-                vertices[qt+2].x = position.x+(c_o_s*w)+(sin*h);
-                vertices[qt+3].x = position.x+(c_o_s*w)-(sin*h);
+                vertices[qt].x = position.x-(cos*w)-(sin*h);
+                vertices[qt+1].x = position.x-(cos*w)+(sin*h);
+                vertices[qt+2].x = position.x+(cos*w)+(sin*h);
+                vertices[qt+3].x = position.x+(cos*w)-(sin*h);
 
-                vertices[qt].y = -position.y-(c_o_s*h)+(sin*w);
-                vertices[qt+1].y = -position.y+(c_o_s*h)+(sin*w);
-                vertices[qt+2].y = -position.y+(c_o_s*h)-(sin*w);
-                vertices[qt+3].y = -position.y-(c_o_s*h)-(sin*w);
+                vertices[qt].y = -position.y-(cos*h)+(sin*w);
+                vertices[qt+1].y = -position.y+(cos*h)+(sin*w);
+                vertices[qt+2].y = -position.y+(cos*h)-(sin*w);
+                vertices[qt+3].y = -position.y-(cos*h)-(sin*w);
 
                 vertices[qt].z = vertices[qt+1].z = vertices[qt+2].z = vertices[qt+3].z = z_offset;
 
@@ -516,18 +516,18 @@ namespace Ralvelia
             if(quadIndex < numTotalQuads){
 
                 float sin = Mathf.Sin(rotation);
-                float c_o_s = Mathf.Cos(rotation);
+                float cos = Mathf.Cos(rotation);
                 int qt = quadIndex*4;
 
-                vertices[qt].x = position.x-(c_o_s*scale.x)-(sin*scale.y);
-                vertices[qt+1].x = position.x-(c_o_s*scale.x)+(sin*scale.y);
-                vertices[qt+2].x = position.x+(c_o_s*scale.x)+(sin*scale.y);
-                vertices[qt+3].x = position.x+(c_o_s*scale.x)-(sin*scale.y);
+                vertices[qt].x = position.x-(cos*scale.x)-(sin*scale.y);
+                vertices[qt+1].x = position.x-(cos*scale.x)+(sin*scale.y);
+                vertices[qt+2].x = position.x+(cos*scale.x)+(sin*scale.y);
+                vertices[qt+3].x = position.x+(cos*scale.x)-(sin*scale.y);
 
-                vertices[qt].y = -position.y-(c_o_s*scale.y)+(sin*scale.x);
-                vertices[qt+1].y = -position.y+(c_o_s*scale.y)+(sin*scale.x);
-                vertices[qt+2].y = -position.y+(c_o_s*scale.y)-(sin*scale.x);
-                vertices[qt+3].y = -position.y-(c_o_s*scale.y)-(sin*scale.x);
+                vertices[qt].y = -position.y-(cos*scale.y)+(sin*scale.x);
+                vertices[qt+1].y = -position.y+(cos*scale.y)+(sin*scale.x);
+                vertices[qt+2].y = -position.y+(cos*scale.y)-(sin*scale.x);
+                vertices[qt+3].y = -position.y-(cos*scale.y)-(sin*scale.x);
 
                 vertices[qt].z = vertices[qt+1].z = vertices[qt+2].z = vertices[qt+3].z = z_offset;
 
@@ -735,18 +735,18 @@ namespace Ralvelia
             if(quadIndex < numTotalQuads){
 
                 float sin = Mathf.Sin(rotation);
-                float c_o_s = Mathf.Cos(rotation);
+                float cos = Mathf.Cos(rotation);
                 int qt = quadIndex*4;
 
-                vertices[qt].x = position.x-(c_o_s*scale.x)-(sin*scale.y*partial);
-                vertices[qt+1].x = position.x-(c_o_s*scale.x)+(sin*scale.y*partial);
-                vertices[qt+2].x = position.x+(c_o_s*scale.x)+(sin*scale.y*partial);
-                vertices[qt+3].x = position.x+(c_o_s*scale.x)-(sin*scale.y*partial);
+                vertices[qt].x = position.x-(cos*scale.x)-(sin*scale.y*partial);
+                vertices[qt+1].x = position.x-(cos*scale.x)+(sin*scale.y*partial);
+                vertices[qt+2].x = position.x+(cos*scale.x)+(sin*scale.y*partial);
+                vertices[qt+3].x = position.x+(cos*scale.x)-(sin*scale.y*partial);
 
-                vertices[qt].y = -position.y-(c_o_s*scale.y*partial)+(sin*scale.x);
-                vertices[qt+1].y = -position.y+(c_o_s*scale.y*partial)+(sin*scale.x);
-                vertices[qt+2].y = -position.y+(c_o_s*scale.y*partial)-(sin*scale.x);
-                vertices[qt+3].y = -position.y-(c_o_s*scale.y*partial)-(sin*scale.x);
+                vertices[qt].y = -position.y-(cos*scale.y*partial)+(sin*scale.x);
+                vertices[qt+1].y = -position.y+(cos*scale.y*partial)+(sin*scale.x);
+                vertices[qt+2].y = -position.y+(cos*scale.y*partial)-(sin*scale.x);
+                vertices[qt+3].y = -position.y-(cos*scale.y*partial)-(sin*scale.x);
 
                 vertices[qt].z = vertices[qt+1].z = vertices[qt+2].z = vertices[qt+3].z = z_offset;
 

@@ -609,13 +609,13 @@ namespace Ralvelia
 		/// </summary>
 		/// <param name="position">Position.</param>
 		/// <param name="scaleh">Scaleh.</param>
-		/// <param name="z">Z.</param>
+		/// <param name="inset">Inset.</param>
 		/// <param name="thick">Thick.</param>
 		/// <param name="c">C.</param>
 		/// <param name="tex_index">Tex_index.</param>
 		/// <param name="corner_flags">Corner_flags.</param>
-		public void DrawWavesFan(Vector2 position,float scaleh,float z,float thick,Color c,int tex_index,int corner_flags){
-			// Bits 1, 4, 16 and ARC360_SEGMENTS2 select the four corners. Bits 2, 8, 32 and 128
+		public void DrawWavesFan(Vector2 position,float scaleh,float inset,float thick,Color c,int tex_index,int corner_flags){
+			// Bits 1, 4, 16 and 64 select the four corners. Bits 2, 8, 32 and 128
 			// each mark the side shared by two adjacent corners, so setting one of those bits
 			// affects both neighbouring corners.
 			int quad_index;
@@ -627,7 +627,7 @@ namespace Ralvelia
 				rotated_position.y-=scaleh;
 				// This corner is drawn unrotated. The other three are drawn in the same shape and
 				// then turned into place about their own center.
-				DrawCornerQuad(rotated_position,scaleh,z,thick,c,tex_index,
+				DrawCornerQuad(rotated_position,scaleh,inset,thick,c,tex_index,
 					!((corner_flags&128)==128),!((corner_flags&2)==2));}
 			if ((corner_flags&4)==4)
 			{
@@ -637,7 +637,7 @@ namespace Ralvelia
 				// The quad index is recorded before drawing, so that PreviousQuadsRotate receives
 				// the first index of the one or two quads just added by DrawCornerQuad.
 				quad_index=quadIndex;
-				DrawCornerQuad(rotated_position,scaleh,z,thick,c,tex_index,
+				DrawCornerQuad(rotated_position,scaleh,inset,thick,c,tex_index,
 					!((corner_flags&2)==2),!((corner_flags&8)==8));
 				PreviousQuadsRotate(quad_index,rotated_position,DEGREES_270);}
 			if ((corner_flags&16)==16)
@@ -646,18 +646,16 @@ namespace Ralvelia
 				rotated_position.x+=scaleh;
 				rotated_position.y+=scaleh;
 				quad_index=quadIndex;
-				DrawCornerQuad(rotated_position,scaleh,z,thick,c,tex_index,
+				DrawCornerQuad(rotated_position,scaleh,inset,thick,c,tex_index,
 					!((corner_flags&8)==8),!((corner_flags&32)==32));
 				PreviousQuadsRotate(quad_index,rotated_position,DEGREES_180);}
-			// The bit named ARC360_SEGMENTS2 is used here as the fourth corner's flag, matching
-			// its use in DrawQuadFanShadow.
-			if ((corner_flags&ARC360_SEGMENTS2)==ARC360_SEGMENTS2)
+			if ((corner_flags&64)==64)
 			{
 				rotated_position=position;
 				rotated_position.x-=scaleh;
 				rotated_position.y+=scaleh;
 				quad_index=quadIndex;
-				DrawCornerQuad(rotated_position,scaleh,z,thick,c,tex_index,
+				DrawCornerQuad(rotated_position,scaleh,inset,thick,c,tex_index,
 					!((corner_flags&32)==32),!((corner_flags&128)==128));
 				PreviousQuadsRotate(quad_index,rotated_position,DEGREES_90);}
 		}
@@ -667,41 +665,40 @@ namespace Ralvelia
 		/// </summary>
 		/// <param name="position">Position.</param>
 		/// <param name="scale">Scale.</param>
-		/// <param name="z">Z.</param>
+		/// <param name="inset">Inset.</param>
 		/// <param name="thick">Thick.</param>
 		/// <param name="c">C.</param>
 		/// <param name="tex_index">Tex_index.</param>
 		/// <param name="edge_open1">Edge_open1.</param>
 		/// <param name="edge_open2">Edge_open2.</param>
-		public void DrawCornerQuad(Vector2 position,float scale,float z,float thick,Color c,int tex_index,bool edge_open1,bool edge_open2){
+		public void DrawCornerQuad(Vector2 position,float scale,float inset,float thick,Color c,int tex_index,bool edge_open1,bool edge_open2){
 			// The four combinations of open edges produce either two quads meeting at the diagonal
 			// point position+offset2, or one straight quad. A corner therefore uses one or two
 			// quads of the budget.
 			Vector2 offset,offset2;
 			if(edge_open1==true){
 				if(edge_open2==true){
-					// Here z is a fraction of scale that shifts the band inward from the corner.
-					// It is not depth, and every vertex still gets z_offset.
-					offset2=Vector2.one*(scale*z);
-					offset=Vector2.right*(scale*z);
+					// inset is a fraction of scale that shifts the band inward from the corner.
+					offset2=Vector2.one*(scale*inset);
+					offset=Vector2.right*(scale*inset);
 					DrawDoubleOffsetQuad(position-scale*Vector2.up+offset,Vector2.right*thick,position+offset2,Vector2.one*thick,c,tex_index);
-					offset=Vector2.up*(scale*z);
+					offset=Vector2.up*(scale*inset);
 					DrawDoubleOffsetQuad(position+offset2,Vector2.one*thick,position-scale*Vector2.right+offset,Vector2.up*thick,c,tex_index);
 				}else{
-					offset=Vector2.up*(scale*z);
+					offset=Vector2.up*(scale*inset);
 					// Only the first edge is open, so a single straight band is drawn across the
 					// corner along the x axis.
 					DrawDoubleOffsetQuad(position+scale*Vector2.right+offset,Vector2.up*thick,position-scale*Vector2.right+offset,Vector2.up*thick,c,tex_index);}
 			}else if(edge_open2==true){
-				offset=Vector2.right*(scale*z);
+				offset=Vector2.right*(scale*inset);
 				// Only the second edge is open, so a single straight band is drawn along the y
 				// axis.
 				DrawDoubleOffsetQuad(position-scale*Vector2.up+offset,Vector2.right*thick,position+scale*Vector2.up+offset,Vector2.right*thick,c,tex_index);
 			}else{
-				offset2=Vector2.one*(scale*z);
-				offset=Vector2.up*(scale*z);
+				offset2=Vector2.one*(scale*inset);
+				offset=Vector2.up*(scale*inset);
 				DrawDoubleOffsetQuad(position+scale*Vector2.right+offset,Vector2.up*thick,position+offset2,Vector2.one*thick,c,tex_index);
-				offset=Vector2.right*(scale*z);
+				offset=Vector2.right*(scale*inset);
 				DrawDoubleOffsetQuad(position+offset2,Vector2.one*thick,position+scale*Vector2.up+offset,Vector2.right*thick,c,tex_index);
 			}
 		}
@@ -817,7 +814,7 @@ namespace Ralvelia
 					UVs[index].x=UVs[index+1].x=UVs[index+2].x=UVs[index+3].x=middle_texcoord.x;
 					UVs[index].y=UVs[index+1].y=UVs[index+2].y=UVs[index+3].y=middle_texcoord.y;
 					index+=4;quadIndex++;}
-				if((corner_flags&ARC360_SEGMENTS2)==ARC360_SEGMENTS2){
+				if((corner_flags&64)==64){
 					vertices[index].x=position.x;
 					vertices[index+1].x=position.x-scale;
 					vertices[index+2].x=position.x-scale;

@@ -21,17 +21,17 @@ namespace Ralvelia
 			
 			// draw water FX first
 			tmp_shadow = C_shadow_floor;
-			for (int y=0; y < 15; y++)
+			for (int y=0; y < Room.HEIGHT; y++)
 			{
 				// Row 7 and column 12 land on offset, so the grid is centred there; y=0 sits 7
 				// tiles below centre and x=0 sits 12 tiles to the left.
 				position.y = -(7-y)*TILE_SZ + offset.y;
-				for (int x=0; x < 25; x++)
+				for (int x=0; x < Room.WIDTH; x++)
 				{
 					position.x = -(12-x)*TILE_SZ + offset.x;
 					// Row-major index; r.tiles, r.fade and the shadow arrays must all hold at
 					// least 375 entries (25*15).
-					i = y*25 + x;
+					i = y*Room.WIDTH + x;
 					TileType t = r.tiles[i].type;
 					if (t == TileType.WATER)
 					{
@@ -48,13 +48,13 @@ namespace Ralvelia
 			}
 			
 			// draw floor
-			for (int y=0; y < 15; y++)
+			for (int y=0; y < Room.HEIGHT; y++)
 			{
 				position.y = -(7-y)*TILE_SZ + offset.y;
-				for (int x=0; x < 25; x++)
+				for (int x=0; x < Room.WIDTH; x++)
 				{
 					position.x = -(12-x)*TILE_SZ + offset.x;
-					i = y*25 + x;
+					i = y*Room.WIDTH + x;
 					TileType t = r.tiles[i].type;
 					switch(t)
 					{
@@ -71,13 +71,13 @@ namespace Ralvelia
 			// One random poison tint is chosen per call, not per tile, so all poison tiles share
 			// one colour this frame and flicker together from frame to frame.
 			tmp_shadow = Color.Lerp(C_floor2, C_poison0, UnityEngine.Random.Range(0.15f, 0.3f));
-			for (int y=0; y < 15; y++)
+			for (int y=0; y < Room.HEIGHT; y++)
 			{
 				position.y = -(7-y)*TILE_SZ + offset.y;
-				for (int x=0; x < 25; x++)
+				for (int x=0; x < Room.WIDTH; x++)
 				{
 					position.x = -(12-x)*TILE_SZ + offset.x;
-					i = y*25 + x;
+					i = y*Room.WIDTH + x;
 					TileType t = r.tiles[i].type;
 					switch(t)
 					{
@@ -98,13 +98,13 @@ namespace Ralvelia
 			
 			// draw wall shadows
 			tmp_shadow = C_shadow_wall;
-			for (int y=0; y < 15; y++)
+			for (int y=0; y < Room.HEIGHT; y++)
 			{
 				position.y = -(7-y)*TILE_SZ + offset.y;
-				for (int x=0; x < 25; x++)
+				for (int x=0; x < Room.WIDTH; x++)
 				{
 					position.x = -(12-x)*TILE_SZ + offset.x;
-					i = y*25 + x;
+					i = y*Room.WIDTH + x;
 					TileType t = r.tiles[i].type;
 					switch(t)
 					{
@@ -120,13 +120,13 @@ namespace Ralvelia
 				}
 			}
 			
-			for (int y=0; y < 15; y++)
+			for (int y=0; y < Room.HEIGHT; y++)
 			{
 				position.y = -(7-y)*TILE_SZ + offset.y;
-				for (int x=0; x < 25; x++)
+				for (int x=0; x < Room.WIDTH; x++)
 				{
 					position.x = -(12-x)*TILE_SZ + offset.x;
-					i = y*25 + x;
+					i = y*Room.WIDTH + x;
 					TileType t = r.tiles[i].type;
 					switch(t)
 					{
@@ -139,13 +139,13 @@ namespace Ralvelia
 			}
 			// A second wall pass keeps every TILE_SZ2 wall base under every TILE_SZ0a top, even
 			// where neighbouring walls overlap.
-			for (int y=0; y < 15; y++)
+			for (int y=0; y < Room.HEIGHT; y++)
 			{
 				position.y = -(7-y)*TILE_SZ + offset.y;
-				for (int x=0; x < 25; x++)
+				for (int x=0; x < Room.WIDTH; x++)
 				{
 					position.x = -(12-x)*TILE_SZ + offset.x;
-					i = y*25 + x;
+					i = y*Room.WIDTH + x;
 					TileType t = r.tiles[i].type;
 					switch(t)
 					{
@@ -283,11 +283,10 @@ namespace Ralvelia
 		{
 			if (player.alive)
 			{
-				Vector2 position = player.position;
 				// Fade is read from the current room at the player's tile, so the player fades in
 				// and out with the floor under it.
 				float f = cur_map.cur_room.fade[player.tile_idx];
-				DrawQuadUIRotated(position, 8f, 8f, player.body_rotation, C_player0, 0.25f*f, 17);				
+				DrawQuadUIRotated(player.position, 8f, 8f, player.body_rotation, C_player0, 0.25f*f, 17);				
 			}
 		}
 	
@@ -346,7 +345,7 @@ namespace Ralvelia
 				float f1 = UnityEngine.Random.Range(0.2f, 0.4f);
 				if (player.refire_time > 0f)
 				{
-					f1 += 0.2f + player.refire_time*TILE_SZH;
+					f1 += 0.2f + player.refire_time*10f;
 				}
 				DrawQuadXS(position, 5f, player.rotation, c2, f*f1, 61);
 			}
@@ -366,7 +365,7 @@ namespace Ralvelia
 					if (e.tex_shadow > -1)
 					{
 						f = cur_map.cur_room.fade[e.tile_idx];
-						Color c = HSBColor.ConvertToColor(UnityEngine.Random.Range(0f, 0.04f), UnityEngine.Random.Range(BLEND_F, 1f),
+						Color c = HSBColor.ConvertToColor(UnityEngine.Random.Range(0f, 0.04f), UnityEngine.Random.Range(0.95f, 1f),
 							UnityEngine.Random.Range(0.5f, 0.8f));
 						DrawQuadXS(e.position, e.scale_shadow, e.body_rotation, c,
 							UnityEngine.Random.Range(0.5f, 0.8f)*f, e.tex_shadow);
@@ -390,7 +389,7 @@ namespace Ralvelia
 					// f1 is the base hue shared by the body, head and eyes, so every layer of one
 					// enemy stays in one hue family for the frame.
 					float f1 = UnityEngine.Random.Range(0.0f, 0.06f);
-					Color c1 = HSBColor.ConvertToColor(f1, UnityEngine.Random.Range(BLEND_F, 1f), UnityEngine.Random.Range(0.3f, 0.5f));
+					Color c1 = HSBColor.ConvertToColor(f1, UnityEngine.Random.Range(0.95f, 1f), UnityEngine.Random.Range(0.3f, 0.5f));
 					Color c2 = HSBColor.ConvertToColor(f1+UnityEngine.Random.Range(0.04f, 0.06f), UnityEngine.Random.Range(0.7f, 0.9f), 
 						1f);
 					if (e.damage_flash > 0f)
@@ -483,13 +482,13 @@ namespace Ralvelia
 							DrawQuadUI(position, TILE_SZ0b, TILE_SZ0b, c1, f, 41);
 							if (b.type == BlockType.CONTAINER)
 							{
-								DrawQuadUI(position, TILE_SZA, TILE_SZA, c2, f, 85);
+								DrawQuadUI(position, TILE_SZA, TILE_SZA, c2, f, (int)AtlasIndex0.BLOCK_CONTAINER1);
 								Color c3 = Color.Lerp(C_wall4, C_wall6, UnityEngine.Random.Range(0f, 1f));
 								DrawQuadXS(position, UnityEngine.Random.Range(8f, 9f), 0f, c3, UnityEngine.Random.Range(0.2f, 0.7f)*f, 52);
 								DrawQuadXS(position, 3f, 0f, c3, f, 50);
 								
 							} else {
-								DrawQuadUI(position, TILE_SZA, TILE_SZA, c2, f, 81);
+								DrawQuadUI(position, TILE_SZA, TILE_SZA, c2, f, (int)AtlasIndex0.BREAKABLE1);
 							}
 							break;
 						case BlockType.BOOSTER:
@@ -652,7 +651,7 @@ namespace Ralvelia
 						// player's refire glow.
 						if (p.turret_timer > 0f)
 						{
-							f2 += p.turret_timer*TILE_SZH;
+							f2 += p.turret_timer*10f;
 						}
 						DrawQuadUIRotated(position, p.scale2.x, p.scale2.y, p.rotation, p.c3, f*f2, 80); 
 					}
@@ -697,8 +696,8 @@ namespace Ralvelia
 		/// </summary>
 		public void InitAtlasUVs()
 		{
-			atlas = new GameAtlas[1];
-			for (int i=0; i < 1; i++)
+			atlas = new GameAtlas[NUM_ATLASES];
+			for (int i=0; i < NUM_ATLASES; i++)
 			{
 				atlas[i] = new GameAtlas();
 			}
@@ -711,15 +710,15 @@ namespace Ralvelia
 			}
 			
 			
-			font = new FontInfo[1];
-			for (int i=0; i < 1;i ++)
+			font = new FontInfo[NUM_FONTS];
+			for (int i=0; i < NUM_FONTS;i ++)
 			{
 				font[i] = new FontInfo();
 			}
 			
 			InitCharInfo0(font[0]);
 			// The font's UVs are read from atlas 0, so InitAtlasInfo must run first.
-			font[0].InitTextUVs(atlas[0],37);
+			font[0].InitTextUVs(atlas[0],(int)AtlasIndex0.GAMEFONT0_0);
 			cur_font = font[0];
 		}
 		/// <summary>
