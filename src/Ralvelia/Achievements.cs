@@ -23,12 +23,12 @@ namespace Ralvelia
 			
 			game = gm;
 			
-			achieve_names = new string[12];
-			achieve_goal = new long[12];
-			achieve_value = new long[12];
-			achieve_complete = new bool[12];
+			achieve_names = new string[(int)AchieveType.NUM_ACHIEVEMENTS];
+			achieve_goal = new long[(int)AchieveType.NUM_ACHIEVEMENTS];
+			achieve_value = new long[(int)AchieveType.NUM_ACHIEVEMENTS];
+			achieve_complete = new bool[(int)AchieveType.NUM_ACHIEVEMENTS];
 			
-			for(i = 0; i < 12; i++)
+			for(i = 0; i < (int)AchieveType.NUM_ACHIEVEMENTS; i++)
 			{
 				achieve_value[i] = 0;
 				achieve_complete[i] = false;
@@ -87,7 +87,7 @@ namespace Ralvelia
 		public int GetAchievementCount()
 		{
 			int count = 0;
-			for(int i = 0; i < 12; i++)
+			for(int i = 0; i < (int)AchieveType.NUM_ACHIEVEMENTS; i++)
 			{
 				if(achieve_complete[i])
 				count++;

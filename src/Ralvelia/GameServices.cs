@@ -120,9 +120,9 @@ namespace Ralvelia
 			}
 
 			//Set the names
-			ach_names = new string[12];
+			ach_names = new string[(int)AchieveType.NUM_ACHIEVEMENTS];
 			// Copies exactly 12 entries, so the input array must hold at least 12 IDs.
-			for (int i = 0; i < 12; ++i)
+			for (int i = 0; i < (int)AchieveType.NUM_ACHIEVEMENTS; ++i)
 			{
 				ach_names[i] = platform_ach_names[i];
 			}
@@ -144,7 +144,7 @@ namespace Ralvelia
 		{
 			// Only the upper bound is checked; idx must not be negative. 100.0 reports the
 			// achievement as fully unlocked.
-			if (GameServicesActive() && ach_names != null && idx < 12)
+			if (GameServicesActive() && ach_names != null && idx < (int)AchieveType.NUM_ACHIEVEMENTS)
 			{
 				Social.ReportProgress(ach_names[idx], 100.0, null);
 			}

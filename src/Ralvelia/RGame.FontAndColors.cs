@@ -164,9 +164,7 @@ public partial class RGame
             font_info.char_infos[i].y        = 360;
             font_info.char_infos[i].width    = 32;
             font_info.char_infos[i].height   = 89;
-            // The only entry whose offset comes from a named constant rather than a literal. Its
-            // advance of 59 still matches the other digits.
-            font_info.char_infos[i].xoffset  = C2_NUM;
+            font_info.char_infos[i].xoffset  = 11;
             font_info.char_infos[i].yoffset  = 22;
             font_info.char_infos[i].xadvance = 59;
         }

@@ -48,8 +48,8 @@ public partial class RGame {
 					break;
 				case 1: // GS_A_ENTRY
 					just_finished_game = false;
-					// Music alternates between tracks 1 and 2 every C2_NUM waves.
-					PlayMusicTrack(1 + ((wave_num - 1) / C2_NUM % 2));
+					// Music alternates between tracks 1 and 2 every WAVES_PER_CHAPTER waves.
+					PlayMusicTrack(1 + ((wave_num - 1) / WAVES_PER_CHAPTER % 2));
 					/* ROOM: */
 					room_glow_fade = Mathf.Min(1f, room_glow_fade + FRAMETIME_ACTUAL);
 					enemy_manager.SpawnSparkle();
@@ -270,8 +270,8 @@ public partial class RGame {
 		tenths += (int)(wave_timer * TILE_SZH);
 		wave_timer = 0f;
 		output = high_scores[difficulty].AddNewStats(score, wave_start, wave_num, tenths, player.cur_ability);
-		// Chapter index reached, counted in blocks of C2_NUM waves.
-		high_scores[difficulty].AddHighChapter(wave_num / C2_NUM);
+		// Chapter index reached, counted in blocks of WAVES_PER_CHAPTER waves.
+		high_scores[difficulty].AddHighChapter(wave_num / WAVES_PER_CHAPTER);
 		switch (difficulty) {
 			case 1:
 				GameServices.SendGSScore(score, 0);
@@ -338,7 +338,7 @@ public partial class RGame {
 		int cb;
 		float end_time;
 		/* The score bonus based on how quickly the player completed the environment: */
-		end_time = 31.001f + 5 * (wave_num / C2_NUM);
+		end_time = 31.001f + 5 * (wave_num / WAVES_PER_CHAPTER);
 		// Bonus of 100 points per whole second left before end_time; for example, with end_time
 		// 31.001 and a 20.5 s clear, (int)10.501 is 10, giving 1000. A slow clear gives 0, not a
 		// negative.

@@ -220,7 +220,7 @@ public class TouchButton
 
 public partial class RGame
 {
-	public static float ARC_SEGMENT			= 0.19634955f;
+	public static float ARC_SEGMENT			= DEGREES_ARC360;
 	
 	public static float VIEW_WIDTH		=	1280.0f;
 	public static float VIEW_HEIGHT		=	720.0f;
@@ -301,7 +301,7 @@ public partial class RGame
 		{
 			for(int j=-h;j<h+1;++j)
 			{
-				nt	= base_tile + i + j*25;
+				nt	= base_tile + i + j*Room.WIDTH;
 
 				if(rm.RelatedTileIsValid(base_tile,nt))
 				{
@@ -315,12 +315,12 @@ public partial class RGame
 	public void SpawnDestroyer(float range=100)
 	{
 		int base_tile		= cur_map.cur_room.RandomFloorNoEnemyTile(true);
-		Vector2 diff		= Room.TileToPosition(base_tile);
-		float dist			= (player.position - diff).magnitude;
+		Vector2 spawn_pos	= Room.TileToPosition(base_tile);
+		float dist			= (player.position - spawn_pos).magnitude;
 
 		if(dist >= range)
 		{
-			enemy_manager.CreateEnemy(diff, EnemyType.DESTROYER);
+			enemy_manager.CreateEnemy(spawn_pos, EnemyType.DESTROYER);
 		}
 		else
 		{
@@ -328,12 +328,12 @@ public partial class RGame
 			return;
 		}
 		
-		pm_add.RadialSparksOffset(50,diff,60,0.2f,0.7f,0.004f,0.5f,0.6f,0.002f,C_enemy3,C_enemy5,1,0.5f,0.9f,6,true);
-		pm_add.RadialSparks(50,diff,60,0.6f,1.6f,0.004f,0.5f,0.6f,0.003f,C_enemy3,C_enemy5,1,0.6f,1.2f,true);
+		pm_add.RadialSparksOffset(50,spawn_pos,60,0.2f,0.7f,0.004f,0.5f,0.6f,0.002f,C_enemy3,C_enemy5,1,0.5f,0.9f,6,true);
+		pm_add.RadialSparks(50,spawn_pos,60,0.6f,1.6f,0.004f,0.5f,0.6f,0.003f,C_enemy3,C_enemy5,1,0.6f,1.2f,true);
 		
-		pm_ring.FullRingFlash(C2_NUM,diff,6,0.0f,5.0f,1.0f,1.5f,-0.05f,C_enemy3,1.0f,C_enemy6,1.0f,0.0f);
+		pm_ring.FullRingFlash(11,spawn_pos,6,0.0f,5.0f,1.0f,1.5f,-0.05f,C_enemy3,1.0f,C_enemy6,1.0f,0.0f);
 		
-		audio.PlayCuePos(29,diff);
+		audio.PlayCuePos(29,spawn_pos);
 	}
 	
 	public void SpawnEnemyDrop(Vector2 pos, int level)
@@ -344,7 +344,7 @@ public partial class RGame
 	{
 		int diff	= Mathf.Abs(idx1-idx2);
 		
-		if(diff == 1 || diff == 25)
+		if(diff == 1 || diff == Room.WIDTH)
 		{
 			return(Room.IsAdjacentTileValid(idx1,idx2));
 		}
@@ -365,12 +365,12 @@ public partial class RGame
 	
 	public void LoadFromDevice()
 	{
-		save_version						= (int)LocalGetInt("SV",save_version);
+		save_version						= LocalGetInt("SV",save_version);
 
 		// ACHIEVEMENTS
 		//
 
-		for(int i=0;i<12;++i)
+		for(int i=0;i<(int)AchieveType.NUM_ACHIEVEMENTS;++i)
 		{
 			achievements.achieve_value[i]		= LocalGetLong("AV"+i.ToString(), achievements.achieve_value[i]);
 			achievements.achieve_complete[i]	= LocalGetBool("AC"+i.ToString(), achievements.achieve_complete[i]);
@@ -378,24 +378,24 @@ public partial class RGame
 
 		// STATS
 
-		for(int i=0;i<3;++i)
+		for(int i=0;i<NUM_DIFFICULTIES;++i)
 		{
-			high_scores[i].high_chapter		= (int)LocalGetInt("D"+i.ToString()+"HC",high_scores[i].high_chapter);
+			high_scores[i].high_chapter		= LocalGetInt("D"+i.ToString()+"HC",high_scores[i].high_chapter);
 
 			for(int j=0;j<Stats.NUM_SCORES;++j)
 			{
-				high_scores[i].score[j]			= (int)LocalGetInt("D"+i.ToString()+"S"+j.ToString(),high_scores[i].score[j]);
-				high_scores[i].sec_tenths[j]	= (int)LocalGetInt("D"+i.ToString()+"TNT"+j.ToString(),high_scores[i].sec_tenths[j]);
-				high_scores[i].wave_start[j]	= (int)LocalGetInt("D"+i.ToString()+"WS"+j.ToString(),high_scores[i].wave_start[j]);
-				high_scores[i].wave_end[j]		= (int)LocalGetInt("D"+i.ToString()+"WE"+j.ToString(),high_scores[i].wave_end[j]);
+				high_scores[i].score[j]			= LocalGetInt("D"+i.ToString()+"S"+j.ToString(),high_scores[i].score[j]);
+				high_scores[i].sec_tenths[j]	= LocalGetInt("D"+i.ToString()+"TNT"+j.ToString(),high_scores[i].sec_tenths[j]);
+				high_scores[i].wave_start[j]	= LocalGetInt("D"+i.ToString()+"WS"+j.ToString(),high_scores[i].wave_start[j]);
+				high_scores[i].wave_end[j]		= LocalGetInt("D"+i.ToString()+"WE"+j.ToString(),high_scores[i].wave_end[j]);
 				high_scores[i].ability[j]		= (Ability)LocalGetInt("D"+i.ToString()+"A"+j.ToString(),(int)high_scores[i].ability[j]);
 			}
 		}
 
 		insane_unlocked					= LocalGetBool("IUNL",insane_unlocked);
 
-		option_volume_music				= (int)LocalGetInt("O_VMUS",option_volume_music);
-		option_volume_sfx              	= (int)LocalGetInt("O_VSFX",option_volume_sfx);
+		option_volume_music				= LocalGetInt("O_VMUS",option_volume_music);
+		option_volume_sfx              	= LocalGetInt("O_VSFX",option_volume_sfx);
 		
 		opt_auto_aim					= LocalGetInt("O_AA",opt_auto_aim);
 		opt_floating_stick				= LocalGetInt("O_FS",opt_floating_stick);
@@ -414,9 +414,9 @@ public partial class RGame
 
 		showed_tutorial					= LocalGetBool("O_ST",showed_tutorial);
 
-		UnityManager.itexture			= (int)LocalGetInt("ITEX",UnityManager.itexture);
-		UnityManager.itexture_ui		= (int)LocalGetInt("ITEXUI",UnityManager.itexture_ui);
-		UnityManager.iparticles			= (int)LocalGetInt("IPART",UnityManager.iparticles);
+		UnityManager.itexture			= LocalGetInt("ITEX",UnityManager.itexture);
+		UnityManager.itexture_ui		= LocalGetInt("ITEXUI",UnityManager.itexture_ui);
+		UnityManager.iparticles			= LocalGetInt("IPART",UnityManager.iparticles);
 	}
 	
 	public void SaveToDevice()
@@ -425,7 +425,7 @@ public partial class RGame
 
 		// ACHIEVEMENTS
 
-		for(int i=0;i<12;++i)
+		for(int i=0;i<(int)AchieveType.NUM_ACHIEVEMENTS;++i)
 		{
 			LocalSetLong("AV"+i.ToString(), achievements.achieve_value[i]);
 			LocalSetBool("AC"+i.ToString(), achievements.achieve_complete[i]);
@@ -433,7 +433,7 @@ public partial class RGame
 
 		// STATS
 
-		for(int i=0;i<3;++i)
+		for(int i=0;i<NUM_DIFFICULTIES;++i)
 		{
 			LocalSetInt("D"+i.ToString()+"HC",high_scores[i].high_chapter);
 
@@ -551,8 +551,8 @@ public partial class RGame
 	public void InitSelectionList()
 	{
 		sl_num					= 0;
-		sl_pos					= new Vector2[32];
-		sl_menu_select			= new int[32];
+		sl_pos					= new Vector2[MAX_SL];
+		sl_menu_select			= new int[MAX_SL];
 	}
 	
 	public void ResetSelectionList()
@@ -662,7 +662,7 @@ public partial class RGame
 	public void ControllerMenu()
 	{
 		int prev_selection		= menu_selection;
-		bool did_mouse			= false;
+		bool did_validate		= false;
 
 		if(input.stick_menu_frames == 1)
 		{
@@ -673,13 +673,13 @@ public partial class RGame
 			if(input.use_gamepad)
 			{
 				ValidateSelection();
-				did_mouse		= true;
+				did_validate	= true;
 			}
 		}
 		
 		if(menu_selection != prev_selection)
 		{
-			if(!did_mouse)
+			if(!did_validate)
 				audio.PlayCue(34,0.5f,0.25f);
 		}
 	}
@@ -911,7 +911,7 @@ public partial class RGame
 	
 	public void ForcePreviousAchievements()
 	{
-		for(int i=0;i<12;++i)
+		for(int i=0;i<(int)AchieveType.NUM_ACHIEVEMENTS;++i)
 		{
 			if(achievements.achieve_complete[i])
 			{

@@ -222,7 +222,7 @@ namespace Ralvelia
 				if (UnityEngine.Input.GetKeyDown(KeyCode.C))
 				{
 					// Cycles through the four world colours and wraps back to the first.
-					cur_map.cur_room.world_color = (WorldColor)(((int)cur_map.cur_room.world_color+1) % 4);
+					cur_map.cur_room.world_color = (WorldColor)(((int)cur_map.cur_room.world_color+1) % (int)WorldColor.NUM);
 					SetWorldColors();
 				}
 				
@@ -983,7 +983,7 @@ namespace Ralvelia
 			{
 				save_version = 1;
 
-				for (int i = 0; i < 10; i++)
+				for (int i = 0; i < Stats.NUM_SCORES; i++)
 				{
 					if (high_scores[1].wave_start[i] <= 1 &&
 						high_scores[1].wave_end[i] >= 54)
@@ -1036,9 +1036,9 @@ namespace Ralvelia
 						case 2:
 						case 3:
 						case 4:
-							// Each row starts C2_NUM waves later than the one before; row 2 starts
-							// at wave 1 + 2*C2_NUM.
-							wave_num = 1 + menu_selection * C2_NUM;
+							// Each row starts WAVES_PER_CHAPTER waves later than the one before; row 2 starts
+							// at wave 1 + 2*WAVES_PER_CHAPTER.
+							wave_num = 1 + menu_selection * WAVES_PER_CHAPTER;
 							next_game_state = GameState.GS_ABILITY_SELECT;
 							sub_state = 0;
 							state_timer = 0;
@@ -1321,11 +1321,11 @@ namespace Ralvelia
 						
 						if (difficulty == 1)
 						{
-							achievements.AchieveAdd(10);
+							achievements.AchieveAdd((int)AchieveType.BEAT_HARDCORE);
 						}
 						else if (difficulty == 2)
 						{
-							achievements.AchieveAdd(11);
+							achievements.AchieveAdd((int)AchieveType.BEAT_ELITE);
 						}
 						
 						ui_front.CreateUIElement(ui_pos,
@@ -1373,12 +1373,12 @@ namespace Ralvelia
 				menu_bg_fade[i + (row_step/10) * 25] += 0.01f;
 			}
 			
-			for (int i = 0, left = 0; i < 3; i++)
+			for (int i = 0, row = 0; i < 3; i++)
 			{
 				// Three random cells in the current row or the next two (wrapping at 15) get extra
 				// brightness.
-				left = ((row_step/10) + UnityEngine.Random.Range(0,3)) % 15;
-				menu_bg_fade[UnityEngine.Random.Range(0, 25) + left*25] += 0.15f;
+				row = ((row_step/10) + UnityEngine.Random.Range(0,3)) % 15;
+				menu_bg_fade[UnityEngine.Random.Range(0, 25) + row*25] += 0.15f;
 			}
 			
 			row_step = (row_step+1) % 150;

@@ -403,17 +403,17 @@ namespace Ralvelia
         }
 		
 		/// <summary>
-		/// A negative wave means the current wave. Wave 0 of each C2_NUM block is the bonus wave,
+		/// A negative wave means the current wave. Wave 0 of each WAVES_PER_CHAPTER block is the bonus wave,
 		/// named by block number. The others get a running number that adds 10 per block, so
-		/// numbering stays continuous only when each block holds ten regular waves (C2_NUM of 11).
+		/// numbering stays continuous only when each block holds ten regular waves (WAVES_PER_CHAPTER of 11).
 		/// </summary>
 		public string GetWaveName(int wave = -1)
 		{
 			if (wave < 0)
 				wave = this.wave_num;
 		
-			int wave_mod = wave % C2_NUM;
-			int wave_div = (wave / C2_NUM);
+			int wave_mod = wave % WAVES_PER_CHAPTER;
+			int wave_div = (wave / WAVES_PER_CHAPTER);
 						
 			if (wave_mod == 0)
 				return "BONUS " + wave_div.ToString();
@@ -430,8 +430,8 @@ namespace Ralvelia
 			if (wave < 0)
 				wave = this.wave_num;
 		
-			int wave_mod = wave % C2_NUM;
-			int wave_div = (wave / C2_NUM);
+			int wave_mod = wave % WAVES_PER_CHAPTER;
+			int wave_div = (wave / WAVES_PER_CHAPTER);
 						
 			if (wave_mod == 0)
 				return "B" + wave_div.ToString();
@@ -449,7 +449,7 @@ namespace Ralvelia
 			if (wave < 0)
 				wave = wave_num;
 
-			int checkpoint_wave = (wave / C2_NUM) * C2_NUM + 1;
+			int checkpoint_wave = (wave / WAVES_PER_CHAPTER) * WAVES_PER_CHAPTER + 1;
 			return checkpoint_wave;
 		}
 
@@ -461,7 +461,7 @@ namespace Ralvelia
 
 		public bool IsBonusWave()
 		{
-			return(wave_num % C2_NUM == 0);
+			return(wave_num % WAVES_PER_CHAPTER == 0);
 		}
 
         /// <summary>
@@ -1015,7 +1015,7 @@ namespace Ralvelia
             // reach the controls.
             controls.SetControlConfigUI(C_floor2, C_wall2, C_wall1, C_wall3, C_wall4, TILE_SZH, SCREEN_CENTER, SCREEN_CENTER, 9);
 
-            MoreGames.DownloadGameList(C2_NUM);
+            MoreGames.DownloadGameList(11);
 
 			StartGameServices();
 			

@@ -117,7 +117,7 @@ namespace Ralvelia
 		public const float DEGREES_1 = ((1.0f * Mathf.PI) / 180.0f);
 		public const float DEGREES_0 = 0.0f;
 
-		public const int C2_NUM = 11;
+		public const int WAVES_PER_CHAPTER = 11;
 
 		public Color C_red = HSBColor.ConvertToColor(0, 1, 1);
 		public Color C_green = HSBColor.ConvertToColor(0.33f, 1, 1);
@@ -282,7 +282,7 @@ namespace Ralvelia
 		/// The array length must stay equal to NUM_DIFFICULTIES (3). Any value of difficulty from 0
 		/// to 2 is used as an index into it.
 		/// </summary>
-		public string[] difficulty_string = new string[3] { "PRACTICE", "HARDCORE", "ELITE" };
+		public string[] difficulty_string = new string[NUM_DIFFICULTIES] { "PRACTICE", "HARDCORE", "ELITE" };
 		public const int NUM_DIFFICULTIES = 3;
 		public int difficulty = 0;
 		public int pause_version = 0;
