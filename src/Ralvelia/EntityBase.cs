@@ -141,7 +141,7 @@ namespace Ralvelia
             // First detect which blocks we are colliding with.
             bool collided = false;
             for (int i = 0; i < 9; ++i) {
-                if (game.cur_map.cur_room.ShouldCollideWithAdjancetTile(tile_idx, collide_order[i], collide_type)) {
+                if (game.cur_map.cur_room.ShouldCollideWithAdjacentTile(tile_idx, collide_order[i], collide_type)) {
                     // Collision is called before the OR so every adjacent tile is resolved, not
                     // just the first hit.
                     collided = CollideWithTileAdvanced(tile_idx, collide_order[i]) || collided;
@@ -158,7 +158,7 @@ namespace Ralvelia
         public bool CollideWithWorld() {
             // First detect which blocks we are colliding with.
             for (int i = 0; i < 9; ++i) {
-                if (game.cur_map.cur_room.ShouldCollideWithAdjancetTile(tile_idx, collide_order[i], collide_type) &&
+                if (game.cur_map.cur_room.ShouldCollideWithAdjacentTile(tile_idx, collide_order[i], collide_type) &&
                     CollideWithTile(tile_idx, collide_order[i])) return true;
             }
             return CollideWithBorder();

@@ -63,7 +63,7 @@ namespace Ralvelia {
 		public int GetStartRoom() {
 			for(int i=0; i<MAX_ROOMS; ++i) {
 				if(rooms[i].active) {
-					for(int j=0; j<128; ++j) {
+					for(int j=0; j<Room.MAX_ENTITIES; ++j) {
 						if(rooms[i].entity[j].type == EntityType.SPECIAL && rooms[i].entity[j].subtype == 0 &&
 						   rooms[i].entity[j].props == 0) return i;
 					}
@@ -143,12 +143,12 @@ namespace Ralvelia {
 				rooms[i].game = game;
 				if(rooms[i].active) {
 					rooms[i].world_color = (WorldColor)(int.Parse(reader.ReadLine()));
-					for(int j=0; j<375; ++j) {
+					for(int j=0; j<Room.NUM_TILES; ++j) {
 						rooms[i].tiles[j].type = (TileType)(int.Parse(reader.ReadLine()));
 						rooms[i].tiles[j].variant = int.Parse(reader.ReadLine());
 						rooms[i].tiles[j].ExtractBrightness();
 					}
-					for(int j=0; j<128; ++j) {
+					for(int j=0; j<Room.MAX_ENTITIES; ++j) {
 						rooms[i].entity[j].type = (EntityType)int.Parse(reader.ReadLine());
 						if(rooms[i].entity[j].type != EntityType.NONE) {
 							rooms[i].entity[j].tile_idx = int.Parse(reader.ReadLine());

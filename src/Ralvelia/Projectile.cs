@@ -487,7 +487,7 @@ namespace Ralvelia
 	public void CollideWithWorldBounce()
 	{
 		for (int i = 0; i < 9; i++) {
-			if (game.cur_map.cur_room.ShouldCollideWithAdjancetTile(tile_idx, collide_order[i], collide_type)) {
+			if (game.cur_map.cur_room.ShouldCollideWithAdjacentTile(tile_idx, collide_order[i], collide_type)) {
 				if (CollideWithTileBounce(tile_idx, collide_order[i])) {
 					// Movement is rebuilt from the flipped direction so the new heading takes
 					// effect this frame, and rotation is updated so the sprite faces it.

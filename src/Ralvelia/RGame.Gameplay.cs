@@ -11,8 +11,6 @@ namespace Ralvelia {
 /// </summary>
 public partial class RGame {
 	public void GameplayUpdate() {
-		UnityEngine.Vector2 sc_center;
-		sc_center = SCREEN_CENTER;
 		if (!paused) {
 			MouseSelectUpdate();
 			/* UPDATE: */
@@ -22,7 +20,7 @@ public partial class RGame {
 					input.ResetPositions();
 					/* We want the player to fully recharge on our first wave: */
 					reset_energy = true;
-					ui_front.CreateUIElement(sc_center, 7000, UIElementType.HUD);
+					ui_front.CreateUIElement(SCREEN_CENTER, 7000, UIElementType.HUD);
 					audio.InitVolumeLevels();
 					wave_start = wave_num;
 					StartNextWave();
@@ -184,7 +182,7 @@ public partial class RGame {
 						}
 						// Wave time is banked into tenths only when the wave ends, so
 						// FinalizeScore must bank whatever remains in wave_timer itself.
-						tenths += (int)(wave_timer * TILE_SZH);
+						tenths += (int)(wave_timer * 10f);
 						wave_timer = 0f;
 						wave_num = next_wave;
 						StartNextWave();
@@ -267,7 +265,7 @@ public partial class RGame {
 		bool output;
 		// This banks the running wave time before saving; wave_timer is zeroed afterwards so the
 		// same time can't be counted twice.
-		tenths += (int)(wave_timer * TILE_SZH);
+		tenths += (int)(wave_timer * 10f);
 		wave_timer = 0f;
 		output = high_scores[difficulty].AddNewStats(score, wave_start, wave_num, tenths, player.cur_ability);
 		// Chapter index reached, counted in blocks of WAVES_PER_CHAPTER waves.
@@ -312,7 +310,7 @@ public partial class RGame {
 		float output;
 		float max_warrant;
 		/* The longer you go without ending environment period, the more you warrant an end: */
-		max_warrant = Mathf.Clamp((wave_timer - TILE_SZ) / 40f, 0f, 0.5f);
+		max_warrant = Mathf.Clamp((wave_timer - 20f) / 40f, 0f, 0.5f);
 		if (IsBonusWave()) {
 			if (et <= 10) {
 				output = max_warrant + 0.5f;
@@ -324,7 +322,7 @@ public partial class RGame {
 			// on bonus waves above 10 the rate is 0.
 			if (et <= 30) {
 				if (et <= 10) {
-					output = max_warrant + (20 - et) / TILE_SZ;
+					output = max_warrant + (20 - et) / 20f;
 				} else {
 					output = max_warrant + (30 - et) / 40f;
 				}
@@ -369,7 +367,7 @@ public partial class RGame {
 		} else {
 			sub_state = 3;
 		}
-		ui_front.CreateUIElement(SCREEN_CENTER + POPUP_CENTER, 7000, UIElementType.WAVE_COMPLETE, GetWaveName() + " COMPLETE!", RGlobal.ConvertTenthsToTime((int)(wave_timer * TILE_SZH)), RGlobal.ConvertToScore(wave_score), RGlobal.ConvertToScore(cb), delay);
+		ui_front.CreateUIElement(SCREEN_CENTER + POPUP_CENTER, 7000, UIElementType.WAVE_COMPLETE, GetWaveName() + " COMPLETE!", RGlobal.ConvertTenthsToTime((int)(wave_timer * 10f)), RGlobal.ConvertToScore(wave_score), RGlobal.ConvertToScore(cb), delay);
 		camera.SetLastScale();
 		FadeAwayEntities();
 		SetFadeDelayOut(cur_map.cur_room, player.position);
@@ -418,19 +416,17 @@ public partial class RGame {
 		// Power-up timers are capped so they run out together with the 2 second end phase; for
 		// example, at state_timer 1 every timer is capped at 0.5.
 		fade_time = (2 - state_timer) * 0.5f;
-		for (int c = 0; c < 4; c++) {
+		for (int c = 0; c < (int)Powerup.NUM; c++) {
 			player.power_timer[c] = Mathf.Min(fade_time, player.power_timer[c]);
 		}
 	}
 	public void PauseMenu() {
 		MouseSelectUpdate();
-		UnityEngine.Vector2 sc_center;
-		sc_center = SCREEN_CENTER;
 		pause_timer += FRAMETIME_ACTUAL;
 		switch (pause_state) {
 			case 0:
 				if (pause_hide == false) {
-					pause_ui = ui_pause.CreateUIElement(sc_center, 7500, UIElementType.PAUSE_MENU);
+					pause_ui = ui_pause.CreateUIElement(SCREEN_CENTER, 7500, UIElementType.PAUSE_MENU);
 				} else {
 					// -1 marks a hidden pause menu that has no UI element.
 					pause_ui = -1;
@@ -546,7 +542,7 @@ public partial class RGame {
 	}
 	public void BackgroundUpdate() {
 		score_flash = Mathf.Max(0f, score_flash - FRAMETIME_ACTUAL * 2f);
-		for (int p = 0; p < 5; p++) {
+		for (int p = 0; p < MAX_RECENT_SCORES; p++) {
 			recent_score_fade[p] = recent_score_fade[p] - FRAMETIME_ACTUAL;
 		}
 		// This wraps to give a 0..1 sawtooth that loops every 2/3 second.
@@ -619,7 +615,7 @@ public partial class RGame {
 		if (player.power_timer[(int)p] > 0f) {
 			AddScore(200 * ((int)(player.power_timer[(int)p])));
 		}
-		player.power_timer[(int)p] = TILE_SZ5;
+		player.power_timer[(int)p] = 15f;
 		player.BoostFlash(1f);
 		audio.PlayCue(15, 1f, 0f);
 		audio.PlayCue(16, 0.6f, 0.2f);
@@ -668,15 +664,13 @@ public partial class RGame {
 		pos.y += BORDER_Y;
 		/* How many tiles across is the player? */
 		pos /= TILE_SZ;
-		int output;
 		// Rooms are 25 tiles wide, so the tile index is row * 25 + column.
-		output = (int)(pos.y) * 25 + (int)(pos.x);
-		return output;
+		return (int)(pos.y) * Room.WIDTH + (int)(pos.x);
 	}
 	public static UnityEngine.Vector2 TileToPosition(int tile_idx) {
 		UnityEngine.Vector2 output;
-		int x0 = (tile_idx % 25);
-		int y0 = (tile_idx - x0) / 25;
+		int x0 = (tile_idx % Room.WIDTH);
+		int y0 = (tile_idx - x0) / Room.WIDTH;
 		// This maps the tile back to a centre-relative position using the 12 and 7 tile offsets of
 		// the 25x15 grid.
 		output.y = -(7 - y0) * TILE_SZ;
@@ -690,11 +684,11 @@ public partial class RGame {
 	public int RotToAdjIdx(int rot) {
 		switch (rot) {
 			case 0:
-				return 25;
+				return Room.WIDTH;
 			case 1:
 				return -1;
 			case 2:
-				return -25;
+				return -Room.WIDTH;
 			case 3:
 				return 1;
 			default:
@@ -718,7 +712,7 @@ public partial class RGame {
 	public void UpdateRoomRestore(Room next_room) {
 		// A room already in the five-slot history is left where it is; it is not moved to the
 		// front.
-		for (int rr = 0; rr < 5; rr++) {
+		for (int rr = 0; rr < NUM_ROOM_RESTORE; rr++) {
 			if (object.ReferenceEquals(next_room, room_restore[rr])) {
 				return;
 			}
@@ -748,7 +742,7 @@ public partial class RGame {
 		int ti;
 		UnityEngine.Vector2 pos_diff;
 		float dist;
-		for (ti = 0; ti < 25 * 15; ti++) {
+		for (ti = 0; ti < Room.NUM_TILES; ti++) {
 			pos_diff = center - Room.TileToPosition(ti);
 			dist = pos_diff.magnitude;
 			// Tiles far from the centre get a short delay, so the room dissolves from the edges in
@@ -760,7 +754,7 @@ public partial class RGame {
 		int ti;
 		UnityEngine.Vector2 pos_diff;
 		float dist;
-		for (ti = 0; ti < 25 * 15; ti++) {
+		for (ti = 0; ti < Room.NUM_TILES; ti++) {
 			pos_diff = center - Room.TileToPosition(ti);
 			dist = pos_diff.magnitude;
 			// Tiles near the centre appear first and the rest follow outwards.
@@ -769,7 +763,7 @@ public partial class RGame {
 	}
 	public void TransitionRoomOut(Room r) {
 		int ti;
-		for (ti = 0; ti < 25 * 15; ti++) {
+		for (ti = 0; ti < Room.NUM_TILES; ti++) {
 			// The effect fires once per tile on the frame its delay crosses zero; after that the
 			// delay stays negative and the tile just keeps fading.
 			if (r.fade_delay[ti] >= 0f) {
@@ -792,7 +786,7 @@ public partial class RGame {
 	}
 	public void TransitionRoomIn(Room r) {
 		int ti;
-		for (ti = 0; ti < 25 * 15; ti++) {
+		for (ti = 0; ti < Room.NUM_TILES; ti++) {
 			if (r.fade_delay[ti] >= 0f) {
 				r.fade_delay[ti] -= FRAMETIME_ACTUAL;
 				if (r.fade_delay[ti] <= 0f) {
@@ -815,7 +809,7 @@ public partial class RGame {
 	public void LoadRoomEntities(Room r) {
 		/* Clear the shop state */
 		in_shop = false;
-		for (int ei = 0; ei < 128; ei++) {
+		for (int ei = 0; ei < Room.MAX_ENTITIES; ei++) {
 			switch (r.entity[ei].type) {
 				case EntityType.ENEMY:
 					// Enemies with a nonzero rot only appear on difficulty 2.
@@ -854,10 +848,10 @@ public partial class RGame {
 	}
 	public void BombExplosion(UnityEngine.Vector2 pos, float bomb_size, int bomb_damage) {
 		int bi;
-		for (int buni = 0; buni < 9; buni++) {
+		for (int adj = 0; adj < 9; adj++) {
 			// This checks the 3x3 tiles around the blast, and any block on one of them may
 			// explode.
-			bi = Room.PositionToTileValidate(pos + Room.tile_offset_pos[buni]);
+			bi = Room.PositionToTileValidate(pos + Room.tile_offset_pos[adj]);
 			if (bi > -1) {
 				for (int t = 0; t < BlockManager.MAX_BLOCKS; t++) {
 					if (block_manager.block[t].alive) {

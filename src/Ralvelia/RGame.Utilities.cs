@@ -221,8 +221,8 @@ namespace Ralvelia
 
             option_sfx = true;
 
-            high_scores = new Stats[3];
-            for (int d = 0; d < 3; d++)
+            high_scores = new Stats[NUM_DIFFICULTIES];
+            for (int d = 0; d < NUM_DIFFICULTIES; d++)
             {
                 high_scores[d] = new Stats();
             }
@@ -449,8 +449,7 @@ namespace Ralvelia
 			if (wave < 0)
 				wave = wave_num;
 
-			int checkpoint_wave = (wave / WAVES_PER_CHAPTER) * WAVES_PER_CHAPTER + 1;
-			return checkpoint_wave;
+			return (wave / WAVES_PER_CHAPTER) * WAVES_PER_CHAPTER + 1;
 		}
 
 
@@ -666,16 +665,16 @@ namespace Ralvelia
         /// </summary>
         public float ClampAngle(float a1)
         {
-            float adiff = a1 % DEGREES_360;
-            if (adiff > DEGREES_180)
+            float new_angle = a1 % DEGREES_360;
+            if (new_angle > DEGREES_180)
             {
-                adiff -= DEGREES_360;
+                new_angle -= DEGREES_360;
             }
-            else if (adiff < -DEGREES_180)
+            else if (new_angle < -DEGREES_180)
             {
-                adiff += DEGREES_360;
+                new_angle += DEGREES_360;
             }
-            return adiff;
+            return new_angle;
         }
         /// <summary>
         /// Returns the signed shortest turn from a1 to a2. For example, with a1 just below a half
@@ -684,24 +683,24 @@ namespace Ralvelia
         /// </summary>
         public float AngleDiff(float a1, float a2)
         {
-            float a_small = ClampAngle(a1);
-            float a_large = ClampAngle(a2);
+            float angle_1 = ClampAngle(a1);
+            float angle_2 = ClampAngle(a2);
 
-            float adiff = a_large - a_small;
+            float adiff = angle_2 - angle_1;
 
             if (Mathf.Abs(adiff) < DEGREES_180) return adiff;
 
-            if (a_small > a_large)
+            if (angle_1 > angle_2)
             {
-                a_small -= DEGREES_360;
+                angle_1 -= DEGREES_360;
             }
             else
             {
-                a_small += DEGREES_360;
+                angle_1 += DEGREES_360;
             }
 
 
-            adiff = a_large - a_small;
+            adiff = angle_2 - angle_1;
 
             return adiff;
         }
@@ -813,10 +812,10 @@ namespace Ralvelia
 
             //in order to account for future enemy types not yet defined
             //limit number of enemy types read to number of enemies we have
-            if (num > 12)
+            if (num > (int)EnemyType.NUM)
             {
                 UnityEngine.Debug.Log("Enemy list contains more enemies than there are types");
-                num = 12;
+                num = (int)EnemyType.NUM;
             }
 
             for (int q = 0; q < num; q++)
@@ -830,7 +829,7 @@ namespace Ralvelia
 
                 // Only types 1..11 map directly to a slot. Other values, including 0, use the
                 // stored index as the slot instead, so that index must be a valid enemy_data slot.
-                if (int_etype > 0 && int_etype < 12)
+                if (int_etype > 0 && int_etype < (int)EnemyType.NUM)
                 {
                     // The stats below are written into the shared enemy_data entry, so they change
                     // that type for the whole game.
@@ -868,7 +867,7 @@ namespace Ralvelia
 
                 index = int.Parse(tr.ReadLine());
 
-                if (int_etype > 0 && int_etype < 12)
+                if (int_etype > 0 && int_etype < (int)EnemyType.NUM)
                 {
                     enemy.gen_type = (EnemyType)int_etype;
                 }
@@ -1003,7 +1002,7 @@ namespace Ralvelia
 			camera.ResetFocus();
             SetWorldColors();
 
-            for (int erds = 0; erds < 200; erds++)
+            for (int i = 0; i < 200; i++)
             {
                 BlendColors();
             }

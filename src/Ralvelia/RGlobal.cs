@@ -246,8 +246,7 @@ public static class RGlobal {
   public static int ConvertToInt(float f) {
     // The small bias stops a float such as 2.9999 from truncating to 2; negatives still truncate
     // toward zero.
-    int i = (int)(f + 0.001f);
-    return i;
+    return (int)(f + 0.001f);
   }
 
   // counts the number of true bools in an array
@@ -261,8 +260,7 @@ public static class RGlobal {
   }
   
   public static string ToCaps(string s) {
-    string caps = s;
-    return caps.ToUpper();
+    return s.ToUpper();
   }
   
   /// <summary>
@@ -400,10 +398,10 @@ public static class RGlobal {
     // Truncates to one decimal, e.g. 2.97 gives "2.9".
     string return_val = ((int)(time)).ToString();
     
-    float hundreds = 10.0f * (time - ((int)(time)));
-    int convert_hundreds = (int)(hundreds);
+    float tenths = 10.0f * (time - ((int)(time)));
+    int convert_tenths = (int)(tenths);
     
-    return_val = return_val + "." + convert_hundreds.ToString();
+    return_val = return_val + "." + convert_tenths.ToString();
     return return_val;
   }
   
@@ -413,7 +411,7 @@ public static class RGlobal {
       return "-.--";
     }
     // Treats time as hundredths, e.g. 1234 gives "12.34".
-    int upper = (int)(time/100);
+    int upper = time/100;
     int lower = time - (100 * upper);
     string return_val = upper.ToString();
     

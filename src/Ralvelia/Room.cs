@@ -50,8 +50,8 @@ public class Room {
   /// <summary>
   /// Half the room size in world units, 250 by 150, so room centre is the origin.
   /// </summary>
-  public const float BORDER_X = (float)(WIDTH / 2.0f) * TILE_SZ;
-  public const float BORDER_Y = (float)(HEIGHT / 2.0f) * TILE_SZ;
+  public const float BORDER_X = (WIDTH / 2.0f) * TILE_SZ;
+  public const float BORDER_Y = (HEIGHT / 2.0f) * TILE_SZ;
 
   /// <summary>
   /// Null until set from outside; code below that dereferences it without a check needs it set
@@ -342,8 +342,8 @@ public class Room {
   #region Collision
   // given an adjacency direction (directions available in Room.cs), returns 
   // wether or not an entity with the given EntityCollide type should collide with the adjacent tile
-  public bool ShouldCollideWithAdjancetTile(int main_tile, int adjancent_dir, EntityCollide et) {
-    int other_tile = main_tile + tile_offset[adjancent_dir];
+  public bool ShouldCollideWithAdjacentTile(int main_tile, int adj_dir, EntityCollide et) {
+    int other_tile = main_tile + tile_offset[adj_dir];
     return ShouldCollideWithTileIndex(main_tile, other_tile, et);
   }
   
@@ -683,33 +683,33 @@ public class Room {
   
   // grabs a random floor (or poison) tile an enemy can spawn on
   public int RandomFloorNoEnemyTile(bool poison_ok = true) {
-    int[] times = new int[Room.NUM_TILES];
+    int[] candidates = new int[Room.NUM_TILES];
     int cur = 0;
     for(int i = 0; i < Room.NUM_TILES; i++) {
       if(tiles[i].type == TileType.FLOOR || (tiles[i].type == TileType.POISON && poison_ok)) {
         if(EnemyCanSpawnOnTile(i)) {
-          times[cur] = i;
+          candidates[cur] = i;
           cur++;
         }
       }
     }
-    // With no candidates cur is 0, Range returns 0 and times[0] is 0, a border tile.
+    // With no candidates cur is 0, Range returns 0 and candidates[0] is 0, a border tile.
     int grab = UnityEngine.Random.Range(0, cur);
-    return times[grab];
+    return candidates[grab];
   }
   
   // grabs a random water tile w/o an enemy
   public int RandomWaterTile() {
-    int[] times = new int[Room.NUM_TILES];
+    int[] candidates = new int[Room.NUM_TILES];
     int cur = 0;
     for(int i = 0; i < Room.NUM_TILES; i++) {
       if(tiles[i].type == TileType.WATER && EnemyCanSpawnOnTile(i)) {
-        times[cur] = i;
+        candidates[cur] = i;
         cur++;
       }
     }
     int grab = UnityEngine.Random.Range(0, cur);
-    return times[grab];
+    return candidates[grab];
   }
   
   // true if no block, item, special or enemy is on the tile
