@@ -33,24 +33,24 @@ namespace Ralvelia
 
 
 		//input type data
-		public InputControlType[] input_type = new InputControlType[6];
+		public InputControlType[] input_type = new InputControlType[(int)CCInput.NUM];
 		/// <summary>
 		/// Inversion only applies to the gamepad value in AnalogValue; keyboard keys always give +1
 		/// or -1.
 		/// </summary>
-		public bool[] input_invert = new bool[6]{ false, false, false, false, false, false };
+		public bool[] input_invert = new bool[(int)CCInput.NUM]{ false, false, false, false, false, false };
 
 		//phantom trigger
 		public bool phantom_trigger = true;
 
 		//keyboard data
-		public KeyCode[] input_kb = new KeyCode[6];
-		public KeyCode[] input_kb_alt = new KeyCode[6];
+		public KeyCode[] input_kb = new KeyCode[(int)CCInput.NUM];
+		public KeyCode[] input_kb_alt = new KeyCode[(int)CCInput.NUM];
 		/// <summary>
 		/// Static cache shared by every Controls instance, rebuilt by UpdateCachedInputControls
 		/// whenever input_type changes or the device is re-read.
 		/// </summary>
-		static InputControl[] c_input_control = new InputControl[6];
+		static InputControl[] c_input_control = new InputControl[(int)CCInput.NUM];
 
 		/// <summary>
 		/// Uses persistentDataPath so the file survives app updates; it is read in the constructor
@@ -338,7 +338,7 @@ namespace Ralvelia
 			// Phantom trigger stays on only while no slot is bound to a trigger, letting the
 			// triggers mirror the bumpers in IsPressedPhantom.
 			phantom_trigger = true;
-			for (int i = 0; i < 6; ++i)
+			for (int i = 0; i < (int)CCInput.NUM; ++i)
 			{
 				if (input_type[i] == InputControlType.LeftTrigger || input_type[i] == InputControlType.RightTrigger)
 				{
@@ -432,7 +432,7 @@ namespace Ralvelia
 		{
 			// Re-reads the active device so the cache follows whichever controller was used last.
 			input_device = InputManager.ActiveDevice;
-			for (int i = 0; i < 6; ++i)
+			for (int i = 0; i < (int)CCInput.NUM; ++i)
 			{
 				c_input_control[i] = input_device.GetControl(input_type[i]);
 			}
@@ -539,7 +539,7 @@ namespace Ralvelia
 			//key
 			writer.WriteLine(CONTROLS_KEY);
 
-			for (int i = 0; i < 6; ++i)
+			for (int i = 0; i < (int)CCInput.NUM; ++i)
 			{
 				writer.WriteLine(((int)input_type[i]).ToString());
 				writer.WriteLine(input_invert[i].ToString());
@@ -563,7 +563,7 @@ namespace Ralvelia
 					// untouched.
 					if (s == Controls.CONTROLS_KEY)
 					{
-						for (int i = 0; i < 6; ++i)
+						for (int i = 0; i < (int)CCInput.NUM; ++i)
 						{
 							// Slots are overwritten in order, so a parse failure partway keeps
 							// earlier loaded slots and defaults for the rest.

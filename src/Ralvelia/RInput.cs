@@ -156,9 +156,9 @@ namespace Ralvelia
 		
 		public void InitTouch()
 		{
-			touch_button = new TouchButton[5];
+			touch_button = new TouchButton[(int)TBType.NUM];
 			
-			for (int i=0; i<5; i++)
+			for (int i=0; i<(int)TBType.NUM; i++)
 				touch_button[i] = new TouchButton();
 			
 			InitTouchPositions();
@@ -230,7 +230,7 @@ namespace Ralvelia
 			
 			if (UnityManager.tablet)
 			{
-				for (int i=0; i<5; i++)
+				for (int i=0; i<(int)TBType.NUM; i++)
 					touch_button[i].size *= 0.85f;
 				
 				touch_button[0].start_pos.x -= 25;
@@ -263,7 +263,7 @@ namespace Ralvelia
 		
 		public void ResetPositions()
 		{
-			for (int i=0; i<5; i++)
+			for (int i=0; i<(int)TBType.NUM; i++)
 			{
 				touch_button[i].pos = touch_button[i].start_pos;
 				touch_button[i].left_side = touch_button[i].start_pos.x < RGame.SCREEN_CENTER.x;
@@ -355,8 +355,8 @@ namespace Ralvelia
 			touch_lastL = touch_posL;
 			touch_lastR = touch_posR;
 			
-			bool tmpL = false;
-			bool tmpR = false;
+			bool touchedL = false;
+			bool touchedR = false;
 			// Touches are split by screen half. On its first frame a side takes the touch seen
 			// there; after that it takes the one nearest its previous position, so a second finger
 			// on the same half does not steal the stick.
@@ -375,7 +375,7 @@ namespace Ralvelia
 					}
 					if (unity_touch_pos[i].x < RGame.SCREEN_CENTER.x)
 					{
-						tmpL = true;
+						touchedL = true;
 						if (touch_framesL == 0)
 						{
 							touch_posL = unity_touch_pos[i];
@@ -393,7 +393,7 @@ namespace Ralvelia
 					}
 					else
 					{
-						tmpR = true;
+						touchedR = true;
 						if (touch_framesR == 0)
 						{
 							touch_posR = unity_touch_pos[i];
@@ -440,14 +440,14 @@ namespace Ralvelia
 			// touch held through a pause does not count as held.
 			if (game.game_state == GameState.GS_GAMEPLAY && !game.paused)
 			{
-				if (tmpL)
+				if (touchedL)
 					touch_framesL ++;
 				else
 				{
 					touch_framesL = 0;
 				}
 				
-				if (tmpR)
+				if (touchedR)
 					touch_framesR ++;
 				else
 				{
@@ -457,7 +457,7 @@ namespace Ralvelia
 				touch_posL = GameToInputVec(touch_posL);
 				touch_posR = GameToInputVec(touch_posR);
 				
-				for (int b = 0; b<5; b++)
+				for (int b = 0; b<(int)TBType.NUM; b++)
 				{
 					bool buttonTouched = false;
 					

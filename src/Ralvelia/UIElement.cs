@@ -386,14 +386,14 @@ namespace Ralvelia {
 		/// alpha over it.
 		/// </summary>
 		public void DrawBackdrop (Vector2 pos, float h, float middle, Color c1, Color c2, int line_thick) {
-			c1.a = alpha * TC_SZ1;
+			c1.a = alpha * 0.8f;
 			game.DrawQuadBarHorizontal (pos, h-5, h-5, middle, c1, 10);
 			c2.a = alpha;
 			game.DrawQuadBarHorizontal (pos, h, h, middle, c2, 6 + line_thick);
 		}
 		
 		public void DrawSimpleBackdrop (Vector2 pos, float h, float middle, Color c) {
-			c.a = alpha * TC_SZ1;
+			c.a = alpha * 0.8f;
 			game.DrawQuadBarHorizontal (pos, h, h, middle, c, 10);
 		}
 		
@@ -440,7 +440,7 @@ namespace Ralvelia {
 			Color c = Color.Lerp (game.C_wall3, game.C_wall4, UnityEngine.Random.Range (0.0f, 1.0f));
 			Color c2 = Color.Lerp (game.C_wall4, game.C_wall6, UnityEngine.Random.Range (0.0f, 1.0f));
 			
-			for (int ei = 0; ei < 4; ei++) {
+			for (int ei = 0; ei < (int)Powerup.NUM; ei++) {
 				
 				if (game.player.power_timer[ei] > 0.0f) {
 					ei_cnt++;
@@ -492,10 +492,10 @@ namespace Ralvelia {
 				DrawStringLarge (RGlobal.ConvertToScore (game.score), pos1, 0.5f, StringOffset.RIGHT, c2, 1.0f);
 				pos1.y += 35;
 				
-				c = Color.Lerp (game.C_wall1, game.C_wall3, UnityEngine.Random.Range (0.0f, SHADOW_ALPHA));
+				c = Color.Lerp (game.C_wall1, game.C_wall3, UnityEngine.Random.Range (0.0f, 0.2f));
 				// Five recent score slots. The row spacing is kept even for empty slots, so the
 				// lines never shift up.
-				for (int i = 0; i < 5; i++) {
+				for (int i = 0; i < RGame.MAX_RECENT_SCORES; i++) {
 					float sf = Mathf.Clamp (game.recent_score_fade[i], 0.0f, 1.0f);
 					if (sf > 0.0f) {
 						DrawStringLarge ("+" + RGlobal.ConvertToScore (game.recent_scores[i]), pos1, 0.25f, StringOffset.RIGHT, c, sf);
@@ -513,13 +513,13 @@ namespace Ralvelia {
 			// When the ability is ready, its name gets a flickering blue colour and an extra glow
 			// quad is drawn under the icon.
 			if (game.player.CanUseAbility ()) {
-				c = HSBColor.ConvertToColor (UnityEngine.Random.Range (.64f, .74f), .9f, UnityEngine.Random.Range (TC_SZ1, .9f));
+				c = HSBColor.ConvertToColor (UnityEngine.Random.Range (.64f, .74f), .9f, UnityEngine.Random.Range (.8f, .9f));
 				c2 = HSBColor.ConvertToColor (UnityEngine.Random.Range (.64f, .74f), UnityEngine.Random.Range (.5f, .6f), 1.0f);
 				game.DrawQuadUI (pos1+ Vector2.right * 5, 11, 11, c2, alpha, 72);
 			}
 			else {
 				c = game.C_wall1;
-				c2 = HSBColor.ConvertToColor (UnityEngine.Random.Range (.64f, .74f), .9f, UnityEngine.Random.Range (TC_SZ1, .9f));
+				c2 = HSBColor.ConvertToColor (UnityEngine.Random.Range (.64f, .74f), .9f, UnityEngine.Random.Range (.8f, .9f));
 			}
 			
 			game.DrawQuadUI (pos1 + Vector2.right * 5, 12, 12, game.C_wall1, alpha, game.GetAbilityIcon (game.player.cur_ability));
@@ -541,7 +541,7 @@ namespace Ralvelia {
 				pos1 - Vector2.right * MENU_OFFSET_LG * (1-f_tmp),
 				6 * f_tmp, 6, f_tmp * 168,
 				c2, 11);
-			c2.a *= UnityEngine.Random.Range (TC_ALPHA, .7f);
+			c2.a *= UnityEngine.Random.Range (.4f, .7f);
 			game.DrawQuadBarHorizontal (
 				pos1 - Vector2.right * MENU_OFFSET_LG * (1-f_tmp),
 				10 * f_tmp, 10, f_tmp * 168,
@@ -557,7 +557,7 @@ namespace Ralvelia {
 			Color c = Color.Lerp (game.C_wall3, game.C_wall4, UnityEngine.Random.Range (0.0f, 1.0f));
 			
 			for (int i = 0; i < cnt; i ++) {
-				game.DrawQuadUI (pos + Vector2.right * gap * i, 12, 8, game.C_wall2, this.alpha * TC_SZ1, 10);
+				game.DrawQuadUI (pos + Vector2.right * gap * i, 12, 8, game.C_wall2, this.alpha * 0.8f, 10);
 				game.DrawQuadUI (pos + Vector2.right * gap * i, 12, 8, game.C_wall1, this.alpha, 7);
 				if (amt > i) {
 					game.DrawQuadUI (pos + Vector2.right * gap * i, 10, 6, c, this.alpha, 11);
@@ -593,8 +593,8 @@ namespace Ralvelia {
 				game.DrawQuadUI (pos1, SCREEN_W, 80, game.C_wall5, alpha * anim_state4, 27);
 			}
 			
-			game.DrawQuadUI (pos1, SCREEN_W , 38, c, alpha * TC_SZ1, 6);
-			game.DrawQuadUI (pos1, SCREEN_W, TALL_THICK, c, alpha * TC_SZ1, 9);
+			game.DrawQuadUI (pos1, SCREEN_W , 38, c, alpha * 0.8f, 6);
+			game.DrawQuadUI (pos1, SCREEN_W, TALL_THICK, c, alpha * 0.8f, 9);
 						
 			// The headline slides the full 1000 units. The subtitle and the stat rows slide
 			// shorter distances, so the layers move apart during the fade.
@@ -635,8 +635,8 @@ namespace Ralvelia {
 			if (anim_state4 > 0.0f) {
 				game.DrawQuadUI (pos1, SCREEN_W, 80, game.C_wall3, alpha * anim_state4, 27);
 			}
-			game.DrawQuadUI (pos1, SCREEN_W , 38, c, alpha * TC_SZ1, 6);
-			game.DrawQuadUI (pos1, SCREEN_W, TALL_THICK, c, alpha * TC_SZ1, 9);
+			game.DrawQuadUI (pos1, SCREEN_W , 38, c, alpha * 0.8f, 6);
+			game.DrawQuadUI (pos1, SCREEN_W, TALL_THICK, c, alpha * 0.8f, 9);
 						
 			Vector2 v2 = Vector2.right * Appear () * 1000;
 			
@@ -677,8 +677,8 @@ namespace Ralvelia {
 			if (anim_state4 > 0.0f) {
 				game.DrawQuadUI (pos1, SCREEN_W, 80, game.C_wall3, alpha * anim_state4, 27);
 			}
-			game.DrawQuadUI (pos1, SCREEN_W , 38, c, alpha * TC_SZ1, 6);
-			game.DrawQuadUI (pos1, SCREEN_W, TALL_THICK, c, alpha * TC_SZ1, 9);
+			game.DrawQuadUI (pos1, SCREEN_W , 38, c, alpha * 0.8f, 6);
+			game.DrawQuadUI (pos1, SCREEN_W, TALL_THICK, c, alpha * 0.8f, 9);
 						
 			Vector2 v2 = Vector2.right * Appear () * 1000;
 			
@@ -710,7 +710,7 @@ namespace Ralvelia {
 				game.DrawQuadUI (pos1, SCREEN_W, 100, game.C_wall3, alpha * anim_state4, 27);
 			}
 			
-			game.DrawQuadUI (pos1, SCREEN_W, 50, c, alpha * TC_SZ1, 9);
+			game.DrawQuadUI (pos1, SCREEN_W, 50, c, alpha * 0.8f, 9);
 						
 			Vector2 v2 = Vector2.right * Appear () * 1000;
 			
@@ -739,8 +739,8 @@ namespace Ralvelia {
 				game.DrawQuadUI (pos1, SCREEN_W, 50, game.C_wall1, alpha * anim_state4, 27);
 			}
 			
-			game.DrawQuadUI (pos1, SCREEN_W, SMALL_THICK, c, alpha * TC_SZ1, 9);
-			game.DrawQuadUI (pos1, SCREEN_W, SMALL_THICK, game.C_wall1, alpha * TC_SZ1, 7);
+			game.DrawQuadUI (pos1, SCREEN_W, SMALL_THICK, c, alpha * 0.8f, 9);
+			game.DrawQuadUI (pos1, SCREEN_W, SMALL_THICK, game.C_wall1, alpha * 0.8f, 7);
 
 			Vector2 v2 = Vector2.right * Appear () * 1000;
 			
@@ -837,9 +837,7 @@ namespace Ralvelia {
 		}
 		
 		public void DrawTitleSmall (Vector2 pos, string s) {
-			float g_width = SMALL_WIDE;
-
-			DrawOutlineBackdrop (pos, 15, g_width, game.C_wall1, 1);
+			DrawOutlineBackdrop (pos, 15, SMALL_WIDE, game.C_wall1, 1);
 			DrawStringSmall (s, pos, 0.5f, StringOffset.CENTER, game.C_wall1, alpha);
 		}
 		
@@ -862,14 +860,14 @@ namespace Ralvelia {
 			TouchButton tb;
 			Color c;
 			
-			for (int i = 0; i < 5; i++) {
+			for (int i = 0; i < (int)TBType.NUM; i++) {
 				tb = game.input.touch_button[i];
 				
 				c = Color.Lerp (game.C_wall1, game.C_wall4, tb.flash);
 				
 				// Base alpha is 0.4, rising to 0.5 with the button's flash. In the options view it
 				// is doubled plus 0.1. While paused it drops to a fifth.
-				c.a = (0.4f + 0.1f * tb.flash) * alpha;
+				c.a = (TC_ALPHA + 0.1f * tb.flash) * alpha;
 				
 				if (options_menu) {
 					c.a = 0.1f * alpha + c.a * 2;
@@ -879,28 +877,28 @@ namespace Ralvelia {
 				}
 				
 				if (i == 1) {
-					game.DrawQuadUI (tb.pos, tb.size * 0.8f, tb.size * 0.8f, c, c.a, tb.tex_index);
+					game.DrawQuadUI (tb.pos, tb.size * TC_SZ1, tb.size * TC_SZ1, c, c.a, tb.tex_index);
 					if (options_menu) {
 						DrawStringSmall ("FIRE", tb.pos, 0.8f, StringOffset.CENTER, c, c.a * 0.5f);
 					}
 					else {
 						// The small knob is offset toward the stick's current direction, by up to
 						// 35% of the button size.
-						game.DrawQuadUI (tb.pos + game.input.vj_pos_right * (tb.size * 0.35f), tb.size * SHADOW_ALPHA, tb.size * SHADOW_ALPHA, c, c.a * 0.5f, 72);
+						game.DrawQuadUI (tb.pos + game.input.vj_pos_right * (tb.size * 0.35f), tb.size * 0.2f, tb.size * 0.2f, c, c.a * 0.5f, 72);
 					}
 				}
 				else if (i == 0) {
-					game.DrawQuadUI (tb.pos, tb.size * 0.8f, tb.size * 0.8f, c, c.a, tb.tex_index);
+					game.DrawQuadUI (tb.pos, tb.size * TC_SZ1, tb.size * TC_SZ1, c, c.a, tb.tex_index);
 					if (options_menu) {
 						DrawStringSmall ("MOVE", tb.pos, 0.8f, StringOffset.CENTER, c, c.a * 0.5f);
 					}
 					else {
-						game.DrawQuadUI (tb.pos + game.input.vj_pos_left * (tb.size * 0.35f), tb.size * SHADOW_ALPHA, tb.size * SHADOW_ALPHA, c, c.a * 0.5f, 72);
+						game.DrawQuadUI (tb.pos + game.input.vj_pos_left * (tb.size * 0.35f), tb.size * 0.2f, tb.size * 0.2f, c, c.a * 0.5f, 72);
 					}
 				}
 				else if (i == 4 && !options_menu) {
-					game.DrawQuadUI (tb.pos, tb.size * 0.8f, tb.size * 0.8f, c, c.a, tb.tex_index);
-					game.DrawQuadUI (tb.pos, tb.size * 0.55f * 0.8f, tb.size * 0.55f * 0.8f, c, c.a, 152);
+					game.DrawQuadUI (tb.pos, tb.size * TC_SZ1, tb.size * TC_SZ1, c, c.a, tb.tex_index);
+					game.DrawQuadUI (tb.pos, tb.size * TC_SZ2 * TC_SZ1, tb.size * TC_SZ2 * TC_SZ1, c, c.a, 152);
 				}
 				else if (i == 2){
 					// Only one of slots 2 and 3 is drawn, chosen by opt_button_left. They share
@@ -909,16 +907,16 @@ namespace Ralvelia {
 						if (!game.player.CanUseAbility () && !options_menu) {
 							c.a *= 0.5f;
 						}
-						game.DrawQuadUI (tb.pos, tb.size * 0.8f, tb.size * 0.8f, c, c.a, tb.tex_index);
-						game.DrawQuadUI (tb.pos, tb.size * 0.55f, tb.size * 0.55f, c, c.a, game.GetAbilityIcon (game.player.cur_ability));
+						game.DrawQuadUI (tb.pos, tb.size * TC_SZ1, tb.size * TC_SZ1, c, c.a, tb.tex_index);
+						game.DrawQuadUI (tb.pos, tb.size * TC_SZ2, tb.size * TC_SZ2, c, c.a, game.GetAbilityIcon (game.player.cur_ability));
 					}
 				}
 				else if (i == 3 && game.opt_button_left) {
 					if (!game.player.CanUseAbility () && !options_menu) {
 						c.a *= 0.5f;
 					}
-					game.DrawQuadUI (tb.pos, tb.size * 0.8f, tb.size * 0.8f, c, c.a, tb.tex_index);
-					game.DrawQuadUI (tb.pos, tb.size * 0.55f, tb.size * 0.55f, c, c.a, game.GetAbilityIcon (game.player.cur_ability));
+					game.DrawQuadUI (tb.pos, tb.size * TC_SZ1, tb.size * TC_SZ1, c, c.a, tb.tex_index);
+					game.DrawQuadUI (tb.pos, tb.size * TC_SZ2, tb.size * TC_SZ2, c, c.a, game.GetAbilityIcon (game.player.cur_ability));
 				}
 			} // for
 		}
@@ -932,7 +930,7 @@ namespace Ralvelia {
 			// no BACK item.
 			if (game.micro_state != 3) {
 				if (game.paused) {
-					game.DrawQuadUI (pos, SCREEN_W, 255, game.C_bg, alpha * TC_SZ1, 9);
+					game.DrawQuadUI (pos, SCREEN_W, 255, game.C_bg, alpha * 0.8f, 9);
 				}
 				
 				game.DrawQuadUI (pos + Vector2.up * 250, SCREEN_W , 1, game.C_wall1, alpha, 10);
@@ -1092,8 +1090,7 @@ namespace Ralvelia {
 			DrawOutlineBackdrop (pos, 15, 60, c, 1);
 			
 			for(int i = 0; i < 4; i++) {
-				int tmp = amt > i ? 10 : 7;
-				game.DrawQuadUI (pos - Vector2.right * ((1.5f - i) * 20), 10, 10, c, 1.0f, tmp);
+				game.DrawQuadUI (pos - Vector2.right * ((1.5f - i) * 20), 10, 10, c, 1.0f, amt > i ? 10 : 7);
 			}
 		} // SelectAndDrawScaleOptionItem ()
 		
@@ -1119,7 +1116,7 @@ namespace Ralvelia {
 		public void DrawPauseMenu () {
 			Vector2 pos = position;
 			
-			game.DrawQuadUI (pos, SCREEN_W, 180, game.C_bg, alpha * TC_SZ1, 9);
+			game.DrawQuadUI (pos, SCREEN_W, 180, game.C_bg, alpha * 0.8f, 9);
 			
 			game.DrawQuadUI (pos + Vector2.up * 175, SCREEN_W , 1, game.C_wall1, alpha, 10);
 			game.DrawQuadUI (pos - Vector2.up * 175, SCREEN_W, 1, game.C_wall1, alpha, 10);
@@ -1196,7 +1193,7 @@ namespace Ralvelia {
 		
 		public void DrawMenuBackdrop (Vector2 pos, float w, float h) {
 			Color c = game.C_bg;
-			c.a = alpha * TC_SZ1;
+			c.a = alpha * 0.8f;
 			game.DrawFrameFullCenter (pos, 5, 5, w, h, c, 10);
 			
 			c = game.C_wall1;
@@ -1231,7 +1228,7 @@ namespace Ralvelia {
 			SelectAndDrawDifficultyItem ("PLAY " + game.GetDifficultyName (0), "UNLIMITED LIVES, NO SCORE", "NO DESTROYERS", pos, 0, false);
 			pos.y += MENU_OFFSET_LG;
 			
-			SelectAndDrawDifficultyItem ("PLAY " + game.GetDifficultyName (1), "5 LIVES, UNLIMITED CONTINUES", "EXTRA LIFE EVERY " + RGlobal.ConvertToScore (50000), pos, 1, false);
+			SelectAndDrawDifficultyItem ("PLAY " + game.GetDifficultyName (1), "5 LIVES, UNLIMITED CONTINUES", "EXTRA LIFE EVERY " + RGlobal.ConvertToScore (RGame.EXTRA_LIFE), pos, 1, false);
 			pos.y += MENU_OFFSET_LG;
 			
 			// The third difficulty is drawn faded, and so cannot be picked, until insane_unlocked
@@ -1344,7 +1341,7 @@ namespace Ralvelia {
 			
 			Color c;
 			// Twelve achievement rows. Every second row gets a faint stripe.
-			for (int i = 0; i < 12; i++) {
+			for (int i = 0; i < (int)AchieveType.NUM_ACHIEVEMENTS; i++) {
 				
 				c = game.achievements.achieve_complete[i] ? Color.Lerp (game.C_wall3, game.C_wall4, UnityEngine.Random.Range (0.0f, 1.0f)) : game.C_wall1;
 				
@@ -1553,10 +1550,10 @@ namespace Ralvelia {
 		} // DrawAbilitySelect ()
 			
 		public void SelectAndDrawAbilityItem (Ability a, Vector2 pos, int selection, bool fade) {
-			string tmp = game.GetAbilityName (a);
+			string name = game.GetAbilityName (a);
 			string desc1 = game.GetAbilityDesc (a);
 			string desc2 = game.GetAbilityDesc2 (a);
-			string unlocked = game.GetAbilityUnlock (a);
+			string unlock_text = game.GetAbilityUnlock (a);
 			int img = game.GetAbilityIcon (a);
 			
 			// Faded items, and any item on an element that is dying, are not registered for
@@ -1585,10 +1582,10 @@ namespace Ralvelia {
 			
 			if (fade) {
 				DrawOutlineBackdrop (pos + Vector2.up * (116), 15, 250, game.C_wall1, 1);
-				DrawStringSmall (unlocked, pos + Vector2.up * (116), 0.5f, StringOffset.CENTER, game.C_wall1, 1.0f);
+				DrawStringSmall (unlock_text, pos + Vector2.up * (116), 0.5f, StringOffset.CENTER, game.C_wall1, 1.0f);
 			}
 						
-			DrawSmallItem (tmp, pos, highlight, fade);
+			DrawSmallItem (name, pos, highlight, fade);
 		} // SelectAndDrawAbilityItem ()
 		
 		
@@ -1617,7 +1614,7 @@ namespace Ralvelia {
 			string s1;
 			Color c;
 			
-			for (int i = 0; i < 10; i++) {
+			for (int i = 0; i < Stats.NUM_SCORES; i++) {
 				c = game.high_scores[game.difficulty].sec_tenths[i] > 0 ? game.C_wall3 : game.C_wall2;
 				
 				if (i % 2 == 1) {
@@ -1796,10 +1793,10 @@ namespace Ralvelia {
 		} // DrawStringLargeShadow ()
 		
 		/// <summary>
-		/// Draws the outline colour four times at diagonal offsets of outline_thickiness, then the
+		/// Draws the outline colour four times at diagonal offsets of outline_thickness, then the
 		/// main text on top.
 		/// </summary>
-		public void DrawStringLargeOutline (string s, Vector2 pos, float scale, StringOffset so, Color c1, Color c2, float alpha_mod, float outline_thickiness = 2) {
+		public void DrawStringLargeOutline (string s, Vector2 pos, float scale, StringOffset so, Color c1, Color c2, float alpha_mod, float outline_thickness = 2) {
 			c1.a = alpha_mod * this.alpha;
 			c2.a = alpha_mod * this.alpha * this.alpha;
 			pos.y += STRING_OFFSET * scale * 2;
@@ -1807,21 +1804,21 @@ namespace Ralvelia {
 			switch (so) {
 			case StringOffset.CENTER:
 				for (int i = 0; i < 4; i++) {
-					game.DrawStringAlignCenter (s, pos + outline_offset[i] * outline_thickiness, LARGE_STRING * scale, c2);
+					game.DrawStringAlignCenter (s, pos + outline_offset[i] * outline_thickness, LARGE_STRING * scale, c2);
 				}
 				game.DrawStringAlignCenter (s, pos, LARGE_STRING * scale, c1);
 				
 				break;
 			case StringOffset.RIGHT:
 				for (int i = 0; i < 4; i++) {
-					game.DrawStringAlignRight (s, pos + outline_offset[i] * outline_thickiness, LARGE_STRING * scale, c2);
+					game.DrawStringAlignRight (s, pos + outline_offset[i] * outline_thickness, LARGE_STRING * scale, c2);
 				}
 				game.DrawStringAlignRight (s, pos, LARGE_STRING * scale, c1);
 				
 				break;
 			case StringOffset.LEFT:
 				for (int i = 0; i < 4; i++) {
-					game.DrawStringAlignLeft (s, pos + outline_offset[i] * outline_thickiness, LARGE_STRING * scale, c2);
+					game.DrawStringAlignLeft (s, pos + outline_offset[i] * outline_thickness, LARGE_STRING * scale, c2);
 				}
 				game.DrawStringAlignLeft (s, pos, LARGE_STRING * scale, c1);
 				
