@@ -464,12 +464,12 @@ namespace Ralvelia
                 }
                 
 
-                game.pm_add.Single2(tex_body2, position, Vector2.zero, 0, 0, body_rotation, 0, ScaleBody(), Vector2.one * CORNER_MIN, game.C_enemy4, game.C_enemy5, 1, 1.1f);
+                game.pm_add.Single2(tex_body2, position, Vector2.zero, 0, 0, body_rotation, 0, ScaleBody(), Vector2.one * 0.01f, game.C_enemy4, game.C_enemy5, 1, 1.1f);
                 // The head fragment is drawn only for texture indices above 9. The same check on
                 // tex_body1 in AddSparkle treats lower indices as having no such sprite.
                 if (tex_head2 > 9)
                 {
-                    game.pm_add.Single2(tex_head2, head_pos, Vector2.zero, 0, 0, rotation, 0, ScaleHead(), Vector2.one*CORNER_MIN, game.C_enemy4, game.C_enemy5, 1, 1.2f);
+                    game.pm_add.Single2(tex_head2, head_pos, Vector2.zero, 0, 0, rotation, 0, ScaleHead(), Vector2.one * 0.01f, game.C_enemy4, game.C_enemy5, 1, 1.2f);
                 }
 
                 game.pm_add.Single2(16, position, Vector2.zero, 0, 0, rotation, 0, Vector2.one * size_entity * 3, Vector2.one * 0.5f, game.C_enemy3, game.C_enemy6, 0.8f, 2.5f);
@@ -495,7 +495,7 @@ namespace Ralvelia
 
                 game.pm_add.RadialDebrisRegular(35, position, explosion_directions, 5 + UnityManager.iparticles * 3, body_rotation, 0.55f, 4, 0.003f, 4f, 6, 0.6f, -0.01f, -0.012f, game.C_enemy4, game.C_enemy7, 1, size_entity * 0.8f);
 
-                game.achievements.AchieveAdd(3);
+                game.achievements.AchieveAdd((int)AchieveType.COUNT_KILLS);
 
                 switch (type)
                 {
@@ -531,7 +531,7 @@ namespace Ralvelia
                     case EnemyType.BLASTER:
                     case EnemyType.ZIPPER:
                     // Shake grows with max_hp, at up to 0.2 extra on top of the base amount.
-                    game.camera.PlayShake(CameraShakeType.ENEMY_DIE, 0.125f + Mathf.Min(max_hp * CORNER_MIN, 0.2f));
+                    game.camera.PlayShake(CameraShakeType.ENEMY_DIE, 0.125f + Mathf.Min(max_hp * 0.01f, 0.2f));
                     if (game.sound_destroy_lg < 1)
                     {
                         game.audio.PlayCuePos(8, position, UnityEngine.Random.Range(0.9f, 1f), UnityEngine.Random.Range(-0.1f, 0.1f));
@@ -542,7 +542,7 @@ namespace Ralvelia
 
                     case EnemyType.GENERATOR:
                     case EnemyType.FIGHTER:
-                    game.camera.PlayShake(CameraShakeType.ENEMY_DIE, 0.25f + Mathf.Min(max_hp * CORNER_MIN, 0.2f));
+                    game.camera.PlayShake(CameraShakeType.ENEMY_DIE, 0.25f + Mathf.Min(max_hp * 0.01f, 0.2f));
                     if (game.sound_destroy_lg < 1)
                     {
                         game.audio.PlayCuePos(8, position, UnityEngine.Random.Range(0.9f, 1f), UnityEngine.Random.Range(-0.1f, 0.1f));
@@ -931,7 +931,7 @@ namespace Ralvelia
                             // enemies don't all emit on the same frame.
                             if (game.frame_counter_2 % 2 == entity_num % 2)
                             {
-                                game.pm_back.RandomBoxRangeDir(50, position, direction, 2, 0.15f, 0.25f, 3, 3, 0.4f, 0.6f, CORNER_MIN, game.C_enemy3, game.C_enemy6, 0.9f, 1.5f, 2f, true);
+                                game.pm_back.RandomBoxRangeDir(50, position, direction, 2, 0.15f, 0.25f, 3, 3, 0.4f, 0.6f, 0.01f, game.C_enemy3, game.C_enemy6, 0.9f, 1.5f, 2f, true);
                             }
                         }
                     }
@@ -1959,9 +1959,7 @@ namespace Ralvelia
         public float DotTowardsPlayer(Vector2 dir)
         {
             Vector2 from_to = game.player.position - position;
-            float dot = Vector2.Dot(dir, from_to.normalized);
-
-            return dot;
+            return Vector2.Dot(dir, from_to.normalized);
         }
 
         /// <summary>
@@ -2381,19 +2379,19 @@ namespace Ralvelia
                 return new_idx;
             }
 
-            new_idx = FindOpenTile(start_idx, (TileDirection)(((int)preferred_td + 1) % 4), count);
+            new_idx = FindOpenTile(start_idx, (TileDirection)(((int)preferred_td + 1) % (int)TileDirection.NUM), count);
             if (new_idx != start_idx)
             {
                 return new_idx;
             }
 
-            new_idx = FindOpenTile(start_idx, (TileDirection)(((int)preferred_td + 2) % 4), count);
+            new_idx = FindOpenTile(start_idx, (TileDirection)(((int)preferred_td + 2) % (int)TileDirection.NUM), count);
             if (new_idx != start_idx)
             {
                 return new_idx;
             }
 
-            new_idx = FindOpenTile(start_idx, (TileDirection)(((int)preferred_td + 3) % 4), count);
+            new_idx = FindOpenTile(start_idx, (TileDirection)(((int)preferred_td + 3) % (int)TileDirection.NUM), count);
 
             return new_idx;
         }
