@@ -109,8 +109,8 @@ public class UnityAudioLayer : MonoBehaviour
     float[] 			sound_effects_cooldown= new float[(int)SoundEffect.COUNT];	
     int[] 				sound_effects_variants= new int[(int)SoundEffect.COUNT];	
 
-	public AudioClip[] 	music_clips			= new AudioClip[5];
-    float[] 			music_clips_volume	= new float[5];
+	public AudioClip[] 	music_clips			= new AudioClip[(int)MusicClip.NUM_MUSIC_CLIPS];
+    float[] 			music_clips_volume	= new float[(int)MusicClip.NUM_MUSIC_CLIPS];
 
     AudioSource 		music_source;
     AudioLowPassFilter  music_filter;
@@ -337,7 +337,7 @@ public class UnityAudioLayer : MonoBehaviour
         int i = a_open;
 
         a_object[i].transform.position = camera_pos;
-        a_source[i].clip = sound_effects[(int)effect];
+        a_source[i].clip = sound_effects[effect];
         a_source[i].volume = vol;
         a_source[i].loop = false;
 		a_source[i].pitch = 1f+pitch;
@@ -360,15 +360,15 @@ public class UnityAudioLayer : MonoBehaviour
 		// InitAudio.
 		vol *= this.game.pause_volume_sfx;
 
-		pitch += sound_effects_pitch_amt[(int)effect];
-		return PlaySound((int)effect, pan, sound_effects_volume[(int)effect]*vol*this.volume_fx, pitch);
+		pitch += sound_effects_pitch_amt[effect];
+		return PlaySound(effect, pan, sound_effects_volume[effect]*vol*this.volume_fx, pitch);
 	}
 
 	public
 	int PlayCue( int effect, float vol = 1f, float pitch = 0f )
 	{
-		pitch += sound_effects_pitch_amt[(int)effect];
-		return PlaySound((int)effect, 0.0f, sound_effects_volume[(int)effect]*vol*this.volume_fx, pitch);
+		pitch += sound_effects_pitch_amt[effect];
+		return PlaySound(effect, 0.0f, sound_effects_volume[effect]*vol*this.volume_fx, pitch);
 	}
 	
 	public
@@ -402,7 +402,7 @@ public class UnityAudioLayer : MonoBehaviour
         music_clips_volume[3] = 0.55f;
         music_clips_volume[4] = 0.5f;
 
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < (int)MusicClip.NUM_MUSIC_CLIPS; i++)
 		{
 			music_clips_volume[i] *= MUSIC_VOLUME_MODIFIER;
 		}

@@ -23,7 +23,7 @@ public class UnityCamera : MonoBehaviour
 	const float CAM_SMOOTHING_IN = 0.1f;
 	const float CAM_SMOOTHING_OUT = 0.9f;
 	public float camera_menu_game = 0f;
-	public float overlay_brigthness = 1f;
+	public float overlay_brightness = 1f;
 
 	public ScreenOverlay screen_overlay_script;
 
@@ -79,8 +79,8 @@ public class UnityCamera : MonoBehaviour
 
 	public void SetOverlayBrightness ( float ob )
 	{
-		overlay_brigthness = ob;
-		screen_overlay_script.intensity = overlay_brigthness;
+		overlay_brightness = ob;
+		screen_overlay_script.intensity = overlay_brightness;
 	}
 
 	public void UpdateCamera (Vector2 position, float zoom)
@@ -95,15 +95,14 @@ public class UnityCamera : MonoBehaviour
 		cam_focus.z = 0f;
 		cam_position.z = CAM_CENTER_Z*camera_dist_mod;
 
-		Vector3 fish = cam_focus - cam_position;
+		Vector3 dir = cam_focus - cam_position;
 
-		cam_rotation = Quaternion.LookRotation(fish);
+		cam_rotation = Quaternion.LookRotation(dir);
 
 		the_camera.transform.position = cam_position;
 		the_camera.transform.rotation = cam_rotation;
 
 		// zoom multiplies the aspect-adjusted FOV; 1 keeps default.
-		float new_fov = default_fov*zoom;
-		this.the_camera.fieldOfView = new_fov;
+		this.the_camera.fieldOfView = default_fov*zoom;
 	}
 }

@@ -61,7 +61,7 @@ public class UnityManager : MonoBehaviour
 		DebugOut("Device type: "+SystemInfo.deviceType);
 
 		// Dpi is floored at 128 so a zero or low reported dpi cannot blow up w and h.
-		float minsz = Mathf.Max(128f, Screen.dpi);
+		float dpi = Mathf.Max(128f, Screen.dpi);
 		float descaled_width = (float)Screen.width;
 		float descaled_height = (float)Screen.height;
 		
@@ -73,12 +73,12 @@ public class UnityManager : MonoBehaviour
 			descaled_width = swapping;
 		}
 		
-		float w = descaled_width/minsz;
-		float h = descaled_height/minsz;
+		float w = descaled_width/dpi;
+		float h = descaled_height/dpi;
 		
 		tablet = true;
 		
-		ratio = (float)((float)descaled_width)/((float)descaled_height);
+		ratio = descaled_width/descaled_height;
 
         // Values other than 0-4 keep the static defaults (full textures, particles 1).
         switch(ipowerful)

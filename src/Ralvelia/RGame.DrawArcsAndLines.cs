@@ -17,204 +17,204 @@ namespace Ralvelia {
 			// room that keeps all of them inside the buffer. With less room nothing is drawn.
 			if (quadIndex < numTotalQuads - 8) {
 				//int-1
-				int bone_ind = quadIndex * 4;
+				int ind = quadIndex * 4;
 				// Each quad uses four consecutive slots in vertices, colors and UVs: 0
 				// bottom-left, 1 top-left, 2 top-right, 3 bottom-right.
-				vertices [bone_ind + 0].x = position.x - w;
-				vertices [bone_ind + 1].x = position.x - w;
-				vertices [bone_ind + 2].x = position.x;
-				vertices [bone_ind + 3].x = position.x;
+				vertices [ind + 0].x = position.x - w;
+				vertices [ind + 1].x = position.x - w;
+				vertices [ind + 2].x = position.x;
+				vertices [ind + 3].x = position.x;
 
 				// y is negated for the mesh. This top row spans from -position.y up to -position.y
 				// + h, above the middle cell.
-				vertices [bone_ind + 0].y = -position.y;
-				vertices [bone_ind + 1].y = -position.y + h;
-				vertices [bone_ind + 2].y = -position.y + h;
-				vertices [bone_ind + 3].y = -position.y;
+				vertices [ind + 0].y = -position.y;
+				vertices [ind + 1].y = -position.y + h;
+				vertices [ind + 2].y = -position.y + h;
+				vertices [ind + 3].y = -position.y;
 
-				vertices [bone_ind + 0].z = vertices [bone_ind + 1].z = vertices [bone_ind + 2].z = vertices [bone_ind + 3].z = z_offset;
+				vertices [ind + 0].z = vertices [ind + 1].z = vertices [ind + 2].z = vertices [ind + 3].z = z_offset;
 
-				colors [bone_ind + 0] = colors [bone_ind + 1] = colors [bone_ind + 2] = colors [bone_ind + 3] = c;
+				colors [ind + 0] = colors [ind + 1] = colors [ind + 2] = colors [ind + 3] = c;
 
 				// The region is split at its midpoint, and each corner cell samples one quarter of
 				// it. Edge cells pin one axis to the midpoint, so they stretch a single row or
 				// column of texels. The centre cell samples only the midpoint.
-				UVs [bone_ind + 0].x = UVs [bone_ind + 1].x = cur_atlas.left_top[tex_index].x;
-				UVs [bone_ind + 3].x = UVs [bone_ind + 2].x = ( cur_atlas.left_top[tex_index].x + cur_atlas.right_bottom[tex_index].x ) * .5f;
-				UVs [bone_ind + 0].y = UVs [bone_ind + 3].y = ( cur_atlas.left_top[tex_index].y + cur_atlas.right_bottom[tex_index].y ) * .5f;
-				UVs [bone_ind + 1].y = UVs [bone_ind + 2].y = cur_atlas.left_top[tex_index].y;
+				UVs [ind + 0].x = UVs [ind + 1].x = cur_atlas.left_top[tex_index].x;
+				UVs [ind + 3].x = UVs [ind + 2].x = ( cur_atlas.left_top[tex_index].x + cur_atlas.right_bottom[tex_index].x ) * .5f;
+				UVs [ind + 0].y = UVs [ind + 3].y = ( cur_atlas.left_top[tex_index].y + cur_atlas.right_bottom[tex_index].y ) * .5f;
+				UVs [ind + 1].y = UVs [ind + 2].y = cur_atlas.left_top[tex_index].y;
 
 				//int 0
 				quadIndex +=1;
-				bone_ind = quadIndex * 4;
-				vertices [bone_ind + 0].x = position.x;
-				vertices [bone_ind + 1].x = position.x;
-				vertices [bone_ind + 2].x = position.x + middle_w;
-				vertices [bone_ind + 3].x = position.x + middle_w;
+				ind = quadIndex * 4;
+				vertices [ind + 0].x = position.x;
+				vertices [ind + 1].x = position.x;
+				vertices [ind + 2].x = position.x + middle_w;
+				vertices [ind + 3].x = position.x + middle_w;
 
-				vertices [bone_ind + 0].y = -position.y;
-				vertices [bone_ind + 1].y = -position.y + h;
-				vertices [bone_ind + 2].y = -position.y + h;
-				vertices [bone_ind + 3].y = -position.y;
+				vertices [ind + 0].y = -position.y;
+				vertices [ind + 1].y = -position.y + h;
+				vertices [ind + 2].y = -position.y + h;
+				vertices [ind + 3].y = -position.y;
 
-				vertices [bone_ind + 0].z = vertices [bone_ind + 1].z = vertices [bone_ind + 2].z = vertices [bone_ind + 3].z = z_offset;
+				vertices [ind + 0].z = vertices [ind + 1].z = vertices [ind + 2].z = vertices [ind + 3].z = z_offset;
 
-				colors [bone_ind + 0] = colors [bone_ind + 1] = colors [bone_ind + 2] = colors [bone_ind + 3] = c;
+				colors [ind + 0] = colors [ind + 1] = colors [ind + 2] = colors [ind + 3] = c;
 
-				UVs [bone_ind + 3].x = UVs [bone_ind + 2].x = UVs [bone_ind + 1].x = UVs [bone_ind + 0].x = ( cur_atlas.left_top[tex_index].x + cur_atlas.right_bottom[tex_index].x ) * .5f;
-				UVs [bone_ind + 0].y = UVs [bone_ind + 3].y = ( cur_atlas.left_top[tex_index].y + cur_atlas.right_bottom[tex_index].y ) * .5f;
-				UVs [bone_ind + 1].y = UVs [bone_ind + 2].y = cur_atlas.left_top[tex_index].y;
+				UVs [ind + 3].x = UVs [ind + 2].x = UVs [ind + 1].x = UVs [ind + 0].x = ( cur_atlas.left_top[tex_index].x + cur_atlas.right_bottom[tex_index].x ) * .5f;
+				UVs [ind + 0].y = UVs [ind + 3].y = ( cur_atlas.left_top[tex_index].y + cur_atlas.right_bottom[tex_index].y ) * .5f;
+				UVs [ind + 1].y = UVs [ind + 2].y = cur_atlas.left_top[tex_index].y;
 
 				//int+1
 				quadIndex +=1;
-				bone_ind = quadIndex * 4;
-				vertices [bone_ind + 0].x = position.x + middle_w;
-				vertices [bone_ind + 1].x = position.x + middle_w;
-				vertices [bone_ind + 2].x = position.x + middle_w + w;
-				vertices [bone_ind + 3].x = position.x + middle_w + w;
+				ind = quadIndex * 4;
+				vertices [ind + 0].x = position.x + middle_w;
+				vertices [ind + 1].x = position.x + middle_w;
+				vertices [ind + 2].x = position.x + middle_w + w;
+				vertices [ind + 3].x = position.x + middle_w + w;
 
-				vertices [bone_ind + 0].y = -position.y;
-				vertices [bone_ind + 1].y = -position.y + h;
-				vertices [bone_ind + 2].y = -position.y + h;
-				vertices [bone_ind + 3].y = -position.y;
+				vertices [ind + 0].y = -position.y;
+				vertices [ind + 1].y = -position.y + h;
+				vertices [ind + 2].y = -position.y + h;
+				vertices [ind + 3].y = -position.y;
 
-				vertices [bone_ind + 0].z = vertices [bone_ind + 1].z = vertices [bone_ind + 2].z = vertices [bone_ind + 3].z = z_offset;
+				vertices [ind + 0].z = vertices [ind + 1].z = vertices [ind + 2].z = vertices [ind + 3].z = z_offset;
 
-				colors [bone_ind + 0] = colors [bone_ind + 1] = colors [bone_ind + 2] = colors [bone_ind + 3] = c;
+				colors [ind + 0] = colors [ind + 1] = colors [ind + 2] = colors [ind + 3] = c;
 
-				UVs [bone_ind + 2].x = UVs [bone_ind + 3].x = cur_atlas.right_bottom[tex_index].x;
-				UVs [bone_ind + 0].x = UVs [bone_ind + 1].x = ( cur_atlas.left_top[tex_index].x + cur_atlas.right_bottom[tex_index].x ) * .5f;
-				UVs [bone_ind + 0].y = UVs [bone_ind + 3].y = ( cur_atlas.left_top[tex_index].y + cur_atlas.right_bottom[tex_index].y ) * .5f;
-				UVs [bone_ind + 1].y = UVs [bone_ind + 2].y = cur_atlas.left_top[tex_index].y;
+				UVs [ind + 2].x = UVs [ind + 3].x = cur_atlas.right_bottom[tex_index].x;
+				UVs [ind + 0].x = UVs [ind + 1].x = ( cur_atlas.left_top[tex_index].x + cur_atlas.right_bottom[tex_index].x ) * .5f;
+				UVs [ind + 0].y = UVs [ind + 3].y = ( cur_atlas.left_top[tex_index].y + cur_atlas.right_bottom[tex_index].y ) * .5f;
+				UVs [ind + 1].y = UVs [ind + 2].y = cur_atlas.left_top[tex_index].y;
 
 				//row2>>2
 				//int-1
 				quadIndex +=1;
-				bone_ind = quadIndex * 4;
-				vertices [bone_ind + 0].x = position.x - w;
-				vertices [bone_ind + 1].x = position.x - w;
-				vertices [bone_ind + 2].x = position.x;
-				vertices [bone_ind + 3].x = position.x;
+				ind = quadIndex * 4;
+				vertices [ind + 0].x = position.x - w;
+				vertices [ind + 1].x = position.x - w;
+				vertices [ind + 2].x = position.x;
+				vertices [ind + 3].x = position.x;
 
-				vertices [bone_ind + 0].y = -position.y - middle_h;
-				vertices [bone_ind + 1].y = -position.y;
-				vertices [bone_ind + 2].y = -position.y;
-				vertices [bone_ind + 3].y = -position.y - middle_h;
+				vertices [ind + 0].y = -position.y - middle_h;
+				vertices [ind + 1].y = -position.y;
+				vertices [ind + 2].y = -position.y;
+				vertices [ind + 3].y = -position.y - middle_h;
 
-				vertices [bone_ind + 0].z = vertices [bone_ind + 1].z = vertices [bone_ind + 2].z = vertices [bone_ind + 3].z = z_offset;
+				vertices [ind + 0].z = vertices [ind + 1].z = vertices [ind + 2].z = vertices [ind + 3].z = z_offset;
 
-				colors [bone_ind + 0] = colors [bone_ind + 1] = colors [bone_ind + 2] = colors [bone_ind + 3] = c;
+				colors [ind + 0] = colors [ind + 1] = colors [ind + 2] = colors [ind + 3] = c;
 
-				UVs [bone_ind + 0].x = UVs [bone_ind + 1].x = cur_atlas.left_top[tex_index].x;
-				UVs [bone_ind + 3].x = UVs [bone_ind + 2].x = ( cur_atlas.left_top[tex_index].x + cur_atlas.right_bottom[tex_index].x ) * .5f;
-				UVs [bone_ind + 0].y = UVs [bone_ind + 3].y = UVs [bone_ind + 1].y = UVs [bone_ind + 2].y = ( cur_atlas.left_top[tex_index].y + cur_atlas.right_bottom[tex_index].y ) * .5f;
+				UVs [ind + 0].x = UVs [ind + 1].x = cur_atlas.left_top[tex_index].x;
+				UVs [ind + 3].x = UVs [ind + 2].x = ( cur_atlas.left_top[tex_index].x + cur_atlas.right_bottom[tex_index].x ) * .5f;
+				UVs [ind + 0].y = UVs [ind + 3].y = UVs [ind + 1].y = UVs [ind + 2].y = ( cur_atlas.left_top[tex_index].y + cur_atlas.right_bottom[tex_index].y ) * .5f;
 
 				//int 0
 				quadIndex +=1;
-				bone_ind = quadIndex * 4;
-				vertices [bone_ind + 0].x = position.x;
-				vertices [bone_ind + 1].x = position.x;
-				vertices [bone_ind + 2].x = position.x + middle_w;
-				vertices [bone_ind + 3].x = position.x + middle_w;
+				ind = quadIndex * 4;
+				vertices [ind + 0].x = position.x;
+				vertices [ind + 1].x = position.x;
+				vertices [ind + 2].x = position.x + middle_w;
+				vertices [ind + 3].x = position.x + middle_w;
 
-				vertices [bone_ind + 0].y = -position.y - middle_h;
-				vertices [bone_ind + 1].y = -position.y;
-				vertices [bone_ind + 2].y = -position.y;
-				vertices [bone_ind + 3].y = -position.y - middle_h;
+				vertices [ind + 0].y = -position.y - middle_h;
+				vertices [ind + 1].y = -position.y;
+				vertices [ind + 2].y = -position.y;
+				vertices [ind + 3].y = -position.y - middle_h;
 
-				vertices [bone_ind + 0].z = vertices [bone_ind + 1].z = vertices [bone_ind + 2].z = vertices [bone_ind + 3].z = z_offset;
+				vertices [ind + 0].z = vertices [ind + 1].z = vertices [ind + 2].z = vertices [ind + 3].z = z_offset;
 
-				colors [bone_ind + 0] = colors [bone_ind + 1] = colors [bone_ind + 2] = colors [bone_ind + 3] = c;
+				colors [ind + 0] = colors [ind + 1] = colors [ind + 2] = colors [ind + 3] = c;
 
-				UVs [bone_ind + 3].x = UVs [bone_ind + 2].x = UVs [bone_ind + 1].x = UVs [bone_ind + 0].x = ( cur_atlas.left_top[tex_index].x + cur_atlas.right_bottom[tex_index].x ) * .5f;
-				UVs [bone_ind + 0].y = UVs [bone_ind + 3].y = UVs [bone_ind + 1].y = UVs [bone_ind + 2].y = ( cur_atlas.left_top[tex_index].y + cur_atlas.right_bottom[tex_index].y ) * .5f;
+				UVs [ind + 3].x = UVs [ind + 2].x = UVs [ind + 1].x = UVs [ind + 0].x = ( cur_atlas.left_top[tex_index].x + cur_atlas.right_bottom[tex_index].x ) * .5f;
+				UVs [ind + 0].y = UVs [ind + 3].y = UVs [ind + 1].y = UVs [ind + 2].y = ( cur_atlas.left_top[tex_index].y + cur_atlas.right_bottom[tex_index].y ) * .5f;
 
 				//int+1
 				quadIndex +=1;
-				bone_ind = quadIndex * 4;
-				vertices [bone_ind + 0].x = position.x + middle_w;
-				vertices [bone_ind + 1].x = position.x + middle_w;
-				vertices [bone_ind + 2].x = position.x + middle_w + w;
-				vertices [bone_ind + 3].x = position.x + middle_w + w;
+				ind = quadIndex * 4;
+				vertices [ind + 0].x = position.x + middle_w;
+				vertices [ind + 1].x = position.x + middle_w;
+				vertices [ind + 2].x = position.x + middle_w + w;
+				vertices [ind + 3].x = position.x + middle_w + w;
 
-				vertices [bone_ind + 0].y = -position.y - middle_h;
-				vertices [bone_ind + 1].y = -position.y;
-				vertices [bone_ind + 2].y = -position.y;
-				vertices [bone_ind + 3].y = -position.y - middle_h;
+				vertices [ind + 0].y = -position.y - middle_h;
+				vertices [ind + 1].y = -position.y;
+				vertices [ind + 2].y = -position.y;
+				vertices [ind + 3].y = -position.y - middle_h;
 
-				vertices [bone_ind + 0].z = vertices [bone_ind + 1].z = vertices [bone_ind + 2].z = vertices [bone_ind + 3].z = z_offset;
+				vertices [ind + 0].z = vertices [ind + 1].z = vertices [ind + 2].z = vertices [ind + 3].z = z_offset;
 
-				colors [bone_ind + 0] = colors [bone_ind + 1] = colors [bone_ind + 2] = colors [bone_ind + 3] = c;
+				colors [ind + 0] = colors [ind + 1] = colors [ind + 2] = colors [ind + 3] = c;
 
-				UVs [bone_ind + 2].x = UVs [bone_ind + 3].x = cur_atlas.right_bottom[tex_index].x;
-				UVs [bone_ind + 0].x = UVs [bone_ind + 1].x = ( cur_atlas.left_top[tex_index].x + cur_atlas.right_bottom[tex_index].x ) * .5f;
-				UVs [bone_ind + 0].y = UVs [bone_ind + 3].y = UVs [bone_ind + 1].y = UVs [bone_ind + 2].y = ( cur_atlas.left_top[tex_index].y + cur_atlas.right_bottom[tex_index].y ) * .5f;
+				UVs [ind + 2].x = UVs [ind + 3].x = cur_atlas.right_bottom[tex_index].x;
+				UVs [ind + 0].x = UVs [ind + 1].x = ( cur_atlas.left_top[tex_index].x + cur_atlas.right_bottom[tex_index].x ) * .5f;
+				UVs [ind + 0].y = UVs [ind + 3].y = UVs [ind + 1].y = UVs [ind + 2].y = ( cur_atlas.left_top[tex_index].y + cur_atlas.right_bottom[tex_index].y ) * .5f;
 
 				//row3>>3
 				//int-1
 				quadIndex +=1;
-				bone_ind = quadIndex * 4;
-				vertices [bone_ind + 0].x = position.x - w;
-				vertices [bone_ind + 1].x = position.x - w;
-				vertices [bone_ind + 2].x = position.x;
-				vertices [bone_ind + 3].x = position.x;
+				ind = quadIndex * 4;
+				vertices [ind + 0].x = position.x - w;
+				vertices [ind + 1].x = position.x - w;
+				vertices [ind + 2].x = position.x;
+				vertices [ind + 3].x = position.x;
 
-				vertices [bone_ind + 0].y = -position.y - middle_h - h;
-				vertices [bone_ind + 1].y = -position.y - middle_h;
-				vertices [bone_ind + 2].y = -position.y - middle_h;
-				vertices [bone_ind + 3].y = -position.y - middle_h - h;
+				vertices [ind + 0].y = -position.y - middle_h - h;
+				vertices [ind + 1].y = -position.y - middle_h;
+				vertices [ind + 2].y = -position.y - middle_h;
+				vertices [ind + 3].y = -position.y - middle_h - h;
 
-				vertices [bone_ind + 0].z = vertices [bone_ind + 1].z = vertices [bone_ind + 2].z = vertices [bone_ind + 3].z = z_offset;
+				vertices [ind + 0].z = vertices [ind + 1].z = vertices [ind + 2].z = vertices [ind + 3].z = z_offset;
 
-				colors [bone_ind + 0] = colors [bone_ind + 1] = colors [bone_ind + 2] = colors [bone_ind + 3] = c;
+				colors [ind + 0] = colors [ind + 1] = colors [ind + 2] = colors [ind + 3] = c;
 
-				UVs [bone_ind + 0].x = UVs [bone_ind + 1].x = cur_atlas.left_top[tex_index].x;
-				UVs [bone_ind + 3].x = UVs [bone_ind + 2].x = ( cur_atlas.left_top[tex_index].x + cur_atlas.right_bottom[tex_index].x ) * .5f;
-				UVs [bone_ind + 1].y = UVs [bone_ind + 2].y = ( cur_atlas.left_top[tex_index].y + cur_atlas.right_bottom[tex_index].y ) * .5f;
-				UVs [bone_ind + 0].y = UVs [bone_ind + 3].y = cur_atlas.right_bottom[tex_index].y;
+				UVs [ind + 0].x = UVs [ind + 1].x = cur_atlas.left_top[tex_index].x;
+				UVs [ind + 3].x = UVs [ind + 2].x = ( cur_atlas.left_top[tex_index].x + cur_atlas.right_bottom[tex_index].x ) * .5f;
+				UVs [ind + 1].y = UVs [ind + 2].y = ( cur_atlas.left_top[tex_index].y + cur_atlas.right_bottom[tex_index].y ) * .5f;
+				UVs [ind + 0].y = UVs [ind + 3].y = cur_atlas.right_bottom[tex_index].y;
 
 				//int 0
 				quadIndex +=1;
-				bone_ind = quadIndex * 4;
-				vertices [bone_ind + 0].x = position.x;
-				vertices [bone_ind + 1].x = position.x;
-				vertices [bone_ind + 2].x = position.x + middle_w;
-				vertices [bone_ind + 3].x = position.x + middle_w;
+				ind = quadIndex * 4;
+				vertices [ind + 0].x = position.x;
+				vertices [ind + 1].x = position.x;
+				vertices [ind + 2].x = position.x + middle_w;
+				vertices [ind + 3].x = position.x + middle_w;
 
-				vertices [bone_ind + 0].y = -position.y - middle_h - h;
-				vertices [bone_ind + 1].y = -position.y - middle_h;
-				vertices [bone_ind + 2].y = -position.y - middle_h;
-				vertices [bone_ind + 3].y = -position.y - middle_h - h;
+				vertices [ind + 0].y = -position.y - middle_h - h;
+				vertices [ind + 1].y = -position.y - middle_h;
+				vertices [ind + 2].y = -position.y - middle_h;
+				vertices [ind + 3].y = -position.y - middle_h - h;
 
-				vertices [bone_ind + 0].z = vertices [bone_ind + 1].z = vertices [bone_ind + 2].z = vertices [bone_ind + 3].z = z_offset;
+				vertices [ind + 0].z = vertices [ind + 1].z = vertices [ind + 2].z = vertices [ind + 3].z = z_offset;
 
-				colors [bone_ind + 0] = colors [bone_ind + 1] = colors [bone_ind + 2] = colors [bone_ind + 3] = c;
+				colors [ind + 0] = colors [ind + 1] = colors [ind + 2] = colors [ind + 3] = c;
 
-				UVs [bone_ind + 3].x = UVs [bone_ind + 2].x = UVs [bone_ind + 1].x = UVs [bone_ind + 0].x = ( cur_atlas.left_top[tex_index].x + cur_atlas.right_bottom[tex_index].x ) * .5f;
-				UVs [bone_ind + 1].y = UVs [bone_ind + 2].y = ( cur_atlas.left_top[tex_index].y + cur_atlas.right_bottom[tex_index].y ) * .5f;
-				UVs [bone_ind + 0].y = UVs [bone_ind + 3].y = cur_atlas.right_bottom[tex_index].y;
+				UVs [ind + 3].x = UVs [ind + 2].x = UVs [ind + 1].x = UVs [ind + 0].x = ( cur_atlas.left_top[tex_index].x + cur_atlas.right_bottom[tex_index].x ) * .5f;
+				UVs [ind + 1].y = UVs [ind + 2].y = ( cur_atlas.left_top[tex_index].y + cur_atlas.right_bottom[tex_index].y ) * .5f;
+				UVs [ind + 0].y = UVs [ind + 3].y = cur_atlas.right_bottom[tex_index].y;
 
 				//int+1
 				quadIndex +=1;
-				bone_ind = quadIndex * 4;
-				vertices [bone_ind + 0].x = position.x + middle_w;
-				vertices [bone_ind + 1].x = position.x + middle_w;
-				vertices [bone_ind + 2].x = position.x + middle_w + w;
-				vertices [bone_ind + 3].x = position.x + middle_w + w;
+				ind = quadIndex * 4;
+				vertices [ind + 0].x = position.x + middle_w;
+				vertices [ind + 1].x = position.x + middle_w;
+				vertices [ind + 2].x = position.x + middle_w + w;
+				vertices [ind + 3].x = position.x + middle_w + w;
 
-				vertices [bone_ind + 0].y = -position.y - middle_h - h;
-				vertices [bone_ind + 1].y = -position.y - middle_h;
-				vertices [bone_ind + 2].y = -position.y - middle_h;
-				vertices [bone_ind + 3].y = -position.y - middle_h - h;
+				vertices [ind + 0].y = -position.y - middle_h - h;
+				vertices [ind + 1].y = -position.y - middle_h;
+				vertices [ind + 2].y = -position.y - middle_h;
+				vertices [ind + 3].y = -position.y - middle_h - h;
 
-				vertices [bone_ind + 0].z = vertices [bone_ind + 1].z = vertices [bone_ind + 2].z = vertices [bone_ind + 3].z = z_offset;
+				vertices [ind + 0].z = vertices [ind + 1].z = vertices [ind + 2].z = vertices [ind + 3].z = z_offset;
 
-				colors [bone_ind + 0] = colors [bone_ind + 1] = colors [bone_ind + 2] = colors [bone_ind + 3] = c;
+				colors [ind + 0] = colors [ind + 1] = colors [ind + 2] = colors [ind + 3] = c;
 
-				UVs [bone_ind + 2].x = UVs [bone_ind + 3].x = cur_atlas.right_bottom[tex_index].x;
-				UVs [bone_ind + 0].x = UVs [bone_ind + 1].x = ( cur_atlas.left_top[tex_index].x + cur_atlas.right_bottom[tex_index].x ) * .5f;
-				UVs [bone_ind + 1].y = UVs [bone_ind + 2].y = ( cur_atlas.left_top[tex_index].y + cur_atlas.right_bottom[tex_index].y ) * .5f;
-				UVs [bone_ind + 0].y = UVs [bone_ind + 3].y = cur_atlas.right_bottom[tex_index].y;
+				UVs [ind + 2].x = UVs [ind + 3].x = cur_atlas.right_bottom[tex_index].x;
+				UVs [ind + 0].x = UVs [ind + 1].x = ( cur_atlas.left_top[tex_index].x + cur_atlas.right_bottom[tex_index].x ) * .5f;
+				UVs [ind + 1].y = UVs [ind + 2].y = ( cur_atlas.left_top[tex_index].y + cur_atlas.right_bottom[tex_index].y ) * .5f;
+				UVs [ind + 0].y = UVs [ind + 3].y = cur_atlas.right_bottom[tex_index].y;
 
 				// Leaves quadIndex one past the ninth quad, ready for the next shape.
 				quadIndex +=1;
@@ -311,7 +311,7 @@ namespace Ralvelia {
 
 			angle = 0; s = Mathf.Sin(angle); c_rot = Mathf.Cos(angle);
 
-			if (quadIndex >= numTotalQuads - 32) {
+			if (quadIndex >= numTotalQuads - ARC360_SEGMENTS) {
 				return;
 			}
 
@@ -320,14 +320,14 @@ namespace Ralvelia {
 			// right_bottom.y, the reverse of DrawArc.
 			float uv_x = (cur_atlas.left_top [tex_index].x + cur_atlas.right_bottom [tex_index].x) * .5f;
 		
-			for (r = 0; r < 32; r+=1) {
+			for (r = 0; r < ARC360_SEGMENTS; r+=1) {
 				a = angle;			
 				dc = s;
 				ds = c_rot;
 				// 32 steps of 0.19634955 rad (pi/16) make one full turn. The angle is recomputed
 				// from r each time instead of being accumulated, so the last edge ends at about
 				// 2*pi without drift and closes the ring.
-				angle = (r + 1) * 0.19634955f;
+				angle = (r + 1) * DEGREES_ARC360;
 				s = Mathf.Sin (angle);
 				c_rot = Mathf.Cos (angle);
 
@@ -372,17 +372,17 @@ namespace Ralvelia {
 
 			angle = rot_offset; s = Mathf.Sin(angle); c_rot = Mathf.Cos(angle);
 
-			if (quadIndex >= numTotalQuads - 32) {
+			if (quadIndex >= numTotalQuads - ARC360_SEGMENTS) {
 				return;
 			}
 
 			float uv_x = (cur_atlas.left_top [tex_index].x + cur_atlas.right_bottom [tex_index].x) * .5f;
 		
-			for (r = 0; r < 32; r+=1) {
+			for (r = 0; r < ARC360_SEGMENTS; r+=1) {
 				a = angle;			
 				dc = s;
 				ds = c_rot;
-				angle = (r + 1) * 0.19634955f + rot_offset;
+				angle = (r + 1) * DEGREES_ARC360 + rot_offset;
 				s = Mathf.Sin (angle);
 				c_rot = Mathf.Cos (angle);
 				// Only even steps emit a quad, giving 16 filled pi/16 segments alternating with 16
@@ -491,17 +491,17 @@ namespace Ralvelia {
 
 			angle = a1; s = Mathf.Sin(angle); c_rot = Mathf.Cos(angle);
 
-			if (quadIndex >= numTotalQuads - 8) {
+			if (quadIndex >= numTotalQuads - ARC90_SEGMENTS) {
 				return;
 			}
 
 			// 8 steps of pi/16 cover a quarter turn starting at a1. The guard above reserves
 			// exactly these 8 quads.
-			for (r = 0; r < 8; r+=1) {
+			for (r = 0; r < ARC90_SEGMENTS; r+=1) {
 				a = angle;			
 				dc = s;
 				ds = c_rot;
-				angle = a1 +  (r + 1) * 0.19634955f;
+				angle = a1 +  (r + 1) * DEGREES_ARC90;
 				s = Mathf.Sin (angle);
 				c_rot = Mathf.Cos (angle);
 
@@ -548,7 +548,7 @@ namespace Ralvelia {
 
 			// The arc is centred on rotation and runs from rotation - segments*pi/16 to rotation +
 			// segments*pi/16. Example: segments 4 covers rotation ± pi/4.
-			angle = rotation - segments * 0.19634955f; 
+			angle = rotation - segments * DEGREES_ARC360; 
 
 			// Fade factor of the very first edge. Below 16 segments it starts at 0, the same value
 			// the formula gives at an end. From 16 up the arc covers at least a full turn, and the
@@ -580,7 +580,7 @@ namespace Ralvelia {
 				// gives 0. It only runs when pinch > 0, so it never divides by zero.
 				dc = Mathf.Min (1f, (1f - Mathf.Abs ((float)(r+1) / (float)segments )) / pinch);
 			}
-			angle = rotation + (r+1) * 0.19634955f;
+			angle = rotation + (r+1) * DEGREES_ARC360;
 
 			s = Mathf.Sin (angle);
 			c_rot = Mathf.Cos (angle);

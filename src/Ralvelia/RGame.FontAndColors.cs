@@ -20,7 +20,7 @@ public partial class RGame
         font_info.char_base   = 110;
 
         // reset everything
-        for(int i = 0; i < 256; ++i ) {
+        for(int i = 0; i < FontInfo.NUM_TEXT_CHARS; ++i ) {
             font_info.char_infos[i].x        = 0;
             font_info.char_infos[i].y        = 0;
             font_info.char_infos[i].width    = 0;
