@@ -146,7 +146,7 @@ public class Block : EntityBase
 		Player p = game.player;
 
 		game.pm_add.Single2(16, p.position, Vector2.zero, 0, 0, p.rotation, 0f, Vector2.one*20f, Vector2.one*2f, game.C_player2, game.C_player4, 0.6f, 2.5f, false);
-		game.pm_add.RadialSparksOffset(50, p.position, 40 + UnityManager.iparticles * 10, 0.1f, 0.5f, 0.004f, 0.4f, 0.55f, CORNER_MIN, game.C_player2, game.C_player4, 1f, 0.9f, 1.3f, 6f, true);
+		game.pm_add.RadialSparksOffset(50, p.position, 40 + UnityManager.iparticles * 10, 0.1f, 0.5f, 0.004f, 0.4f, 0.55f, 0.01f, game.C_player2, game.C_player4, 1f, 0.9f, 1.3f, 6f, true);
 
 		game.camera_offset = p.position - other.position;
 		game.camera_offset_fade = 1f;
@@ -154,7 +154,7 @@ public class Block : EntityBase
 		p.UpdateTileIndex();
 
 		game.pm_add.Single2(16, p.position, Vector2.zero, 0, 0, p.rotation, 0f, Vector2.one*20f, Vector2.one*2f, game.C_player2, game.C_player4, 0.6f, 2.5f, false);
-		game.pm_add.RadialSparksOffset(50, p.position, 40 + UnityManager.iparticles * 10, 0.1f, 0.4f, 0.004f, 0.4f, 0.55f, CORNER_MIN, game.C_player2, game.C_player4, 1f, 0.9f, 1.3f, 7f, true);
+		game.pm_add.RadialSparksOffset(50, p.position, 40 + UnityManager.iparticles * 10, 0.1f, 0.4f, 0.004f, 0.4f, 0.55f, 0.01f, game.C_player2, game.C_player4, 1f, 0.9f, 1.3f, 7f, true);
 		game.audio.PlayCuePos(3, p.position, 0.8f, 0.5f);
 
 		flash = 1f;
@@ -175,7 +175,7 @@ public class Block : EntityBase
 		p.AddMotion(dir * p.max_speed);
 		p.BoostFlash(1f);
 
-		game.pm_add.RadialSparksOffset(50, position, 20 + UnityManager.iparticles * 5, 0.1f, 0.5f, 0.004f, 0.4f, 0.55f, CORNER_MIN, game.C_player2, game.C_player4, 1f, 0.9f, 1.3f, 6f, true);
+		game.pm_add.RadialSparksOffset(50, position, 20 + UnityManager.iparticles * 5, 0.1f, 0.5f, 0.004f, 0.4f, 0.55f, 0.01f, game.C_player2, game.C_player4, 1f, 0.9f, 1.3f, 6f, true);
 
 		flash = 1f;
 	}
@@ -201,7 +201,7 @@ public class Block : EntityBase
 		Color c1;
 		Color c2;
 		BlockColors(out c1, out c2);
-		game.pm_add.RadialSparks(50, eb.position, 8 + UnityManager.iparticles * 3, 0.3f, 0.6f, 0.004f, 0.3f, 0.4f, CORNER_MIN, c1, c2, 1, 1.2f, 2, true);
+		game.pm_add.RadialSparks(50, eb.position, 8 + UnityManager.iparticles * 3, 0.3f, 0.6f, 0.004f, 0.3f, 0.4f, 0.01f, c1, c2, 1, 1.2f, 2, true);
 		if (game.sound_hit < 1)
 		{
 			game.audio.PlayCuePos(10, position, 0.6f, 0.3f);
@@ -258,8 +258,8 @@ public class Block : EntityBase
 		Color c2;
 		BlockColors(out c1, out c2);
 		game.pm_front.Single2(41, position, Vector2.zero, 0, 0, 0, 0, Vector2.one*TILE_SZH, Vector2.one*0.1f, c1, c2, 1f, 2f, false);
-		game.pm_front.RadialDebris(35, position, 20 + UnityManager.iparticles * 6, 0.4f, 1.6f, 0.004f, 3f, 5f, 1f, -0.015f, -0.025f, c1, c2, 1f, TILE_SZH, true);
-		game.pm_add.RadialSparks(50, position, 15 + UnityManager.iparticles * 5, 0.4f, 1.2f, 0.004f, 0.3f, 0.4f, CORNER_MIN, c1, c2, 1, 1.2f, 2, true);
+		game.pm_front.RadialDebris(35, position, 20 + UnityManager.iparticles * 6, 0.4f, 1.6f, 0.004f, 3f, 5f, 1f, -0.015f, -0.025f, c1, c2, 1f, 10f, true);
+		game.pm_add.RadialSparks(50, position, 15 + UnityManager.iparticles * 5, 0.4f, 1.2f, 0.004f, 0.3f, 0.4f, 0.01f, c1, c2, 1, 1.2f, 2, true);
 		game.camera.PlayShake(CameraShakeType.BLOCK_DIE, 0.4f);
 		if (game.sound_destroy_sm < 1)
 		{

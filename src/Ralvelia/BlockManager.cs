@@ -61,7 +61,7 @@ namespace Ralvelia
 				int rt = next_block;	      // keep track of index to return 
 						
 				// Picks the lowest free slot. When the pool becomes full, next_block is set to -1.
-				FindNextItem();               // find next open spot 
+				FindNextBlock();               // find next open spot 
 				
 				return rt;
 			}
@@ -69,7 +69,7 @@ namespace Ralvelia
 			return -1;
 		}
 		
-		public void FindNextItem()
+		public void FindNextBlock()
 		{
 			if(num_blocks < MAX_BLOCKS)
 			{
@@ -102,7 +102,7 @@ namespace Ralvelia
 		/// Skips warps on the given tile so a warp does not match itself. Returns the first live
 		/// warp with the same sub_type, or null.
 		/// </summary>
-		public Block FindOtherWarp(int tile_idx, int id)
+		public Block FindOtherWarp(int tile_idx, int sub_type)
 		{
 			for(int b = 0; b < MAX_BLOCKS; b++)
 			{
@@ -110,7 +110,7 @@ namespace Ralvelia
 				{
 					if((block[b].type == BlockType.WARP)
 					 && (block[b].tile_idx != tile_idx)
-					 && (block[b].sub_type == id))
+					 && (block[b].sub_type == sub_type))
 					{
 						return block[b];
 					}

@@ -129,9 +129,8 @@ namespace Ralvelia
         public void UpdateTileIndex() {
             int new_idx = Room.PositionToTile(position);
             // Out-of-range results (including negative) keep the previous tile index, so the
-            // entity keeps colliding against its last valid tile. 375 is taken as the room's tile
-            // count.
-            if (new_idx >= 0 && new_idx < 375) tile_idx = new_idx;
+            // entity keeps colliding against its last valid tile.
+            if (new_idx >= 0 && new_idx < Room.NUM_TILES) tile_idx = new_idx;
         }
 
         /// <summary>
@@ -172,10 +171,10 @@ namespace Ralvelia
         public bool CollideWithBorder() {
             // Point test against the room bounds (-250..250, -150..150); size_world is ignored
             // here, unlike CollideWithBorderPush.
-            if ((position.x < -250f) || (position.x > 250f)) {
+            if ((position.x < -Room.BORDER_X) || (position.x > Room.BORDER_X)) {
                 return true;
             }
-            if ((position.y < -150f) || (position.y > 150f)) {
+            if ((position.y < -Room.BORDER_Y) || (position.y > Room.BORDER_Y)) {
                 return true;
             }
             return false;
@@ -187,23 +186,23 @@ namespace Ralvelia
         /// <returns></returns>
         public bool CollideWithBorderPush() {
             bool collided = false;
-            if ((position.x - size_world) < -250f) {
+            if ((position.x - size_world) < -Room.BORDER_X) {
                 collided = true;
-                position.x = -250f + size_world;
+                position.x = -Room.BORDER_X + size_world;
                 collide_normal = Vector2.right;
-            } else if ((position.x + size_world) > 250f) {
+            } else if ((position.x + size_world) > Room.BORDER_X) {
                 collided = true;
-                position.x = 250f - size_world;
+                position.x = Room.BORDER_X - size_world;
                 collide_normal = -Vector2.right;
             }
             // Y check runs after X, so at a corner collide_normal ends up as the vertical normal.
-            if ((position.y - size_world) < -150f) {
+            if ((position.y - size_world) < -Room.BORDER_Y) {
                 collided = true;
-                position.y = -150f + size_world;
+                position.y = -Room.BORDER_Y + size_world;
                 collide_normal = Vector2.up;
-            } else if ((position.y + size_world) > 150f) {
+            } else if ((position.y + size_world) > Room.BORDER_Y) {
                 collided = true;
-                position.y = 150f - size_world;
+                position.y = Room.BORDER_Y - size_world;
                 collide_normal = -Vector2.up;
             }
             return collided;
@@ -243,7 +242,7 @@ namespace Ralvelia
                     float size_diff = TILE_SZH - size_world;
                     // Unstuck from corners
                     if (dx > size_diff) {
-                        if (!game.cur_map.cur_room.ShouldCollideWithTileAtPosition((tile_pos + Vector2.right * 20f), collide_type)) {
+                        if (!game.cur_map.cur_room.ShouldCollideWithTileAtPosition((tile_pos + Vector2.right * Room.TILE_SZ), collide_type)) {
                             // Push grows with how far past the corner the entity sits. Example:
                             // size_world 4, dx 8, size_diff 6 gives 0.01 + 2 * 0.015 = 0.04.
                             movement.x += CORNER_MIN + (dx - size_diff) * CORNER_MOD;
@@ -251,7 +250,7 @@ namespace Ralvelia
 
                     } else if (dx < -size_diff) {
 
-                        if (!game.cur_map.cur_room.ShouldCollideWithTileAtPosition((tile_pos - Vector2.right * 20f), collide_type)) {
+                        if (!game.cur_map.cur_room.ShouldCollideWithTileAtPosition((tile_pos - Vector2.right * Room.TILE_SZ), collide_type)) {
                             movement.x -= CORNER_MIN + (-dx - size_diff) * CORNER_MOD;
                         } 
                     }
@@ -269,13 +268,13 @@ namespace Ralvelia
                     float size_diff = TILE_SZH - size_world;
                     // Unstuck from corners
                     if (dy > size_diff) {
-                        if (!game.cur_map.cur_room.ShouldCollideWithTileAtPosition((tile_pos + Vector2.up * 20f), collide_type)) {
+                        if (!game.cur_map.cur_room.ShouldCollideWithTileAtPosition((tile_pos + Vector2.up * Room.TILE_SZ), collide_type)) {
                             movement.y += CORNER_MIN + (dy - size_diff) * CORNER_MOD;
                         } 
 
                     } else if (dy < -size_diff) {
 
-                        if (!game.cur_map.cur_room.ShouldCollideWithTileAtPosition((tile_pos - Vector2.up * 20f), collide_type)) {
+                        if (!game.cur_map.cur_room.ShouldCollideWithTileAtPosition((tile_pos - Vector2.up * Room.TILE_SZ), collide_type)) {
                             movement.y -= CORNER_MIN + (-dy - size_diff) * CORNER_MOD;
                         } 
                     }

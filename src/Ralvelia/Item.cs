@@ -68,8 +68,8 @@ public class Item : EntityBase
 			game.pm_ring.FullRingFlash( 11, position, 4, Mathf.PI * 0.25f, 7.5f, 0.5f, 1.5f, -0.05f, c1, 1, c1 * 1.1f, 1, 0);
 			game.pm_ring.FullRingFlash( 11, position, 4, Mathf.PI * 0.25f, 6.5f, 0.25f, 2.5f, -0.1f, c1, 1, c2, 1, 0);
 			
-			game.pm_front.Single2(tex_index2, position, Vector2.zero, 0, 0, 0, 0, scale1, Vector2.one*CORNER_MIN, c1, c2, 0.8f, 1, false);
-			game.pm_front.RandomBoxRangeDiamond(50, position, 15, 0.1f, 1, 5, 5, 0.6f, 0.8f, CORNER_MIN, c0, c1*1.2f, 1, 0.8f, 1.2f, true);
+			game.pm_front.Single2(tex_index2, position, Vector2.zero, 0, 0, 0, 0, scale1, Vector2.one*0.01f, c1, c2, 0.8f, 1, false);
+			game.pm_front.RandomBoxRangeDiamond(50, position, 15, 0.1f, 1, 5, 5, 0.6f, 0.8f, 0.01f, c0, c1*1.2f, 1, 0.8f, 1.2f, true);
 			game.pm_front.DirectionalStreaks2(33, position, 10+UnityManager.iparticles*3, 5, 5, Mathf.PI*0.25f, v_streak0, v_streak1_g, 0.5f, 3f, 0.005f, c1, c2, 1, 0.6f, 0.8f, true);
 			game.pm_front.DirectionalStreaks2(33, position, 10+UnityManager.iparticles*3, 5, 5, Mathf.PI*0.75f, v_streak0, v_streak1_g, 0.5f, 3f, 0.005f, c1, c2, 1, 0.6f, 0.8f, true);
 			game.pm_front.DirectionalStreaks2(33, position, 10+UnityManager.iparticles*3, 5, 5, Mathf.PI*1.25f, v_streak0, v_streak1_g, 0.5f, 3f, 0.005f, c1, c2, 1, 0.6f, 0.8f, true);
@@ -84,7 +84,7 @@ public class Item : EntityBase
 			game.pm_ring.FullRingFlash( 11, position, 8, Mathf.PI * 0.25f/2, 9f, 2.5f, 1.5f, -0.03f, c1, 1, c2, 1, 0);
 			game.pm_ring.FullRingFlash( 11, position, 8, Mathf.PI * 0.25f/2, 8f, 0.1f, 3.5f, -0.1f, c1, 1, c2, 1, 0);
 			
-			game.pm_front.Single2(tex_index2, position, Vector2.zero, 0, 0, 0, 0, scale2, Vector2.one*CORNER_MIN, c1, c2, 0.8f, 1, false);
+			game.pm_front.Single2(tex_index2, position, Vector2.zero, 0, 0, 0, 0, scale2, Vector2.one*0.01f, c1, c2, 0.8f, 1, false);
 			game.pm_front.DirectionalStreaks2(33, position, 10+UnityManager.iparticles*3, 5, 5, Mathf.PI*0.50f, v_streak0, v_streak1_g, 1.5f, 4.5f, 0.004f, c1, c2, 1, 0.6f, 0.8f, true);
 			game.pm_front.DirectionalStreaks2(33, position, 10+UnityManager.iparticles*3, 5, 5, Mathf.PI*1.50f, v_streak0, v_streak1_g, 1.5f, 4.5f, 0.004f, c1, c2, 1, 0.6f, 0.8f, true);
 			
@@ -102,8 +102,8 @@ public class Item : EntityBase
 			game.pm_ring.FullRingFlash( 11, position, 4, 0, 8f, 0.6f, 1.5f, -0.05f, c0, 1, c1, 1, 0);
 			game.pm_ring.FullRingFlash( 11, position, 4, 0, 7f, 0.2f, 2.5f, -0.1f, c1, 1, c2, 1, 0);
 			
-			game.pm_front.Single2(tex_index2, position, Vector2.zero, 0, 0, 0, 0, scale2, Vector2.one*CORNER_MIN, c1, c2, 0.8f, 1.5f, false);
-			game.pm_front.RandomBoxRangeDiamond(50, position, 15, 0.1f, 1, 5, 5, 0.6f, 0.8f, CORNER_MIN, c0, c1*1.2f, 1, 0.8f, 1.2f, true);
+			game.pm_front.Single2(tex_index2, position, Vector2.zero, 0, 0, 0, 0, scale2, Vector2.one*0.01f, c1, c2, 0.8f, 1.5f, false);
+			game.pm_front.RandomBoxRangeDiamond(50, position, 15, 0.1f, 1, 5, 5, 0.6f, 0.8f, 0.01f, c0, c1*1.2f, 1, 0.8f, 1.2f, true);
 			game.pm_front.DirectionalStreaks2(33, position, 10+UnityManager.iparticles*3, 5, 5, Mathf.PI*0.25f, v_streak0, v_streak1_g, 0.5f, 3f, 0.005f, c1, c2, 1, 0.6f, 0.8f, true);
 			game.pm_front.DirectionalStreaks2(33, position, 10+UnityManager.iparticles*3, 5, 5, Mathf.PI*0.75f, v_streak0, v_streak1_g, 0.5f, 3f, 0.005f, c1, c2, 1, 0.6f, 0.8f, true);
 			game.pm_front.DirectionalStreaks2(33, position, 10+UnityManager.iparticles*3, 5, 5, Mathf.PI*1.25f, v_streak0, v_streak1_g, 0.5f, 3f, 0.005f, c1, c2, 1, 0.6f, 0.8f, true);
@@ -114,8 +114,8 @@ public class Item : EntityBase
 			break;
 			
 		case ItemType.ENERGY_MINOR:
-			game.audio.PlayCuePos((int)Cue.EXP_U, position, 0.5f);
-			game.audio.PlayCuePos((int)Cue.EXP_F, position, 0.7f, 0.2f);
+			game.audio.PlayCuePos(Cue.EXP_U, position, 0.5f);
+			game.audio.PlayCuePos(Cue.EXP_F, position, 0.7f, 0.2f);
 			
 			// tile_fade is the value cached by the last idle flash in Update. If Update never
 			// flashed, it is still zero.
@@ -130,9 +130,9 @@ public class Item : EntityBase
 			break;
 			
 		case ItemType.ENERGY_MAJOR:
-			game.audio.PlayCuePos((int)Cue.EXP_F, position, 1, 0.5f);
-			game.audio.PlayCuePos((int)Cue.EXP_F, position, 1, 0);
-			game.audio.PlayCuePos((int)Cue.EXP_F, position, 1, -0.25f);
+			game.audio.PlayCuePos(Cue.EXP_F, position, 1, 0.5f);
+			game.audio.PlayCuePos(Cue.EXP_F, position, 1, 0);
+			game.audio.PlayCuePos(Cue.EXP_F, position, 1, -0.25f);
 			
 			game.pm_ring.FullRingFlash( 11, position, 6, Mathf.PI/6f, 7f, 2f, 1f, -0.03f, c1, tile_fade, c2, tile_fade, 0);
 			game.pm_ring.FullRingFlash( 11, position, 6, Mathf.PI/6f, 6f, 0.1f, 3f, -0.07f, c1, tile_fade, c2, tile_fade, 0);
@@ -148,11 +148,11 @@ public class Item : EntityBase
 			break;
 			
 		case ItemType.POD:
-			game.audio.PlayCuePos((int)Cue.EXP_UNIT, position, 0.9f, 0.2f);
-			game.audio.PlayCuePos((int)Cue.POD_OPEN, position, 0.9f, 0.2f);
+			game.audio.PlayCuePos(Cue.EXP_UNIT, position, 0.9f, 0.2f);
+			game.audio.PlayCuePos(Cue.POD_OPEN, position, 0.9f, 0.2f);
 			
 			game.pm_front.Single2(94, position, Vector2.zero, 0, 0, rotation, 0, scale1, Vector2.one*0.2f*0.1f, c1, c2, 1, 1.5f, false);
-			game.pm_front.Single2(95, position, Vector2.zero, 0, 0, -rotation+Mathf.PI, 0, scale1*0.9f, Vector2.one*CORNER_MIN, c1, c2, 1, 1.2f, true);
+			game.pm_front.Single2(95, position, Vector2.zero, 0, 0, -rotation+Mathf.PI, 0, scale1*0.9f, Vector2.one*0.01f, c1, c2, 1, 1.2f, true);
 			
 			game.pm_front.RadialDebrisRegular(35, position, 3, 6, rotation, 0.3f, 2f, 0.005f, 5, 6, 0.6f, -0.01f, -0.012f, c1, c2, 1, 6, true);
 			game.pm_add.RadialDebrisRegular(35, position, 3, 7+UnityManager.iparticles*3, rotation, 0.6f, 4f, 0.003f, 3f, 4, 0.6f, -0.01f, -0.012f, c1, c2, 1, 5, true);
@@ -162,11 +162,11 @@ public class Item : EntityBase
 			break;
 			
 		case ItemType.POD_SUPER:
-			game.audio.PlayCuePos((int)Cue.EXP_UNIT, position, 1);
-			game.audio.PlayCuePos((int)Cue.POD_OPEN, position, 1);
+			game.audio.PlayCuePos(Cue.EXP_UNIT, position, 1);
+			game.audio.PlayCuePos(Cue.POD_OPEN, position, 1);
 			
 			game.pm_front.Single2(94, position, Vector2.zero, 0, 0, rotation, 0, scale0, Vector2.one*0.2f*0.1f, c1, c2, 1, 1.5f, false);
-			game.pm_front.Single2(96, position, Vector2.zero, 0, 0, rotation, 0, scale1, Vector2.one*CORNER_MIN, c1, c2, 1, 1.2f, true);
+			game.pm_front.Single2(96, position, Vector2.zero, 0, 0, rotation, 0, scale1, Vector2.one*0.01f, c1, c2, 1, 1.2f, true);
 			
 			game.pm_front.RadialDebrisRegular(35, position, 3, 6, rotation, 0.3f, 2f, 0.005f, 5, 6, 0.6f, -0.01f, -0.012f, c1, c2, 1, 6, true);
 			game.pm_add.RadialDebrisRegular(35, position, 3, 10, rotation, 0.6f, 4f, 0.003f, 3f, 4, 0.6f, -0.01f, -0.012f, c1, c2, 1, 5, true);
@@ -446,7 +446,7 @@ public class Item : EntityBase
 			// Each pod leaves a trail only on every other frame, and pods alternate by entity_num
 			// parity, spreading the particle cost across frames.
 			if (game.frame_counter_2 == entity_num%2)
-				game.pm_back.Single2(94, position, Vector2.zero, 0, 0, rotation, 0, scale1, Vector2.one*CORNER_MIN, game.C_floor1, game.C_floor1, 0.8f, 2.5f, false);
+				game.pm_back.Single2(94, position, Vector2.zero, 0, 0, rotation, 0, scale1, Vector2.one*0.01f, game.C_floor1, game.C_floor1, 0.8f, 2.5f, false);
 			break;
 		
 		case ItemType.POD_SUPER:
@@ -460,7 +460,7 @@ public class Item : EntityBase
 				game.pm_front.RadialDebrisRegular(35, position, 3, 10, rotation+(Mathf.PI/3.0f), 0.3f, 1.5f, 0.004f, 4f, 5, 0.6f, -0.015f, -0.017f, c1, c2, 1, 4, true);
 				game.pm_front.Single2(94, position, Vector2.zero, 0, 0, rotation, 0, scale0, Vector2.one*0.25f, c1, c2, 0.8f, 1.5f, false);
 				game.pm_front.Single2(96, position, Vector2.zero, 0, 0, rotation, 0, scale1, Vector2.one*0.15f, c1, c2, 0.6f, 1.5f, false);
-				game.audio.PlayCuePos((int)Cue.POD_SUPER, position, 1);
+				game.audio.PlayCuePos(Cue.POD_SUPER, position, 1);
 				
 				Teleport(100);
 				game.pm_add.Single2(16, position, Vector2.zero, 0, 0, rotation, 0, scale1*2, Vector2.one*0.5f, c1, c2, 0.8f, 3.5f, false);
@@ -643,9 +643,9 @@ public class Item : EntityBase
 		// gives 0.
 		switch (td)
 		{
-		case TileDirection.UP:		return -25;
+		case TileDirection.UP:		return -Room.WIDTH;
 		case TileDirection.RIGHT:	return 1;
-		case TileDirection.DOWN:	return 25;
+		case TileDirection.DOWN:	return Room.WIDTH;
 		case TileDirection.LEFT:	return -1;
 		}
 		
@@ -663,15 +663,15 @@ public class Item : EntityBase
 		if (idx != start_idx)
 			return idx;
 		
-		idx = FindOpenTile(start_idx, (TileDirection)(((int)preferred_td+1)%4), count);
+		idx = FindOpenTile(start_idx, (TileDirection)(((int)preferred_td+1)%(int)TileDirection.NUM), count);
 		if (idx != start_idx)
 			return idx;
 		
-		idx = FindOpenTile(start_idx, (TileDirection)(((int)preferred_td+2)%4), count);
+		idx = FindOpenTile(start_idx, (TileDirection)(((int)preferred_td+2)%(int)TileDirection.NUM), count);
 		if (idx != start_idx)
 			return idx;
 		
-		idx = FindOpenTile(start_idx, (TileDirection)(((int)preferred_td+3)%4), count);
+		idx = FindOpenTile(start_idx, (TileDirection)(((int)preferred_td+3)%(int)TileDirection.NUM), count);
 		if (idx != start_idx)
 			return idx;
 		
@@ -683,10 +683,9 @@ public class Item : EntityBase
 		Vector2 dif_pos = game.player.position-position;
 		// Comparing squared distances avoids a square root. For example, sizes 5 and 7 collide
 		// when the squared distance is under 144.
-		float r = dif_pos.sqrMagnitude;
-		bool collision_happened = false;
+		float dist_sqr = dif_pos.sqrMagnitude;
 		
-		if (r < (game.player.size_entity+size_entity)*(game.player.size_entity+size_entity))
+		if (dist_sqr < (game.player.size_entity+size_entity)*(game.player.size_entity+size_entity))
 		{
 			switch (type)
 			{
@@ -704,13 +703,13 @@ public class Item : EntityBase
 				break;
 				
 			case ItemType.POD:
-				game.achievements.AchieveAdd(6);
+				game.achievements.AchieveAdd((int)AchieveType.COLLECT_PODS);
 				game.PlayerAddEnergy(game.difficulty == 0 ? 10 : 5);
 				game.AddScore(1000);
 				break;
 				
 			case ItemType.POD_SUPER:
-				game.achievements.AchieveAdd(6);
+				game.achievements.AchieveAdd((int)AchieveType.COLLECT_PODS);
 				game.PlayerAddEnergy(game.difficulty == 0 ? 10 : 5);
 				game.AddScore(1000);
 				break;
@@ -720,19 +719,19 @@ public class Item : EntityBase
 				break;
 				
 			case ItemType.POWER_REFLEX:
-				game.achievements.AchieveAdd(7);
+				game.achievements.AchieveAdd((int)AchieveType.COLLECT_POWERUPS);
 				game.PlayerAddPowerup(Powerup.REFLEX);
 				break;
 			case ItemType.POWER_DAMAGE:
-				game.achievements.AchieveAdd(7);
+				game.achievements.AchieveAdd((int)AchieveType.COLLECT_POWERUPS);
 				game.PlayerAddPowerup(Powerup.DAMAGE);
 				break;
 			case ItemType.POWER_RAPID:
-				game.achievements.AchieveAdd(7);
+				game.achievements.AchieveAdd((int)AchieveType.COLLECT_POWERUPS);
 				game.PlayerAddPowerup(Powerup.RAPID);
 				break;
 			case ItemType.POWER_WIDE:
-				game.achievements.AchieveAdd(7);
+				game.achievements.AchieveAdd((int)AchieveType.COLLECT_POWERUPS);
 				game.PlayerAddPowerup(Powerup.WIDE);
 				break;
 				

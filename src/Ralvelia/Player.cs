@@ -7,7 +7,7 @@ public class Player : EntityBase
 	public bool shielded;
 	public int shot_upgrade = 0;
 	public int speed_upgrade = 0;
-	public float[] power_timer = new float[4];
+	public float[] power_timer = new float[(int)Powerup.NUM];
 	public float slowmo_timer = 0;
 	public Ability cur_ability = Ability.NUM;
 	public Ability sec_ability = Ability.NUM;
@@ -89,7 +89,7 @@ public class Player : EntityBase
 		shielded = true;
 		shot_upgrade = 0;
 		speed_upgrade = 0;
-		for (int i = 0; i < 4; ++i)
+		for (int i = 0; i < (int)Powerup.NUM; ++i)
 			power_timer[i] = 0f;
 		slowmo_timer = 0f;
 		stun_timer = 0f;
@@ -150,13 +150,12 @@ public class Player : EntityBase
 	{
 		float o = 2f - time_to_start;
 		// shield FX
-		float n = 66f - 60f*o;
 		// Gives brief invulnerability once the sparkle is far enough along, e.g. time_to_start 0
 		// gives o 2 and 0.4 s; early calls give a negative value, which Update clamps to zero.
 		invuln_timer = (o - 1.2f)*0.5f;
 
-		game.pm_add.RadialDebrisRegular(35, position, 4, 2, body_rotation + 1.57079632f * Random.Range(-0.5f,0.5f), o * 0.1f + 0.1f, o * 0.3f + 0.3f, 0.007f, 4f, 5f, 0.8f, -0.015f, -0.02f, game.C_player0, game.C_player1, o*0.5f, Random.Range(5f,6f), true);
-		game.pm_add.Single2(93, position, Vector2.zero, 0, 0, body_rotation + 0.78539816f, 0f, Vector2.one*Random.Range(9f,11f), Vector2.one*REFIRE_RATE, game.C_player0, game.C_player1, o, 6f, false);
+		game.pm_add.RadialDebrisRegular(35, position, 4, 2, body_rotation + RGlobal.DEGREES_90 * Random.Range(-0.5f,0.5f), o * 0.1f + 0.1f, o * 0.3f + 0.3f, 0.007f, 4f, 5f, 0.8f, -0.015f, -0.02f, game.C_player0, game.C_player1, o*0.5f, Random.Range(5f,6f), true);
+		game.pm_add.Single2(93, position, Vector2.zero, 0, 0, body_rotation + RGlobal.DEGREES_45, 0f, Vector2.one*Random.Range(9f,11f), Vector2.one*0.2f, game.C_player0, game.C_player1, o, 6f, false);
 	}
 	
 	public void TEMPGivePlayerStuff()
@@ -172,7 +171,7 @@ public class Player : EntityBase
 			// fades at twice that rate.
 			stun_timer = Mathf.Max(0f, stun_timer - RGame.FRAMETIME_ACTUAL);
 			invuln_timer = Mathf.Max(0f, invuln_timer - RGame.FRAMETIME_ACTUAL);
-			for (int i = 0; i < 4; ++i)
+			for (int i = 0; i < (int)Powerup.NUM; ++i)
 				power_timer[i] = Mathf.Max(0f, power_timer[i] - RGame.FRAMETIME_ACTUAL);
 			boost_flash = Mathf.Max(0f, boost_flash - RGame.FRAMETIME_ACTUAL * 2f);
 			slowmo_timer = Mathf.Max(0f, slowmo_timer - RGame.FRAMETIME_ACTUAL);
@@ -188,9 +187,9 @@ public class Player : EntityBase
 			// Shadow opacity grows with speed and caps at 1 once speed reaches 1.5.
 			float amt = Mathf.Min(0.6f * speed + 0.1f, 1.0f);
 			// shadow
-			game.pm_back.Single2(79, position, Vector2.zero, 0, 0, body_rotation + 0.78539816f, CORNER_MIN, Vector2.one*5.9f, Vector2.one*CORNER_MIN, game.C_wall2, game.C_wall2, amt, 2f, false);
+			game.pm_back.Single2(79, position, Vector2.zero, 0, 0, body_rotation + RGlobal.DEGREES_45, 0.01f, Vector2.one*5.9f, Vector2.one*0.01f, game.C_wall2, game.C_wall2, amt, 2f, false);
 			if (slowmo_timer > 0)
-				game.pm_back.RadialDebrisRegular(35, position, 2, 1, body_rotation + (game.frame_counter_2 == 0 ? 0 : 1.57079632f), 0.3f, 0.35f, 0.006f, 3f, 6f, 1f, -0.015f, -0.025f, game.C_player0, game.C_player1, 1f, 5f, true);
+				game.pm_back.RadialDebrisRegular(35, position, 2, 1, body_rotation + (game.frame_counter_2 == 0 ? 0 : RGlobal.DEGREES_90), 0.3f, 0.35f, 0.006f, 3f, 6f, 1f, -0.015f, -0.025f, game.C_player0, game.C_player1, 1f, 5f, true);
 		}
 	}
 	
@@ -222,10 +221,10 @@ public class Player : EntityBase
 		Color c = HSBColor.ConvertToColor(0.6f, Random.Range(0.5f,0.9f), 1f);
 		Color c2 = HSBColor.ConvertToColor(0.8f, Random.Range(0.5f,0.9f), 1f);
 		game.pm_front.RadialDebris(35, position, 60 + UnityManager.iparticles * 15, 0.6f, 2f, 0.004f, 4f, 6f, 1f, -0.017f, -0.025f, c, c2, 1f, 8f, true);
-		game.pm_front.RadialDebris(35, position, 60 + UnityManager.iparticles * 15, ACCEL_SPEED, 0.8f, 0.005f, 5f, 7f, 1f, -0.015f, -0.025f, c, c2, 1f, 8f, true);
+		game.pm_front.RadialDebris(35, position, 60 + UnityManager.iparticles * 15, 0.4f, 0.8f, 0.005f, 5f, 7f, 1f, -0.015f, -0.025f, c, c2, 1f, 8f, true);
 		game.pm_add.Single2(16, position, Vector2.zero, 0, 0, rotation, 0f, Vector2.one*10f, Vector2.one*2f, game.C_player4, game.C_player5, 0.7f, 2.5f, false);
-		game.pm_add.Single2(93, position, Vector2.zero, 0, 0, body_rotation + 0.78539816f, 0f, Vector2.one*10f, Vector2.one*0.1f, c, c2, 2f, 4f, false);
-		game.pm_back.Single2(79, position, Vector2.zero, 0, 0, body_rotation + 0.78539816f, 0f, Vector2.one*7f, Vector2.one*0.02f, c, c2, 2f, 3f, false);
+		game.pm_add.Single2(93, position, Vector2.zero, 0, 0, body_rotation + RGlobal.DEGREES_45, 0f, Vector2.one*10f, Vector2.one*0.1f, c, c2, 2f, 4f, false);
+		game.pm_back.Single2(79, position, Vector2.zero, 0, 0, body_rotation + RGlobal.DEGREES_45, 0f, Vector2.one*7f, Vector2.one*0.02f, c, c2, 2f, 3f, false);
 	
 		stun_timer = 0.1f;
 		invuln_timer = 1f;
@@ -244,7 +243,7 @@ public class Player : EntityBase
 		max_speed = max_speed * (0.95f + speed_upgrade * 0.125f + (game.difficulty == 2 ? 0.1f : 0));
 		Vector2 goal = move * max_speed;
 
-		quick_in = REFIRE_RATE + game.opt_ship_accel*CORNER_MOD;
+		quick_in = 0.2f + game.opt_ship_accel*0.015f;
 		quick_in2 = 0.35f + game.opt_ship_accel*0.025f;
 		// In and out weights always add up to 1, so movement is a weighted average and settles
 		// exactly on goal.
@@ -313,7 +312,7 @@ public class Player : EntityBase
 			{
 			case 0:
 				// Auto-aim turns more slowly at higher difficulty.
-				vec_aim = AimAtClosestEnemy(250f, 0.095f - game.difficulty*CORNER_MIN);
+				vec_aim = AimAtClosestEnemy(250f, 0.095f - game.difficulty*0.01f);
 				break;
 			case 1:
 				break;
@@ -418,7 +417,7 @@ public class Player : EntityBase
 			energy = 100;
 			// Cycles through the first four Ability values and refills energy so each can be tried
 			// at once.
-			cur_ability = (Ability)(((int)cur_ability + 1) % 4);
+			cur_ability = (Ability)(((int)cur_ability + 1) % (int)Ability.NUM);
 			Debug.Log("Set ability to: " + cur_ability.ToString());
 		}
 		if (Input.GetKeyDown(KeyCode.Alpha9))
@@ -503,7 +502,7 @@ public class Player : EntityBase
 		foot_slide += speed * 0.45f;
 		foot_step[0] = foot_step[2] = Mathf.Sin(foot_slide) * foot_slide_dist;
 		// Feet 0 and 2 step together, half a cycle apart from feet 1 and 3.
-		foot_step[1] = foot_step[3] = Mathf.Sin(foot_slide + 3.14159265f) * foot_slide_dist;
+		foot_step[1] = foot_step[3] = Mathf.Sin(foot_slide + RGlobal.DEGREES_180) * foot_slide_dist;
 	}
 	
 	/// <summary>
@@ -538,12 +537,12 @@ public class Player : EntityBase
 			
 			// more sparks
 			game.pm_add.RadialStreaksOffset(56, position, 120 + UnityManager.iparticles * 20, 1f, 3f, 0.004f, v_streak2, v_streak1_g, game.C_player1, game.C_player3, 1f, 1.2f, 1.5f, 78f);
-			game.pm_add.RadialSparksOffset(50, position, 100 + UnityManager.iparticles * 15, 0.3f, 1.5f, 0.004f, 0.3f, 0.5f, CORNER_MIN, game.C_player2, game.C_player4, 1f, 1f, 1.5f, 5f, true);
+			game.pm_add.RadialSparksOffset(50, position, 100 + UnityManager.iparticles * 15, 0.3f, 1.5f, 0.004f, 0.3f, 0.5f, 0.01f, game.C_player2, game.C_player4, 1f, 1f, 1.5f, 5f, true);
 			game.pm_add.RadialStreaks2(56, position, 100 + UnityManager.iparticles * 15, 1f, 2f, 0.005f, v_streak1, v_streak1_g, game.C_player1, game.C_player3, 1f, 1.2f, 1.5f, true);
 			game.pm_ring.FullRingFlash(11, position, 12, rotation, rad, 0.1f, 2f, -0.1f, game.C_player1, 1f, game.C_player3, 1f, 0f);
 			game.pm_front.RadialStreaksOffset(56, position, 140 + UnityManager.iparticles * 40, 0.8f, 2f, 0.004f, v_streak1, v_streak1_g, game.C_player2, game.C_player4, 1f, 1.2f, 1.5f, rad);
-			game.pm_add.RadialSparksOffset(50, position, 140 + UnityManager.iparticles * 40, 0.2f, 0.6f, 0.005f, 0.4f, 0.55f, CORNER_MIN, game.C_player2, game.C_player4, 1f, 1f, 1.2f, rad - 1f, true);
-			game.pm_add.RadialSparksOffset(50, position, 140 + UnityManager.iparticles * 40, 0.6f, 1f, 0.004f, 0.3f, 0.4f, CORNER_MIN, game.C_player2, game.C_player4, 1f, 1f, 1.5f, rad, true);
+			game.pm_add.RadialSparksOffset(50, position, 140 + UnityManager.iparticles * 40, 0.2f, 0.6f, 0.005f, 0.4f, 0.55f, 0.01f, game.C_player2, game.C_player4, 1f, 1f, 1.2f, rad - 1f, true);
+			game.pm_add.RadialSparksOffset(50, position, 140 + UnityManager.iparticles * 40, 0.6f, 1f, 0.004f, 0.3f, 0.4f, 0.01f, game.C_player2, game.C_player4, 1f, 1f, 1.5f, rad, true);
 			
 			//center start flare
 			game.pm_add.Single2(16, position, Vector2.zero, 0, 0, rotation, 0f, Vector2.one*20f, Vector2.one*2.5f, game.C_player2, game.C_player4, 0.6f, 2.5f, false);
@@ -571,11 +570,11 @@ public class Player : EntityBase
 			game.pm_add.Single2(16, position, Vector2.zero, 0, 0, rotation, 0f, Vector2.one*20f, Vector2.one*2f, game.C_player2, game.C_player4, 0.6f, 2.5f, false);
 			for (int i = 0; i < 10; ++i)
 			{
-				game.pm_add.Single2(79, position, Vector2.zero, 0, 0, body_rotation + 0.78539816f, (10 - i)*0.0015f, Vector2.one*(4.5f+i*0.4f), Vector2.one*((10 - i)*-0.012f), game.C_player2, game.C_player3, 0.5f + i*0.1f, 2f, false);
+				game.pm_add.Single2(79, position, Vector2.zero, 0, 0, body_rotation + RGlobal.DEGREES_45, (10 - i)*0.0015f, Vector2.one*(4.5f+i*0.4f), Vector2.one*((10 - i)*-0.012f), game.C_player2, game.C_player3, 0.5f + i*0.1f, 2f, false);
 			}
 			// more sparks and updraft
-			game.pm_add.RadialSparksOffset(50, position, 70 + UnityManager.iparticles * 20, 0.1f, 0.5f, 0.004f, 0.4f, 0.55f, CORNER_MIN, game.C_player2, game.C_player4, 1f, 0.9f, 1.3f, 6f, true);
-			game.pm_add.RadialSparksOffset(50, position, 90 + UnityManager.iparticles * 20, 0.2f, 2f, 0.004f, 0.3f, 0.5f, CORNER_MIN, game.C_player2, game.C_player4, 1f, 1f, 1.5f, 7f, true);
+			game.pm_add.RadialSparksOffset(50, position, 70 + UnityManager.iparticles * 20, 0.1f, 0.5f, 0.004f, 0.4f, 0.55f, 0.01f, game.C_player2, game.C_player4, 1f, 0.9f, 1.3f, 6f, true);
+			game.pm_add.RadialSparksOffset(50, position, 90 + UnityManager.iparticles * 20, 0.2f, 2f, 0.004f, 0.3f, 0.5f, 0.01f, game.C_player2, game.C_player4, 1f, 1f, 1.5f, 7f, true);
 			
 			// sound fx
 			game.audio.PlayCuePos(3, position, 1f, 0.5f);
@@ -588,12 +587,12 @@ public class Player : EntityBase
 			
 			// more flare
 			game.pm_add.Single2(16, position, Vector2.zero, 0, 0, rotation, 0f, Vector2.one*20f, Vector2.one*2f, game.C_player2, game.C_player4, 0.6f, 2.5f, false);
-			game.pm_add.RadialSparksOffset(50, position, 70 + UnityManager.iparticles * 20, 0.1f, 0.4f, 0.004f, 0.4f, 0.55f, CORNER_MIN, game.C_player2, game.C_player4, 1f, 0.9f, 1.3f, 7f, true);
+			game.pm_add.RadialSparksOffset(50, position, 70 + UnityManager.iparticles * 20, 0.1f, 0.4f, 0.004f, 0.4f, 0.55f, 0.01f, game.C_player2, game.C_player4, 1f, 0.9f, 1.3f, 7f, true);
 			
 			// shadow
 			for (int j = 0; j < 16; ++j)
 			{
-				game.pm_back.Single2(79, position, Vector2.zero, 0, 0, body_rotation + 0.78539816f, (10 - j)*0.002f, Vector2.one*6.5f, Vector2.one*(-0.05f + j*0.005f), game.C_player0, game.C_player0, 0.8f + j*0.05f, 1.2f, false);
+				game.pm_back.Single2(79, position, Vector2.zero, 0, 0, body_rotation + RGlobal.DEGREES_45, (10 - j)*0.002f, Vector2.one*6.5f, Vector2.one*(-0.05f + j*0.005f), game.C_player0, game.C_player0, 0.8f + j*0.05f, 1.2f, false);
 			}
 			
 			// end flare
@@ -620,8 +619,8 @@ public class Player : EntityBase
 			for (int i = 0; i < 18; ++i)
 			{
 				float amt = Random.Range(0.4f, 0.6f) + i*0.1f;
-				game.pm_back.RadialDebrisRegular(35, position, 4, 1, body_rotation + 0.08726647f * i, amt*0.8f, amt, 0.005f, 7f, 10f, 1f, -0.015f, -0.02f, game.C_player2, game.C_player4, 1f, 5f, true);
-				game.pm_front.RadialDebrisRegular(35, position, 4, 1, body_rotation + 0.08726647f * i, amt*1.2f, amt*1.5f, 0.004f, 5f, 7f, 1f, -0.015f, -0.022f, game.C_player3, game.C_player5, 1f, 6f, true);
+				game.pm_back.RadialDebrisRegular(35, position, 4, 1, body_rotation + RGlobal.DEGREES_5 * i, amt*0.8f, amt, 0.005f, 7f, 10f, 1f, -0.015f, -0.02f, game.C_player2, game.C_player4, 1f, 5f, true);
+				game.pm_front.RadialDebrisRegular(35, position, 4, 1, body_rotation + RGlobal.DEGREES_5 * i, amt*1.2f, amt*1.5f, 0.004f, 5f, 7f, 1f, -0.015f, -0.022f, game.C_player3, game.C_player5, 1f, 6f, true);
 			}
 			
 			game.pm_back.RadialDebris(35, position, 45 + UnityManager.iparticles * 10, 3.5f, 4f, 0.0035f, 6f, 9f, 0.8f, -0.015f, -0.02f, game.C_player3, game.C_player5, 1f, 7f, true);
@@ -702,7 +701,7 @@ public class Player : EntityBase
 		if (refire_time <= 0)
 		{
 			Vector2 vec = RGlobal.AngleToVector(rotation);
-			Vector2 vec_left = RGlobal.AngleToVector(rotation + 1.57079632f);
+			Vector2 vec_left = RGlobal.AngleToVector(rotation + RGlobal.DEGREES_90);
 			// Higher upgrades add barrels and widen the spread; power_timer[3] adds two wider side
 			// shots at every level.
 			switch (shot_upgrade)
@@ -823,10 +822,10 @@ public class Player : EntityBase
 		game.pm_front.RadialDebris(35, position, 100 + UnityManager.iparticles * 15, 0.6f, 2.5f, 0.004f, 4f, 6f, 1f, -0.017f, -0.025f, game.C_player2, game.C_player4, 1f, 8f, true);
 		game.pm_front.RadialDebris(35, position, 60 + UnityManager.iparticles * 15, 0.4f, 0.8f, 0.005f, 5f, 7f, 1f, -0.015f, -0.025f, game.C_player2, game.C_player4, 1f, 8f, true);
 		game.pm_add.Single2(16, position, Vector2.zero, 0, 0, rotation, 0f, Vector2.one*10f, Vector2.one*2f, game.C_player4, game.C_player5, 0.7f, 2.5f, false);
-		game.pm_add.Single2(93, position, Vector2.zero, 0, 0, body_rotation + 0.78539816f, 0f, Vector2.one*10f, Vector2.one*0.1f, game.C_player2, game.C_player4, 2f, 4f, false);
-		game.pm_back.Single2(79, position, Vector2.zero, 0, 0, body_rotation + 0.78539816f, 0f, Vector2.one*7f, Vector2.one*0.02f, game.C_player2, game.C_player4, 2f, 3f, false);
-		game.pm_add.RadialSparksOffset(50, position, 80 + UnityManager.iparticles * 15, 0.1f, 0.5f, 0.004f, 0.4f, 0.55f, CORNER_MIN, game.C_player2, game.C_player4, 1f, 0.9f, 1.3f, 6f, true);
-		game.pm_add.RadialSparksOffset(50, position, 100 + UnityManager.iparticles * 25, 0.2f, 2f, 0.004f, 0.3f, 0.5f, CORNER_MIN, game.C_player2, game.C_player4, 1f, 1f, 1.5f, 7f, true);
+		game.pm_add.Single2(93, position, Vector2.zero, 0, 0, body_rotation + RGlobal.DEGREES_45, 0f, Vector2.one*10f, Vector2.one*0.1f, game.C_player2, game.C_player4, 2f, 4f, false);
+		game.pm_back.Single2(79, position, Vector2.zero, 0, 0, body_rotation + RGlobal.DEGREES_45, 0f, Vector2.one*7f, Vector2.one*0.02f, game.C_player2, game.C_player4, 2f, 3f, false);
+		game.pm_add.RadialSparksOffset(50, position, 80 + UnityManager.iparticles * 15, 0.1f, 0.5f, 0.004f, 0.4f, 0.55f, 0.01f, game.C_player2, game.C_player4, 1f, 0.9f, 1.3f, 6f, true);
+		game.pm_add.RadialSparksOffset(50, position, 100 + UnityManager.iparticles * 25, 0.2f, 2f, 0.004f, 0.3f, 0.5f, 0.01f, game.C_player2, game.C_player4, 1f, 1f, 1.5f, 7f, true);
 		stun_timer = 0.1f;
 		invuln_timer = 1;
 		slowmo_timer = 0;

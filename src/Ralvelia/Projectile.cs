@@ -62,7 +62,7 @@ namespace Ralvelia
 		case ProjectileType.PLAYER_DRONE:
 			// Particle counts scale with UnityManager.iparticles; for example, with 2 the drone
 			// sparks total 60.
-			game.pm_add.RadialSparksOffset(50, position, 40 + UnityManager.iparticles*10, 0.1f, 0.5f, 0.002f, 0.35f, 0.45f, CORNER_MIN, game.C_player2, game.C_player4, 1, 1.2f, 1.5f, 4, true);
+			game.pm_add.RadialSparksOffset(50, position, 40 + UnityManager.iparticles*10, 0.1f, 0.5f, 0.002f, 0.35f, 0.45f, 0.01f, game.C_player2, game.C_player4, 1, 1.2f, 1.5f, 4, true);
 			game.pm_ring.FullRingFlash(11, position, 6, rotation + Mathf.PI/6, 4, 0.5f, 2, -0.15f, game.C_player5, 1, game.C_player4, 1, 0);
 			game.pm_add.Single2(16, position, Vector2.zero, 0, 0, rotation, 0, Vector2.one*7, Vector2.one*1, game.C_player2, game.C_player4, 0.5f, 3, false);
 
@@ -81,16 +81,16 @@ namespace Ralvelia
 			// smaller flash. Damage 2 gives a larger burst than damage 1.
 			if (!did_damage) {
 				game.pm_ring.FullRingFlash(11, position, 6, rotation + Mathf.PI/6, 1, 0.2f, 1, -0.04f, game.C_player1, 1, game.C_player3, 1, 0);
-				game.pm_add.RadialSparks(50, position, 15 + UnityManager.iparticles*3, 0.4f, 0.6f, 0.004f, 0.3f, 0.4f, CORNER_MIN, game.C_player2, game.C_player4, 1, 1.2f, 2, true);
+				game.pm_add.RadialSparks(50, position, 15 + UnityManager.iparticles*3, 0.4f, 0.6f, 0.004f, 0.3f, 0.4f, 0.01f, game.C_player2, game.C_player4, 1, 1.2f, 2, true);
 			} else if (damage == 2) {
 				game.pm_front.RadialStreaks2(56, position, 15 + UnityManager.iparticles*5, 0.8f, 2, 0.004f, v_streak1, v_streak1_g, game.C_player2, game.C_player4, 1, 2, 2.5f, true);
 				game.pm_add.RadialStreaks2(56, position, 10 + UnityManager.iparticles*3, 0.6f, 1.5f, 0.004f, v_streak2, v_streak1_g, game.C_player1, game.C_player3, 1, 2.5f, 3, true);
-				game.pm_add.RadialSparks(50, position, 10 + UnityManager.iparticles*5, 0.6f, 1, 0.004f, 0.3f, 0.4f, CORNER_MIN, game.C_player2, game.C_player4, 1, 2, 2.5f, true);
+				game.pm_add.RadialSparks(50, position, 10 + UnityManager.iparticles*5, 0.6f, 1, 0.004f, 0.3f, 0.4f, 0.01f, game.C_player2, game.C_player4, 1, 2, 2.5f, true);
 				game.pm_add.Single2(16, position, Vector2.zero, 0, 0, rotation, 0, Vector2.one*7, Vector2.one*1, game.C_player2, game.C_player4, 0.5f, 3, false);
 			} else {
 				game.pm_front.RadialStreaks2(56, position, 10 + UnityManager.iparticles*3, 0.7f, 1.5f, 0.004f, v_streak1, v_streak1_g, game.C_player2, game.C_player4, 1, 2, 2.5f, true);
 				game.pm_add.RadialStreaks2(56, position, 8 + UnityManager.iparticles*2, 0.5f, 1.2f, 0.004f, v_streak2, v_streak1_g, game.C_player1, game.C_player3, 1, 2.5f, 3, true);
-				game.pm_add.RadialSparks(50, position, 8 + UnityManager.iparticles*2, 0.5f, 0.8f, 0.004f, 0.3f, 0.4f, CORNER_MIN, game.C_player2, game.C_player4, 1, 2, 2.5f, true);
+				game.pm_add.RadialSparks(50, position, 8 + UnityManager.iparticles*2, 0.5f, 0.8f, 0.004f, 0.3f, 0.4f, 0.01f, game.C_player2, game.C_player4, 1, 2, 2.5f, true);
 				game.pm_add.Single2(16, position, Vector2.zero, 0, 0, rotation, 0, Vector2.one*6, Vector2.one*1, game.C_player2, game.C_player4, 0.5f, 4, false);
 			}
 
@@ -273,7 +273,7 @@ namespace Ralvelia
 			deceleration = 0.2f;
 			max_speed = 5f;
 
-			game.pm_add.RadialSparksOffset(50, position, 20 + UnityManager.iparticles*5, 0.1f, 0.3f, 0.002f, 0.35f, 0.45f, CORNER_MIN, game.C_player2, game.C_player4, 1, 1.2f, 1.5f, 4, true);
+			game.pm_add.RadialSparksOffset(50, position, 20 + UnityManager.iparticles*5, 0.1f, 0.3f, 0.002f, 0.35f, 0.45f, 0.01f, game.C_player2, game.C_player4, 1, 1.2f, 1.5f, 4, true);
 			game.pm_ring.FullRingFlash(11, position, 6, rotation + Mathf.PI/6, 4, 0.1f, 3, -0.2f, game.C_player5, 1, game.C_player4, 1, 0);
 			game.pm_add.Single2(16, position, Vector2.zero, 0, 0, rotation, 0, Vector2.one*7, Vector2.one*1, game.C_player2, game.C_player4, 0.5f, 3, false);
 
@@ -314,8 +314,8 @@ namespace Ralvelia
 			if (bounces_left < 0 || CollideWithBorder()) //hit 3 walls, destroy
 				Destroy(true);
 			else if (old_bounces > bounces_left) {
-				game.pm_add.RadialSparks(50, position, 15, 0.1f, 0.3f, 0.004f, 0.4f, 0.55f, CORNER_MIN, game.C_player2, game.C_player4, 1, 2, 2.5f, true);
-				game.pm_add.RadialSparks(50, position, 12, 0.4f, 0.5f, 0.004f, 0.3f, 0.4f, CORNER_MIN, game.C_player2, game.C_player4, 1, 2, 2.5f, true);
+				game.pm_add.RadialSparks(50, position, 15, 0.1f, 0.3f, 0.004f, 0.4f, 0.55f, 0.01f, game.C_player2, game.C_player4, 1, 2, 2.5f, true);
+				game.pm_add.RadialSparks(50, position, 12, 0.4f, 0.5f, 0.004f, 0.3f, 0.4f, 0.01f, game.C_player2, game.C_player4, 1, 2, 2.5f, true);
 				
 				game.pm_add.Single2(16, position, Vector2.zero, 0, 0, rotation, 0, Vector2.one*5, Vector2.one*1, game.C_player2, game.C_player4, 0.4f, 4, false);
 			}
@@ -494,8 +494,6 @@ namespace Ralvelia
 					movement = direction * speed;
 					rotation = RGlobal.VectorToAngle(direction);
 
-					int tile_idx_adj = tile_idx + Room.tile_offset[collide_order[i]];
-
 					// The break allows at most one bounce per frame, so bounces_left drops by at
 					// most one per call.
 					break;
@@ -507,28 +505,26 @@ namespace Ralvelia
 	public bool CollideWithTileBounce(int main_tile, int adj_dir)
 	{
 		//bullet v distance to limit of wall, remainder v movement, remainder h size
-		Vector2 mtp = RGame.TileToPosition(main_tile);
-		Vector2 adj_dir_offs = Room.tile_offset_pos[adj_dir];
-		Vector2 tile_center = mtp + adj_dir_offs;
+		Vector2 tile_center = RGame.TileToPosition(main_tile) + Room.tile_offset_pos[adj_dir];
 
-		float dir_x = position.x - tile_center.x;
-		float dir_y = position.y - tile_center.y;
+		float dx = position.x - tile_center.x;
+		float dy = position.y - tile_center.y;
 
 		// The shot only bounces when it lies within 10 + size_world of the tile centre on both
 		// axes.
-		if (Mathf.Abs(dir_x) < size_world + 10 && Mathf.Abs(dir_y) < size_world + 10) { //this is arbitrary whatever
+		if (Mathf.Abs(dx) < size_world + TILE_SZH && Mathf.Abs(dy) < size_world + TILE_SZH) { //this is arbitrary whatever
 			bool dir_ok_h = false;
 			bool dir_ok_v = false;
 
-			if (((dir_x > 0) && (direction.x < 0)) || ((dir_x < 0) && direction.x > 0)) {
+			if (((dx > 0) && (direction.x < 0)) || ((dx < 0) && direction.x > 0)) {
 				dir_ok_h = true;
 			}
 
-			if (((dir_y > 0) && (direction.y < 0)) || ((dir_y < 0) && direction.y > 0)) {
+			if (((dy > 0) && (direction.y < 0)) || ((dy < 0) && direction.y > 0)) {
 				dir_ok_v = true;
 			}
 
-			bool most_parallel = Mathf.Abs(dir_x) > Mathf.Abs(dir_y);
+			bool most_parallel = Mathf.Abs(dx) > Mathf.Abs(dy);
 
 			//if goes in wrong direction, treat as parallel
 			if (!dir_ok_h && most_parallel)
@@ -545,17 +541,17 @@ namespace Ralvelia
 			// horizontal. The overrides above make sure the flipped axis is one the shot is
 			// actually moving into.
 			if (!most_parallel) {
-				if (dir_y > 0)
-					position.y += 10 - (dir_y) + size_world;
+				if (dy > 0)
+					position.y += TILE_SZH - (dy) + size_world;
 				else
-					position.y -= 10 + (dir_y) + size_world;
+					position.y -= TILE_SZH + (dy) + size_world;
 
 				direction.y *= -1;
 			} else {
-				if (dir_x > 0)
-					position.x += 10 - (dir_x) + size_world;
+				if (dx > 0)
+					position.x += TILE_SZH - (dx) + size_world;
 				else
-					position.x -= 10 + (dir_x) + size_world;
+					position.x -= TILE_SZH + (dx) + size_world;
 				
 				direction.x *= -1;
 			}
