@@ -72,8 +72,8 @@ namespace Ralvelia
 
 		private UnityRenderLayer url_drawing;
 		
-		private const float STRING_OFFSETX = 0.135f + 0.0f;
-		private const float STRING_OFFSETY = 1.38f + 0.0f;
+		private const float STRING_OFFSETX = 0.135f;
+		private const float STRING_OFFSETY = 1.38f;
 		
 		/// <summary>
 		/// The DEGREES_ values are in radians, not degrees. DEGREES_ARC360 is the angle of one step
@@ -242,10 +242,7 @@ namespace Ralvelia
 		private float world_shadow = 0.5f;
 		private float world_bright = 0.5f;
 
-		/// <summary>
-		/// This evaluates to 0.95.
-		/// </summary>
-		public const float BLEND_F = (0.05f) + 0.9f;
+		public const float BLEND_F = 0.95f;
 
 		public float fade_fill = 0;
 		public bool mouse_locked = false;
