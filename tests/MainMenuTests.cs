@@ -22,7 +22,7 @@ public class MainMenuTests
 		throw new Exception("menu entry " + selection + " not drawn");
 	}
 
-	/// <summary>Issue 5: what is left of the front UI once an entry is chosen is the title.</summary>
+	/// <summary>What is left of the front UI once an entry is chosen is the title.</summary>
 	static void AssertOnlyTitleLeft(TestGame t)
 	{
 		Assert.True(t.game.ui_front.TypeExists(UIElementType.TITLE));

@@ -1,4 +1,4 @@
-// Stand-in for the Google Play services Java bindings: the types AppUpdateInfo.cs names; nothing calls their members.
+// Stand-in for the Google Play services Java bindings: the types BasicApiTypes.cs names; nothing calls their members.
 
 namespace Com.Google.Android.Gms.Common.Api
 {

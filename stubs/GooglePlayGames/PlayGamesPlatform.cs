@@ -3,20 +3,15 @@
 namespace GooglePlayGames
 {
 	/// <summary>
-	/// Activate only records that it ran; UnityEngine.Social's own local user does the signing in,
+	/// Activate has nothing to do here: UnityEngine.Social's own local user does the signing in,
 	/// so nothing else needs replacing.
 	/// </summary>
 	public class PlayGamesPlatform
 	{
 		public static bool DebugLogEnabled = false;
-		/// <summary>
-		/// Set by Activate, for the host and tests to see.
-		/// </summary>
-		public static bool activated = false;
 
 		public static void Activate()
 		{
-			activated = true;
 		}
 	}
 }
